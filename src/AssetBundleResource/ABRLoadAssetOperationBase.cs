@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace AssetBundleResource
+{
+	public abstract class ABRLoadAssetOperationBase : ABRAsyncOperation
+	{
+		public abstract T GetAsset<T>() where T : Object;
+	}
+}

@@ -1,0 +1,84 @@
+using System;
+using UnityEngine;
+
+public partial class CommonPageManager : ManagerPageBase {
+
+    public DataPageDialogWindow dataPageDialogWindow;
+
+    /// <summary>
+    /// 確認用ダイアログ
+    /// </summary>
+    [Serializable]
+    public class DataPageDialogWindow : CommonDialogSetting {
+
+    }
+
+    [Serializable]
+    public class PageDialogWindow : PageBase {
+        public PageDialogWindow(ManagerPageBase mpb, Transform root) : base(mpb, root) {
+        }
+        
+        /// <summary>
+        /// 共通ページダイアログデータ
+        /// </summary>
+        private DataPageDialogWindow pageDialogWindow {
+            get { return cpm.dataPageDialogWindow; }
+        }
+
+        /// <summary>
+        /// ページ開始
+        /// </summary>
+        public override void Start() {
+            base.Start();
+
+            // ウィンドウを作成していないならば作る
+            if( pageDialogWindow.window == null ) {
+                pageDialogWindow.CreateWindow( cpm.rootPageDialogWindow, cpm.OnClickDialogYes, cpm.OnClickDialogNo );
+            }
+
+            pageDialogWindow.UpdateUI();
+
+            cpm.dataPageCommon.SystemColliderEnable(true);
+        }
+        /// <summary>
+        /// ページ終了
+        /// </summary>
+        public override void End() {
+            base.End();
+
+            cpm.dataPageCommon.SystemColliderEnable(false);
+        }
+        /// <summary>
+        /// ページ更新
+        /// </summary>
+        public override void Update() {
+            base.Update();
+            
+            if (isOnChanged && isOn) {
+            }
+            
+            if (isTweensOnChanged && !isTweensOn()) {
+            }
+        }
+
+        public override bool isOnTransitMode(TransitMode transitMode) {
+            return TransitMode.Common_DialogWindow == transitMode;
+        }
+
+        public void Open(string _title, string _body, string yesButton, string noButton, System.Action<System.Action> _yesCallback, System.Action<System.Action> _noCallback, bool _isCloseNowPage = false) {
+
+            // pageData
+            pageDialogWindow.SetState(_title, _body, yesButton, noButton, _yesCallback, _noCallback);
+            
+            // フレームレート単位でページ遷移を行う場合、一つ前のページが閉じないままOpenするため、ページが被ってしまう。
+            if (_isCloseNowPage) {
+                mpb.sm.GetNowSceneCache().TransitPage(TransitMode.Transit_NONE);
+            }
+            mpb.TransitPage(TransitMode.Common_DialogWindow);
+        }
+
+        public void Close() {
+            mpb.TransitPage(TransitMode.Common_In);
+        }
+    }
+}

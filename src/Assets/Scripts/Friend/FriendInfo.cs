@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class FriendInfo : MonoBehaviour
+{
+	void Start()
+	{
+	}
+
+	void Update()
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnitScript;
+
+public class HomeImageLongPress : LongPressBase {
+
+	protected override void OnLongPress() {
+		SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneUnitDetail, TransitMode.UnitDetail_Status);
+	}
+}

@@ -1,0 +1,69 @@
+using System;
+
+/// <summary>
+/// 攻撃対象変え(手動モード)スクロールビュー用
+/// </summary>
+public class ArenaLocationRollListAdviser : RollListAdviser
+{
+    /// <summary>
+    /// アイテムサイズにかけられるレート
+    /// </summary>
+    public float rate = 0.0f;
+
+    public bool isInit = false;
+
+    /// <summary>
+    /// ビューの横幅(初期値で補完しておく）
+    /// </summary>
+    public float defaultWidth
+    {
+        get;
+        private set;
+    }
+
+    /// <summary>
+    /// Iniは各スクリプトファイルに存在しているが、設定したい内容が異なる場合、それぞれ一行の記述でオーバーライドできるらしい。
+    /// </summary>
+    public override void Awake()
+    {
+        base.Awake();
+
+        defaultWidth = scrollView.localPosition.x;
+
+        //各アイテムの横幅
+        rate = ed.getPvPTeamCount / itemSize;    //自体のサイズは移動させたい値と自体の横幅を割り出すことで値が算出できる
+
+        max = ed.getPvPTeamCount;
+    }
+
+    void OnEnable()
+    {
+        isInit = false;
+    }
+
+    public void Update()
+    {
+        if (springPanel.isActiveAndEnabled && isInit)
+        {
+            //減りょく
+            var rateVal = System.Math.Round(scrollView.localPosition.x / itemSize, 1);
+
+            var rVal = (int)rateVal % this.max;
+
+            target = UnityEngine.Mathf.Abs(rVal > 0 ? (rVal - ed.getPvPTeamCount) : rVal);
+
+            var currentTeamNo = ed.getCurrentPvPTeamNo - 1;
+
+            if (currentTeamNo != target)
+            {
+                var nextTeamNo = target + 1;
+
+                ed.SetCurrentPvPTeam(nextTeamNo);
+            }
+        }
+        else
+        {
+            isInit = true;
+        }
+    }
+}

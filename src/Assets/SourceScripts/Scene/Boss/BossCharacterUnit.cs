@@ -1,0 +1,4 @@
+public class BossCharacterUnit
+{
+	public CharacterUnit unit;
+}

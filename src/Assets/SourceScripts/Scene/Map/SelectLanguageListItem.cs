@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class SelectLanguageListItem : LanguageUtil
+{
+	public UILabel nameLabel;
+
+	[HideInInspector]
+	public int menuId;
+
+	public UISprite frame;
+
+	public UILabel.Language language;
+
+	public void SetData(int _menuId, UILabel.Language _language, string _name, bool _isSetFrame)
+	{
+		menuId = _menuId;
+		language = _language;
+		nameLabel.text = _name;
+		SetFrame(_isSetFrame);
+	}
+
+	public void SetFrame(bool isSetFrame)
+	{
+		frame.enabled = isSetFrame;
+	}
+}

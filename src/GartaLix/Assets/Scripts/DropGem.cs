@@ -1,0 +1,18 @@
+using UnityEngine;
+using Battle;
+
+public class DropGem : MonoBehaviour {
+
+	/// <summary>
+	/// クエスト成功時に出すアニメーション用
+	/// </summary>
+	public enum Rarity
+	{
+		None,
+		Normal,
+		Rare,
+		Event,
+
+		Count,
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TutorialEventDelete : MonoBehaviour 
+{
+	void Awake()
+	{
+
+	}
+}
