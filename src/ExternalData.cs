@@ -1251,7 +1251,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 			if (this.getCurrentPvPTeamName != GetPvPTeamName(_team_no))
 			{
 				userInfo.playerData.u_chara_team_pvp[this.getCurrentPvPTeamName].main_team_flag = 0;
-				userInfo.playerData.u_chara_team_pvp[this.GetPvPTeamName(_team_no)].main_team_flag = (uint)eMainPvPTeamFlag.MAIN_FLAG_ON;
+				userInfo.playerData.u_chara_team_pvp[this.GetPvPTeamName(_team_no)].main_team_flag = (byte)eMainPvPTeamFlag.MAIN_FLAG_ON;
 
 				isMemberChange = true;
 			}

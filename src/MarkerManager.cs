@@ -238,7 +238,7 @@ public class MarkerManager : RoutineManagerBase
 			lineDetail.len = scale;
 		}
 
-		public void AddRangeCircle_Custom(Vector2 point, float rot, CircleData circle, float scale)
+		public void AddRangeCircle_Custom(Vector2 point, float rot, CircleData circle, float scale = 1f)
 		{
 			switch (circle.type)
 			{
@@ -254,7 +254,7 @@ public class MarkerManager : RoutineManagerBase
 			}
 		}
 
-		public void AddRangeCircle_Simple(Vector2 point, CircleData circle, float scale)
+		public void AddRangeCircle_Simple(Vector2 point, CircleData circle, float scale = 1f)
 		{
 			point.x += circle.circleOffsetX;
 			point.y += circle.circleOffsetY;

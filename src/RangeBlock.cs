@@ -16,7 +16,8 @@ public class BattleRangeBlock : MonoBehaviour
     {
         Normal,
         Sub,
-        Enemy
+        Enemy,
+        Multiply = Enemy,   // 乗算の範囲表示 (敵・奥義) は敵のテクスチャ
     }
     public class RangeMesh
     {

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-using DataTable;
-using SceneManagement;
 
 /// <summary>
 /// ｹ・ｿﾄｨ・

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using SceneManagement;
 
 public class SystemTextPageManager : ManagerPageBase {
 

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UserCaching;
+using Object = UnityEngine.Object;
 
 namespace AssetBundleResource
 {

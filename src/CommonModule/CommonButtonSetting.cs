@@ -1,5 +1,4 @@
 using UnityEngine;
-using Elements;
 
 public class CommonLabelSetting : MonoBehaviour
 {

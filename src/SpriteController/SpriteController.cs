@@ -322,7 +322,7 @@ public class SpriteController : MonoBehaviour
 		reverse = sample.reverse;
 	}
 
-	protected void PlayAnimation(AnimRef animation, bool restart, bool lastHitSet)
+	protected void PlayAnimation(AnimRef animation, bool restart, bool lastHitSet = false)
 	{
 		if (animation == null)
 			return;

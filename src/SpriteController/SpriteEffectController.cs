@@ -103,6 +103,12 @@ public class SpriteEffectController : SpriteController
 		PlayEffect(start, end, loop ? 0 : 1, isRandomTime);
 	}
 
+	/// <summary>addLabel: 今の開始ラベルのまま end まで続ける</summary>
+	public void PlayEffect(string start, string end, bool loop, bool addLabel, bool isRandomTime = false)
+	{
+		PlayEffect(addLabel && !string.IsNullOrEmpty(startLabel) ? startLabel : start, end, loop ? 0 : 1, isRandomTime);
+	}
+
 	public void PlayEffect(string start, string end, int count, bool isRandomTime = false)
 	{
 		if (isActive)

@@ -28,11 +28,20 @@ namespace UnityEngine
 		public Component GetComponent(string type) { return owner.GetComponent(type); }
 		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
 		public Component[] GetComponents(Type type) { return owner.GetComponents(type); }
+		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
+		public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
+		public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
+
+		public void SendMessage(string methodName) { owner.SendMessage(methodName); }
+		public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
+		public void SendMessageUpwards(string methodName) { owner.SendMessageUpwards(methodName); }
+		public void SendMessageUpwards(string methodName, object value) { owner.SendMessageUpwards(methodName, value); }
 	}
 
 	public class Behaviour : Component
 	{
-		bool isEnabled = true;
+		internal bool isEnabled = true;
 
 		public bool enabled
 		{
@@ -140,6 +149,9 @@ namespace UnityEngine
 		public bool IsInvoking() { return EngineLoop.IsInvoking(this, null); }
 
 		public bool IsInvoking(string methodName) { return EngineLoop.IsInvoking(this, methodName); }
+
+		/// <summary>Whether OnGUI lays controls out automatically (kept; there is no layout pass to skip here).</summary>
+		public bool useGUILayout { get; set; } = true;
 
 		public static void print(object message) { Debug.Log(message); }
 

@@ -91,7 +91,7 @@ namespace UnityEngine
 			return n;
 		}
 
-		/// <summary>One frame: Start, Update, coroutines, Invoke, LateUpdate, end-of-frame coroutines, destruction, scene loads.</summary>
+		/// <summary>One frame: Start, Update, coroutines, animations, Invoke, LateUpdate, OnGUI, end-of-frame coroutines, destruction, scene loads.</summary>
 		public static void Step()
 		{
 			Time.Advance(FrameStep);
@@ -106,9 +106,12 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in behaviours.ToArray())
 				if (mb.enabledState && mb.started && !mb.isDestroyed) SendMessage(mb, "Update");
 			ResumeCoroutines(false);
+			Animation.StepAll(Time.deltaTime);
 			RunInvokes();
 			foreach (MonoBehaviour mb in behaviours.ToArray())
 				if (mb.enabledState && mb.started && !mb.isDestroyed) SendMessage(mb, "LateUpdate");
+			foreach (MonoBehaviour mb in behaviours.ToArray())
+				if (mb.enabledState && mb.started && !mb.isDestroyed) SendMessage(mb, "OnGUI");
 			ResumeCoroutines(true);
 			for (int i = delayedDestroys.Count - 1; i >= 0; i--)
 			{
@@ -194,6 +197,15 @@ namespace UnityEngine
 				load.operation.Finish();
 				SceneLoaded?.Invoke(load.name);
 			}
+		}
+
+		/// <summary>Unloads a loaded scene at once (its root objects are destroyed); false when it is not loaded.</summary>
+		internal static bool UnloadSceneNow(string name)
+		{
+			if (!loadedScenes.Contains(name)) return false;
+			UnloadScene(name);
+			loadedScenes.Remove(name);
+			return true;
 		}
 
 		static void UnloadScene(string name)

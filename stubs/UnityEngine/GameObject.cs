@@ -51,8 +51,42 @@ namespace UnityEngine
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
+		int layerIndex;
+
+		/// <summary>The layer number (0..31) that cameras and physics filter on.</summary>
+		public int layer
+		{
+			get { return layerIndex; }
+			set
+			{
+				if (value < 0 || value > 31) Debug.LogError("A game object can only be in one layer. The layer needs to be in the range [0...31]");
+				else layerIndex = value;
+			}
+		}
+
+		/// <summary>An active GameObject by name, or by a path of names from a root ("Root/Child").</summary>
+		public static GameObject Find(string name)
+		{
+			foreach (GameObject go in EngineLoop.AllObjects)
+			{
+				if (!go.activeInHierarchy) continue;
+				if (name.IndexOf('/') < 0) { if (go.name == name) return go; continue; }
+				if (go.transform.parent != null) continue;
+				string path = name.TrimStart('/');
+				int slash = path.IndexOf('/');
+				string first = slash < 0 ? path : path.Substring(0, slash);
+				if (go.name != first) continue;
+				Transform found = slash < 0 ? go.transform : go.transform.Find(path.Substring(slash + 1));
+				if (found != null && found.gameObject.activeInHierarchy) return found.gameObject;
+			}
+			return null;
+		}
+
 		public Component AddComponent(Type componentType)
 		{
+			foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+				foreach (Type needed in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
+					if (needed != null && GetComponent(needed) == null) AddComponent(needed);
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			c.gameObject = this;
 			Serializer.InitializeFields(c);
@@ -95,10 +129,97 @@ namespace UnityEngine
 			return components.FindAll(c => !c.isDestroyed && type.IsInstanceOfType(c)).ToArray();
 		}
 
+		/// <summary>The first component of the type on this GameObject or a descendant (active ones unless includeInactive).</summary>
+		Component GetComponentInChildren(Type type, bool includeInactive)
+		{
+			if (!includeInactive && !activeInHierarchy) return null;
+			Component c = GetComponent(type);
+			if (c != null) return c;
+			foreach (Transform child in transform.children)
+			{
+				c = child.gameObject.GetComponentInChildren(type, includeInactive);
+				if (c != null) return c;
+			}
+			return null;
+		}
+
+		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T), false); }
+
+		/// <summary>Every component of the type on this GameObject and its descendants, depth first.</summary>
+		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		{
+			List<T> list = new List<T>();
+			CollectInChildren(list, includeInactive);
+			return list.ToArray();
+		}
+
+		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+
+		void CollectInChildren<T>(List<T> into, bool includeInactive)
+		{
+			if (!includeInactive && !activeInHierarchy) return;
+			into.AddRange(GetComponents<T>());
+			foreach (Transform child in transform.children) child.gameObject.CollectInChildren(into, includeInactive);
+		}
+
+		/// <summary>The first component of the type on this active GameObject or one of its parents.</summary>
+		Component GetComponentInParent(Type type)
+		{
+			for (Transform t = transform; t != null; t = t.parent)
+			{
+				if (!t.gameObject.activeInHierarchy) continue;
+				Component c = t.gameObject.GetComponent(type);
+				if (c != null) return c;
+			}
+			return null;
+		}
+
+		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
+
+		/// <summary>Calls the method on every MonoBehaviour of this active GameObject.</summary>
+		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		{
+			Deliver(new[] { this }, methodName, value, options);
+		}
+
+		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+
+		/// <summary>Calls the method on this GameObject and each of its parents.</summary>
+		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
+		{
+			List<GameObject> targets = new List<GameObject>();
+			for (Transform t = transform; t != null; t = t.parent) targets.Add(t.gameObject);
+			Deliver(targets, methodName, value, options);
+		}
+
+		public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
+		public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
+
+		static void Deliver(IEnumerable<GameObject> targets, string methodName, object value, SendMessageOptions options)
+		{
+			bool received = false;
+			foreach (GameObject go in targets)
+			{
+				if (!go.activeInHierarchy) continue;
+				foreach (Component c in go.components.ToArray())
+				{
+					MonoBehaviour mb = c as MonoBehaviour;
+					if (mb == null || mb.isDestroyed || !EngineLoop.HasMethod(mb, methodName)) continue;
+					received = true;
+					EngineLoop.Call(mb, methodName, value, false);
+				}
+			}
+			if (!received && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+		}
+
 		internal override void OnObjectDestroyed()
 		{
 			base.OnObjectDestroyed();
 			foreach (Component c in components) c.OnObjectDestroyed();
 		}
 	}
+
+	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 }

@@ -1,12 +1,13 @@
 // Stand-in for Unity's UnityEngine.Object: names, instance ids and the rule that a destroyed object == null.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public class Object
 	{
 		static int nextInstanceId = 1;
-		readonly int instanceId = nextInstanceId++;
+		int instanceId = nextInstanceId++;
 		string objectName = "";
 		internal bool isDestroyed;
 
@@ -56,6 +57,49 @@ namespace UnityEngine
 		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) EngineLoop.DestroyNow(obj); }
 
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
+
+		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
+
+		/// <summary>Clones the object: a GameObject (or a component's GameObject) with its children and components, or a plain copy of an asset.</summary>
+		public static Object Instantiate(Object original) { return Cloner.Clone(original, null); }
+
+		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null); }
+
+		/// <summary>Clones under parent, keeping the original's local placement.</summary>
+		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent); }
+
+		/// <summary>The first component of that type on an active GameObject.</summary>
+		public static Object FindObjectOfType(Type type)
+		{
+			Object[] found = FindObjectsOfType(type);
+			return found.Length > 0 ? found[0] : null;
+		}
+
+		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+
+		/// <summary>Every component of that type on active GameObjects (the array's element type is the type asked for).</summary>
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			List<Object> list = new List<Object>();
+			foreach (GameObject go in EngineLoop.AllObjects)
+			{
+				if (!go.activeInHierarchy) continue;
+				if (type.IsInstanceOfType(go)) list.Add(go);
+				foreach (Component c in go.components)
+					if (!c.isDestroyed && type.IsInstanceOfType(c)) list.Add(c);
+			}
+			Array result = Array.CreateInstance(type, list.Count);
+			for (int i = 0; i < list.Count; i++) result.SetValue(list[i], i);
+			return (Object[])result;
+		}
+
+		/// <summary>A copy of this object for Instantiate (assets: a field-by-field copy); the copy gets a new instance id.</summary>
+		internal virtual Object CloneObject()
+		{
+			Object copy = (Object)MemberwiseClone();
+			copy.instanceId = nextInstanceId++;
+			return copy;
+		}
 
 		public static void DontDestroyOnLoad(Object target)
 		{

@@ -5,11 +5,9 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using GameBattle;
-using Quest;
 using ExitGames.Client.MultiplayCode;
 using P31RestKit;
 using Net;
-using Utility;
 
 public class GameManager : MonoBehaviour
 {
@@ -3963,7 +3961,7 @@ public class GameManager : MonoBehaviour
 		screenMng.SetScreenShake(Vector2.one * shakeScalar, init, shakeTime);
 	}
 
-	public void SafeFollowConvertToPoint(ref Vector2 point, bool flipY)
+	public void SafeFollowConvertToPoint(ref Vector2 point, bool flipY = false)
 	{
 		if (flipY)
 		{
@@ -4197,7 +4195,7 @@ public class GameManager : MonoBehaviour
 		}
 	}
 
-	public void CheckItemPoint(Nullable<Vector2> point, bool use)
+	public void CheckItemPoint(Nullable<Vector2> point, bool use = false)
 	{
 		if (point.HasValue)
 		{

@@ -4,7 +4,6 @@ using UnityEngine;
 using MiniJSON;
 using Net;
 using P31RestKit;
-using Cute;
 
 public partial class NetworkManager : SingleObject<NetworkManager>
 {

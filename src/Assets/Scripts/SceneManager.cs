@@ -6,8 +6,7 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-using CommonLabelName = CommonDefine.LabelName;
-using Star = GrowCalculator.Star;
+using Net;
 
 public partial class SceneManager : SingleObject<SceneManager> {
 	public const int BACK_SCENE_CACHE_MAX = 20;		

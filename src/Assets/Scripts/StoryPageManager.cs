@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using TALVORA.Mst;
-using TALVORA.Common;
-using TALVORA;
 
 /// <summary>
 /// ストーリーのマネージャ.

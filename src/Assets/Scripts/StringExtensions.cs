@@ -79,6 +79,22 @@ public static class StringExtensions {
 	}
 
 
+	/// <summary>
+	/// json 文字列をオブジェクト化する (StringUtil と同じ変換)
+	/// </summary>
+	public static T Deserialize<T>(this string json)
+	{
+		return StringUtil.Deserialize<T>(json, true);
+	}
+
+	/// <summary>
+	/// json 文字列を作る (StringUtil と同じ変換)
+	/// </summary>
+	public static string Serialize(this object _value)
+	{
+		return StringUtil.Serialize(_value, true);
+	}
+
 	// 文字列の中にある文字数
 	public static int NumberOf(this string s, char c) 
 	{

@@ -124,13 +124,13 @@ public class PresentBoxPageManager : ManagerPageBase
 			{
 				pbpm.dataPagePresentBoxAllConfirm.boxCollider.enabled = true;
 			}
-			SingleObject<CommonManager>.instance.pageManager.dataPageCommon.SystemColliderEnable(enable: true);
+			SingleObject<CommonManager>.instance.pageManager.dataPageCommon.SystemColliderEnable(true);
 		}
 
 		public override void End()
 		{
 			base.End();
-			SingleObject<CommonManager>.instance.pageManager.dataPageCommon.SystemColliderEnable(enable: false);
+			SingleObject<CommonManager>.instance.pageManager.dataPageCommon.SystemColliderEnable(false);
 		}
 
 		public override void Update()
@@ -191,7 +191,7 @@ public class PresentBoxPageManager : ManagerPageBase
 			}
 			pagePresentBoxConfirm.SetState(pbpm.ed.getPresentBoxData);
 			pagePresentBoxConfirm.UpdateUI();
-			SingleObject<CommonManager>.instance.pageManager.dataPageCommon.SystemColliderEnable(enable: true);
+			SingleObject<CommonManager>.instance.pageManager.dataPageCommon.SystemColliderEnable(true);
 		}
 
 		public override void Update()
@@ -203,7 +203,7 @@ public class PresentBoxPageManager : ManagerPageBase
 			}
 			if (isTweensOnChanged && !isTweensOn())
 			{
-				SingleObject<CommonManager>.instance.pageManager.dataPageCommon.SystemColliderEnable(enable: false);
+				SingleObject<CommonManager>.instance.pageManager.dataPageCommon.SystemColliderEnable(false);
 			}
 		}
 
@@ -281,7 +281,7 @@ public class PresentBoxPageManager : ManagerPageBase
 					else
 					{
 						pbpm.presentBoxList.Initialize(mpb, pbpm.GetSortedPresentBoxData(mpb.ed.userInfo.boxListData.u_box));
-						pbpm.presentBoxList.SetActiveScrollBar(active: true);
+						pbpm.presentBoxList.SetActiveScrollBar(true);
 						pbpm.presentBoxList.ResetScrollPosition();
 					}
 				}
@@ -291,7 +291,7 @@ public class PresentBoxPageManager : ManagerPageBase
 		public override void End()
 		{
 			base.End();
-			pbpm.presentBoxList.SetActiveScrollBar(active: false);
+			pbpm.presentBoxList.SetActiveScrollBar(false);
 		}
 
 		public override void Update()

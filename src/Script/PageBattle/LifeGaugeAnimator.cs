@@ -212,7 +212,7 @@ public class LifeGaugeAnimator : MonoBehaviour
 		SetHp ();
 	}
 
-	static void UpdateGauge (UISprite bar, int baseWidth, float t)
+	void UpdateGauge (UISprite bar, int baseWidth, float t)
 	{
 		if (!bar) {
 			return;

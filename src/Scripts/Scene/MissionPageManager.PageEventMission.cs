@@ -37,7 +37,7 @@ public partial class MissionPageManager
 			pageEventMission.list.Initialize(mpm, 1, mpm.ed.progressEventMissions[mpb.ed.stageId]);
 
 			// もしシーンのバックでなければ、スクロールリストをリセット
-			if(!mpb.sm.isSceneBack && mpb.ed.transitParam.to != (uint)SceneManager.TransitMode.Mission_Story_Mission_Normal) {
+			if(!mpb.sm.isSceneBack && mpb.ed.transitParam.to != (uint)TransitMode.Mission_Story_Mission_Normal) {
 				pageEventMission.list.Start();
 				pageEventMission.list.ResetScrollPosition();
 			}

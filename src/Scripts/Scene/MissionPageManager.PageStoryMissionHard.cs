@@ -42,7 +42,7 @@ public partial class MissionPageManager
 			pageStoryMissionHard.hardStageItemNormal.SetTypeMissionLabel((uint)stageData.imageId, (uint)selectMissionData.stage_public_id, selectMissionData.stageName);
 			
 			// シーンのバックでない　もしくは　二時戻りでなければリストを作成しなおす
-			if(!mpb.sm.isSceneBack && mpb.ed.transitParam.to != (uint)SceneManager.TransitMode.Mission_Story_Mission_Normal
+			if(!mpb.sm.isSceneBack && mpb.ed.transitParam.to != (uint)TransitMode.Mission_Story_Mission_Normal
 			   || pageStoryMissionHard.list.max <= 0){
 				// リスト作成
 				pageStoryMissionHard.list.Initialize(mpm, 2, mpm.ed.progressHardMissions[mpb.ed.stageId]);

@@ -42,7 +42,7 @@ public partial class MissionPageManager
 			pageStoryMissionNormal.storyStageItemNormal.SetTypeMissionLabel((uint)stageData.imageId, (uint)selectMissionData.stage_public_id, selectMissionData.stageName);
 			
 			// シーンのバックでない　もしくは　二時戻りでなければリストを作成しなおす
-			if(!mpb.sm.isSceneBack && mpb.ed.transitParam.to != (uint)SceneManager.TransitMode.Mission_Story_Mission_Normal
+			if(!mpb.sm.isSceneBack && mpb.ed.transitParam.to != (uint)TransitMode.Mission_Story_Mission_Normal
 			   || pageStoryMissionNormal.list.max <= 0){
 				// リスト作成
 				pageStoryMissionNormal.list.Initialize(mpm, 0, mpm.ed.progressStoryMissions[mpb.ed.stageId]);

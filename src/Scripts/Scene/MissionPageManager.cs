@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
-using Earth;
 
 // ミッション画面のマネージャー
 public partial class MissionPageManager : ManagerPageBase

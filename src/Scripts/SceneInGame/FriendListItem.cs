@@ -386,8 +386,8 @@ public class FriendListItem : LanguageUtil
 
         switch( ed.transitParam.scene )
         {
-            default: sm.GetNowSceneCache<SceneFriend>().friendPageManager.OpenFriendRequestConfirmWindow(this, true); break;
-            case   "SceneBattleResult": sm.GetNowSceneCache<SceneBattleResult>().battleResultPageManager.OpenFriendRequestConfirmWindow(this, true); break;
+            default: sm.GetNowSceneCache<FriendPageManager>().friendPageManager.OpenFriendRequestConfirmWindow(this, true); break;
+            case   "SceneBattleResult": sm.GetNowSceneCache<BattleResultPageManager>().battleResultPageManager.OpenFriendRequestConfirmWindow(this, true); break;
         }
     }
 
@@ -509,20 +509,20 @@ public class FriendListItem : LanguageUtil
     {
         SingleObject<AudioManager>.instance.SE_UI_play(AudioManager.SE_Type.SE_SELECT, SingleObject<ExternalData>.instance.getSEVolume);
         ed.selectPlayerId = friendData.player_id;
-        sm.GetNowSceneCache<SceneFriend>().friendPageManager.OpenFriendRequestConfirmWindow(this, false);
+        sm.GetNowSceneCache<FriendPageManager>().friendPageManager.OpenFriendRequestConfirmWindow(this, false);
     }
 
     // 申請承認ボタン押したときのコールバック
     public void OnClickAcceptOK()
     {
         SingleObject<AudioManager>.instance.SE_UI_play(AudioManager.SE_Type.SE_SELECT, SingleObject<ExternalData>.instance.getSEVolume);
-        sm.GetNowSceneCache<SceneFriend>().friendPageManager.OpenFriendAcceptConfirmWindow(this, true);
+        sm.GetNowSceneCache<FriendPageManager>().friendPageManager.OpenFriendAcceptConfirmWindow(this, true);
     }
     // 申請承認拒否ボタン押したときのコールバック
     public void OnClickAcceptCanel()
     {
         SingleObject<AudioManager>.instance.SE_UI_play(AudioManager.SE_Type.SE_CANCEL_AUDIO, SingleObject<ExternalData>.instance.getSEVolume);
-        sm.GetNowSceneCache<SceneFriend>().friendPageManager.OpenFriendAcceptConfirmWindow(this, false);
+        sm.GetNowSceneCache<FriendPageManager>().friendPageManager.OpenFriendAcceptConfirmWindow(this, false);
     }
 
     // 合流メール送信候補ボタン押したときのコールバック

@@ -9,7 +9,9 @@ public class CommonButtonSetting : MonoBehaviour {
 		green,		// 一時保存ボタン等 / 未使用
 		blueGray,	// ショップボタン
 		panelOn,	// トグルボタンの開いている方
-		panelOff	// トグルボタンの閉じている方
+		panelOff,	// トグルボタンの閉じている方
+		Normal = panelOn,		// タブボタンの選んでいる方 (トグルボタンのオン側と同じ)
+		NormalRed = panelOff	// タブボタンの選んでいない方 (トグルボタンのオフ側と同じ)
 	}
 	
 	public ButtonType buttonType = ButtonType.orange;

@@ -22,6 +22,16 @@ public class CommonTips
         Friend_Application_Detail = 3,
         Friend_Other_Detail = 4
     };
+
+    /// <summary>
+    /// フレンド詳細を開いた一覧 (TipsStringType に入れる値).
+    /// </summary>
+    public static class StringType
+    {
+        public const int FriendList = (int)TipsChange.Friend_List_Detail;
+        public const int FriendAccept = (int)TipsChange.Frind_Approval_Detail;
+        public const int FriendRequest = (int)TipsChange.Friend_Application_Detail;
+    }
     private void Start()
     {
         if (tips == null || bg == null) return;

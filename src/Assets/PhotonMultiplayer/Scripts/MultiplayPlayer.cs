@@ -26,6 +26,8 @@ namespace ExitGames.Client.MultiplayCode
             GameOver,       //ゲーム終了
             Missing,        //回線切れ
             TempMaster,     //マスタリセット中
+            Disconnected = Disconnect,  //未接続状態 (Disconnect の別名)
+            InRoom = Entered,           //ルームにいる (Entered の別名)
         };
         public enum CustomPropertiesKey : byte{
              UserId

@@ -972,7 +972,7 @@ namespace GameBattle
         /// 原点に対して、指定した子Transformを単位行列化（変換しない形にする）
         /// </summary>
         /// <param name="child">対象の子Transform</param>
-        public static void SetTransIdentity(Transform child, Transform parent)
+        public static void SetTransIdentity(this Transform child, Transform parent)
         {
             if (false == child || false == parent)
             {

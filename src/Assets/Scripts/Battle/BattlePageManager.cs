@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using XmlMasterDataNamespace;
 using GameBattle;
 using ExitGames.Client.MultiplayCode;
 using System;
@@ -1244,7 +1243,7 @@ public class BattlePageManager : ManagerPageBase
         }
     }
 
-    public void OpenCharaDetail(CharaData _charaData, BuffStatus _buffStatus, Skill skill, Skill sskill)
+    public void OpenCharaDetail(CharaData _charaData, BattleCompute.BuffStatus _buffStatus, Skill skill, Skill sskill)
     {
         dataPageBattleCharaDetail.battleCharaDetail.SetCharaData(_charaData, _buffStatus, skill, sskill);
 

@@ -660,6 +660,16 @@ public class GameConfig
 	};
 
 	/// <summary>
+	/// ミッションの種別 (ExternalData.stageTypeIndex の値).
+	/// </summary>
+	public enum MissionType
+	{
+		Story	= (int)StageCategory.Story,
+		Event	= (int)StageCategory.Event,
+		Hard	= (int)StageCategory.Hard
+	};
+
+	/// <summary>
 	/// バナータイプ	
 	/// </summary>
 	public enum BannerType

@@ -121,7 +121,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 		
 		foreach( var l_row in getOpenMissionCampaignListData.Values )
 		{
-			if ( l_row.missionList.Containts( _mission_id.ToString() ) )
+			if ( l_row.missionList.Contains( _mission_id.ToString() ) )
 				l_out.Add( (GameConfig.MissionCampaignType)l_row.campaignType , l_row.correction );
 		}
 		return l_out;

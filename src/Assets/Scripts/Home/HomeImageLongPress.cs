@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnitScript;
 
 public class HomeImageLongPress : LongPressBase {
 

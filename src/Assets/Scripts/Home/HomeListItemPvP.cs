@@ -1,4 +1,5 @@
 using UnityEngine;
+using Net;
 
 public class HomeListItemPvP : HomeListItem {
 

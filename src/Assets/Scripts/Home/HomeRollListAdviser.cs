@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using UnitScript;
 
 public class HomeRollListAdviser : RollListAdviser {
 	public float defaultHeight	{ get; private set; }

@@ -532,7 +532,7 @@ public class MapManager
 
 	public MapObjSort GetBossMapObjSort( BossBase.Camp camp ) {
 		MapObjSort result = null ;
-		var layer = ( camp == BossBase.Camp.Player ) ? MapObj.Layer.PlayerBoss : MapObj.Layer.EnemyBoss ;
+		var layer = ( camp == BossBase.Camp.Friend ) ? MapObj.Layer.FriendBoss : MapObj.Layer.FoeBoss ;
 		foreach( var sort in mapObjSorts ) {
 			if( sort.layer == layer ) {
 				result = sort ;
@@ -657,8 +657,8 @@ public class MapRoot : MonoBehaviour {}
 internal static class ChipExt {
 	public static bool IsMovableChip( this Map.Chip chip ) {
 		switch( chip ) {
-			case Map.Chip.None   : return false ;
-			case Map.Chip.Normal : return true ;
+			case Map.Chip.Wall   : return false ;
+			case Map.Chip.Floor  : return true ;
 			default              : return true  ;
 		}
 	}

@@ -650,6 +650,10 @@ public partial class ExternalData : SingleObject<ExternalData>
         public string error = string.Empty;
         public List<ulong> getList = new List<ulong>();
 
+        public GetAllPresentBoxData() : this(false, new List<ulong>(), string.Empty, string.Empty)
+        {
+        }
+
         public GetAllPresentBoxData(bool _isReceive, List<ulong> _getList, string _message, string _error)
         {
             isReceive = _isReceive;

@@ -11,6 +11,7 @@ public class InputManager : MonoBehaviour
 		Hold,
 		Move,
 		End,
+		Out = None,	// タッチしていない (None と同じ)
 	}
 	private TouchAction action;
 	private int touchCount;

@@ -71,6 +71,18 @@ namespace ExitGames.Client.MultiplayCode
 			Symbol04,
 		}
 
+		// キック要求のイベントコード
+		public enum ExEvent : byte
+		{
+			EventKick = (byte)MultiPlayEventCode.RequestLeave,
+		}
+
+		// キック要求のパラメータキー
+		public enum ExStatus : byte
+		{
+			TargetPlayerID = (byte)MultiPlayEventKey.TargetID,
+		}
+
         
 		public class SyncKeyString
 		{

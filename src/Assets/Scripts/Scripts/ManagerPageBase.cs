@@ -140,9 +140,9 @@ public class ManagerPageBase : ManagerCameraSetting
 
 	protected TransitMode CheckStartTransitMode(TransitMode _defaultMode, TransitParam _param)
 	{
-		if (_param == null || _param.to <= TransitMode.UnitSelect_Top)
+		if (_param == null || _param.to <= (uint)TransitMode.UnitSelect_Top)
 			return _defaultMode;
-		return _param.to;
+		return (TransitMode)_param.to;
 	}
 
 	protected delegate bool StackPreviousTransitModeCallback(TransitMode transitMode, TransitMode previousTransitMode);

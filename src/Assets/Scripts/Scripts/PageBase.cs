@@ -95,7 +95,7 @@ public abstract class PageBase
 
 	public virtual void Start()	// 遷移開始時
 	{
-		switch (mpb.sm.nowScene.to)
+		switch ((TransitMode)mpb.sm.nowScene.to)
 		{
 			case TransitMode.SystemText_Top:
 			case TransitMode.SystemText_Header:
@@ -110,7 +110,7 @@ public abstract class PageBase
 				}
 		}
 
-		switch (mpb.ed.transitParam.to)
+		switch ((TransitMode)mpb.ed.transitParam.to)
 		{
 			case TransitMode.SystemText_Top:
 			case TransitMode.SystemText_Header:

@@ -18,6 +18,12 @@ public class Pages
 		pages.Add(page);
 	}
 
+	public T AddPage<T>(T page) where T : PageBase
+	{
+		AddPage((PageBase)page);
+		return page;
+	}
+
 	public void StartAllPages(TransitMode transitMode)
 	{
 		if (pages == null)

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Net;
 
 public class PurchasePageManager : ManagerPageBase
 {
@@ -423,7 +424,7 @@ public class PurchasePageManager : ManagerPageBase
 							cm.ConnectClose();
 							pageJewellPurchase.jewellPurchaseList.Initialize(mpb.nm.storeProductList);
 						});
-						pageJewellPurchase.jewellPurchaseList.SetActiveScrollBar(isOn: true);
+						pageJewellPurchase.jewellPurchaseList.SetActiveScrollBar(true);
 						pageJewellPurchase.jewellPurchaseList.ResetScrollPosition();
 					}
 				}
@@ -513,7 +514,7 @@ public class PurchasePageManager : ManagerPageBase
 					});
 				}
 			});
-			pageJewellPurchaseBattle.jewellPurchaseList.SetActiveScrollBar(isOn: true);
+			pageJewellPurchaseBattle.jewellPurchaseList.SetActiveScrollBar(true);
 			pageJewellPurchaseBattle.jewellPurchaseList.ResetScrollPosition();
 		}
 

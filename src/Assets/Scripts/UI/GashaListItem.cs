@@ -1,6 +1,4 @@
 using UnityEngine;
-using DataModel;
-using Objects;
 using Net;
 
 public class GashaListItem : LanguageUtil

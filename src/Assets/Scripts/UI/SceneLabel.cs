@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using DataModel;
-using Objects;
 
 public class SceneLabelContents : LanguageUtil 
 {

@@ -2,11 +2,8 @@ using UnityEngine;
 using CYSAREX;
 using TS.Database;
 using System;
-using sw.kvs;
 using System.Collections.Generic;
-using Unit;
 using Filter;
-using RestUnit;
 
 public class SortPanel : MonoBehaviour
 {

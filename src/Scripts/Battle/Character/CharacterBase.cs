@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using Field;
 
 using AIPattern;
 
@@ -22,7 +21,8 @@ public abstract class CharacterBase : MonoBehaviour, AIPattern.IAIPatternChara
     {
         Attack,
         Skill,
-        Secret
+        Secret,
+        Normal = Attack,    // 通常攻撃 (Attack と同じ)
     }
 
     /// <summary>
@@ -356,7 +356,7 @@ public abstract class CharacterBase : MonoBehaviour, AIPattern.IAIPatternChara
     /// <summary>
     /// ドロップジェムかどうか
     /// </summary>
-    public bool isDropGem { get { return dropGemRarity == DropGem.Rarity.NONE ? false : true; } }
+    public bool isDropGem { get { return dropGemRarity == DropGem.Rarity.None ? false : true; } }
 
     /// <summary>
     /// バトルモードを設定

@@ -5,7 +5,6 @@ using System.Security.Cryptography;
 
 using System.Xml.Serialization;
 
-using Parameters;
 using Net;
 
 /// <summary>
@@ -1458,6 +1457,7 @@ public partial class ExternalData : SingleObject <ExternalData>
 		public System.DateTime ed_date;
 	}
 
+#if false // duplicate of ExternalData.MissionCampaignData: the fuller copy (with its constructor) is in Assets/Scripts/Model/ExternalData.cs
 	/// <summary>
 	/// ミッション情報
 	/// </summary>
@@ -1465,4 +1465,5 @@ public partial class ExternalData : SingleObject <ExternalData>
 	{
 		public string[] missionList;
 	}
+#endif
 }

@@ -297,7 +297,7 @@ public class LocationPageManager : ManagerPageBase
 
 			_dataPageLocationTop.mask.enabled = false;
 			_dataPageLocationTop.maskSprite.alpha = 0f;
-			switch (mpb.ed.transitParam.to)
+			switch ((TransitMode)mpb.ed.transitParam.to)
 			{
 				case TransitMode.Location_Top_mission_Host_Setting:
 				case TransitMode.Location_Top_mission_Guest_Setting:
@@ -334,7 +334,7 @@ public class LocationPageManager : ManagerPageBase
 			int teamNo = mpb.ed.getCurrentMissionTeamNo - 1;
 			_dataPageLocationTop.rollListAdviser.Initialize(teamNo);
 
-			switch (mpb.ed.transitParam.to)
+			switch ((TransitMode)mpb.ed.transitParam.to)
 			{
 				case TransitMode.Location_Top_mission_Solo_Setting:
 					SetMissionStartButtonActive(true);
@@ -357,7 +357,7 @@ public class LocationPageManager : ManagerPageBase
 			if (isTweensOnChanged && !isTweensOn())
 			{
 			}
-			switch (mpb.ed.transitParam.to)
+			switch ((TransitMode)mpb.ed.transitParam.to)
 			{
 				case TransitMode.Location_Top_mission_Host_Setting:
 					{
@@ -423,7 +423,7 @@ public class LocationPageManager : ManagerPageBase
 			mpb.ed.tabItemTypeLocation = ExternalData.TabItemTypeLocation.Parameter;
 			lpm.SetTabsState();
 			_dataPageLocationTop.rollListAdviser.panel.enabled = false;
-			switch (mpb.ed.transitParam.to)
+			switch ((TransitMode)mpb.ed.transitParam.to)
 			{
 				case TransitMode.Location_Top:
 					{
@@ -547,7 +547,7 @@ public class LocationPageManager : ManagerPageBase
 			_dataPageLocationTop.SubMissionButton.SetActive(_isStageInfo);
 			if (_isStageInfo == false) { return; }
 
-			if (mpb.ed.transitParam.to == TransitMode.Location_Top_mission_Guest_standby)
+			if (mpb.ed.transitParam.to == (uint)TransitMode.Location_Top_mission_Guest_standby)
 			{
 				MultiplayCode.MultiplayManager.RoomInfoData data = new MultiplayCode.MultiplayManager.RoomInfoData();
 				MultiplayCode.MultiplayManager.GetRoomInfoDataFromName(SingleObject<MultiplayCode.MultiplayManager>.instance.CurrentRoom.Name, data);
@@ -1590,7 +1590,7 @@ public class LocationPageManager : ManagerPageBase
 	{
 		for (var i = 0; i < locationDecks.Count; ++i)
 		{
-			switch (ed.transitParam.to)
+			switch ((TransitMode)ed.transitParam.to)
 			{
 				case TransitMode.Location_Top:
 				case TransitMode.Location_Top_mission_Host_Setting:
@@ -1615,7 +1615,7 @@ public class LocationPageManager : ManagerPageBase
 	{
 		for (var i = 0; i < locationDecks.Count; ++i)
 		{
-			switch (ed.transitParam.to)
+			switch ((TransitMode)ed.transitParam.to)
 			{
 				case TransitMode.Location_Top:
 				case TransitMode.Location_Top_mission_Host_Setting:

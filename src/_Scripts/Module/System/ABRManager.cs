@@ -3,7 +3,6 @@ using System.IO;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Model;
 using UserCaching;
 
 namespace AssetBundleResource
@@ -468,7 +467,7 @@ namespace AssetBundleResource
         }
 
         // 背景データの取得
-        public IEnumerator LoadMapBgInfo(uint mapBgId, Action<MapBgInfo> succeeded, Action<string> failed)
+        public IEnumerator LoadMapBgInfo(uint mapBgId, Action<MapBgInfo> succeeded, Action<string> failed = null)
         {
             string assetPath = MapBgInfo.GetPackingBinPath();
             string assetName = MapBgInfo.GetPackingBinName();

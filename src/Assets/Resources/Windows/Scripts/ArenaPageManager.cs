@@ -211,7 +211,7 @@ public partial class ArenaPageManager : ManagerPageBase
 
 			if (isOnChanged && isOn)
 			{
-				mpb.um.CheckJewellPurchaseDialog(CommonManager.CommonDialogType.PvPRecoveryConfirm);				
+				mpb.um.CheckJewellPurchaseDialog(CommonManager.CommonDialogType.PvPRecoveryConfirm, null);				
 			}
 		}
 		public override bool isOnTransitMode(TransitMode transitMode) { return (TransitMode.Arena_ConfirmRecoverArenaPointJewelError == transitMode); }

@@ -1339,7 +1339,7 @@ public class ResourceManager : SingleObject<ResourceManager>
         foreach (string path in this.stageBannerStoryPaths)
         {
             string fileName = Path.GetFileName(path);
-            yield return StartCoroutine(ABRManager.instance.LoadObfuscatedTextureCoroutine(path, fileName, isCacheAsset: true, isInstantiateMaterial: true, action: asset =>
+            yield return StartCoroutine(ABRManager.instance.LoadObfuscatedTextureCoroutine(path, fileName, true, true, asset =>
                 {
                     this.LoadStageBannerStoryTextrue(asset);
                     count++;
@@ -1594,6 +1594,59 @@ public class ResourceManager : SingleObject<ResourceManager>
         trans.localPosition = _position;
         trans.localScale = _scale;
         return cloneObject.GetComponent<T>();
+    }
+
+    static public T CreateObject<T>(GameObject _cloneTarget, Transform _parent, UnityEngine.Vector3 _position)
+    {
+        return CreateObject<T>(_cloneTarget, _parent, _position, UnityEngine.Vector3.one);
+    }
+
+    static public T CreateObject<T>(GameObject _cloneTarget)
+    {
+        return CreateObject<T>(_cloneTarget, null);
+    }
+
+    static public T CreateObject<T>(string _prefabResoucePath)
+    {
+        return CreateObject<T>(_prefabResoucePath, null);
+    }
+
+    /// <summary>
+    /// アセットバンドルからアセットを読み込んでキャッシュする (GetAsset で取り出す)
+    /// </summary>
+    public IEnumerator Load(string _directoryPath, string _filePath)
+    {
+        string key = GetAssetCacheKey(_directoryPath, _filePath);
+        if (this.downLoadResourceCaches.ContainsKey(key))
+        {
+            yield break;
+        }
+        yield return StartCoroutine(ABRManager.instance.LoadAssetBundleCoroutine(_directoryPath, _filePath, true, false,
+            (UnityEngine.Object asset) =>
+            {
+                if (asset != null)
+                {
+                    AddDownLoadResourceCache(key, asset);
+                }
+            }));
+    }
+
+    /// <summary>
+    /// Load で読み込んだアセットを取得する (無ければ null)
+    /// </summary>
+    public UnityEngine.Object GetAsset(string _directoryPath, string _filePath)
+    {
+        UnityEngine.Object asset;
+        if (this.downLoadResourceCaches.TryGetValue(GetAssetCacheKey(_directoryPath, _filePath), out asset))
+        {
+            return asset;
+        }
+        return null;
+    }
+
+    private static string GetAssetCacheKey(string _directoryPath, string _filePath)
+    {
+        return (_directoryPath + "/" + _filePath).ToLower();
     }
 
     #endregion

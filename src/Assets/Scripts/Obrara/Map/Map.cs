@@ -561,7 +561,7 @@ public class Map : MonoBehaviour {
         }
         //---------------------------------------------------------------------------
         attackerSet.Clear();
-        if (callerType == MapLoader.CallerType.Field) {
+        if (callerType == MapLoader.CallerType.Battle) {
             if (enemySetData != null) {
                 foreach (var w in enemySetData.enemySet) {
                     attackerSet.Add(w.Clone());

@@ -79,12 +79,12 @@ public class LoadingRollListAdviser : RollListAdviser
         string tempTitleStr = GameConfig.downLoadTipsTitleList.Count > _targetIndex ?
             GameConfig.downLoadTipsTitleList[_targetIndex] : string.Empty;
 
-        title.text = GameDatabase.GetLanguageData(tempTitleStr);
+        title.text = ed.GetLanguageData(tempTitleStr);
 
         string tempTextStr = GameConfig.downLoadTipsTextList.Count > _targetIndex ?
             GameConfig.downLoadTipsTextList[_targetIndex] : string.Empty;
 
-        text.text = GameDatabase.GetLanguageData(tempTextStr);
+        text.text = ed.GetLanguageData(tempTextStr);
     }
 
     public void Update()

@@ -27,8 +27,8 @@ public class LoginBonusRollListAdviser : RollListAdviser
         base.Awake();
 
         defaultWidth = scrollView.localPosition.x;
-        rate = GameDatabase.getPvPTeamCount / itemSize;
-        max = GameDatabase.getPvPTeamCount;
+        rate = ed.getPvPTeamCount / itemSize;
+        max = ed.getPvPTeamCount;
     }
     private void OnEnable()
     {

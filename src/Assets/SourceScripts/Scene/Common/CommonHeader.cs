@@ -271,7 +271,7 @@ public class CommonHeader : LongPressBase
 		SingleObject<AudioManager>.instance.SE_UI_play(AudioManager.SE_Type.SE_SELECT, SingleObject<ExternalData>.instance.getSEVolume);
 		if (sm.nowScene != null)
 		{
-			switch (sm.nowScene.to)
+			switch ((TransitMode)sm.nowScene.to)
 			{
 			default:
 				sm.DisconnectMultiPlay();

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using P31RestKit;
-using Net = GameWebAPI;
 using ExitGames.Client.Photon;
 
 public class InfiniteScrollStageList : InfiniteScrollBase

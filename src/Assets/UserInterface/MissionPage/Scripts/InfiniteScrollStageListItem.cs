@@ -1,5 +1,4 @@
 using UnityEngine;
-using Net = GameWebAPI;
 
 public class InfiniteScrollStageListItem : InfiniteScrollItemBase
 {
@@ -62,7 +61,7 @@ public class InfiniteScrollStageListItem : InfiniteScrollItemBase
     {
         SingleObject<AudioManager>.instance.SE_UI_play(AudioManager.SE_Type.SE_SELECT, SingleObject<ExternalData>.instance.getSEVolume, false);
 
-        if (scrollList.mpb.missionPageManager.missionLevel == GameConfig.MissionLevel.Normal)
+        if (scrollList.mpb.missionPageManager.missionLevel == MissionPageManager.MissionLevel.Normal)
         {
             um.OnClickSelectStoryStage(this, () => { scrollList.mpb.sm.TransitTo(TransitMode.Mission_Story_Mission_Normal, false); });
         }
@@ -76,7 +75,7 @@ public class InfiniteScrollStageListItem : InfiniteScrollItemBase
     {
         SingleObject<AudioManager>.instance.SE_UI_play(AudioManager.SE_Type.SE_SELECT, SingleObject<ExternalData>.instance.getSEVolume, false);
 
-        if (scrollList.mpb.missionPageManager.missionLevel == GameConfig.MissionLevel.Normal)
+        if (scrollList.mpb.missionPageManager.missionLevel == MissionPageManager.MissionLevel.Normal)
         {
             um.OnClickSelectStoryStage(this, () => { scrollList.mpb.sm.TransitTo(TransitMode.Mission_Story_Mission_Normal, false); });
         }

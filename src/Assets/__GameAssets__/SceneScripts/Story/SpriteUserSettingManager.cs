@@ -13,6 +13,7 @@ public static class SpriteUserSettingManager
 		Common	= 0,
 		Hit,
 		Slash,
+		Attack,	// 攻撃者のスクリプトのヒット演出 (ComHitType) を使う.
 
 		Max
 	};

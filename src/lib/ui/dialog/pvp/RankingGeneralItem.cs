@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Irina;
 
 public class RankingGeneralItem :LanguageUtil
 {
@@ -81,7 +80,7 @@ public class RankingGeneralItem :LanguageUtil
 	public void OnClickOpponentTeamConfimationButton ()
     {
 		apm.OpenOpponentTeamConfimation(this.teamCharas);
-		if(ed.transitParam.to == TransitMode.Arena_Record){
+		if(ed.transitParam.to == (uint)TransitMode.Arena_Record){
 			sm.TransitTo (TransitMode.Arena_RecordOpponentTeamConfirm);
 		}else{
 			sm.TransitTo (TransitMode.Arena_OpponentTeamConfirm);

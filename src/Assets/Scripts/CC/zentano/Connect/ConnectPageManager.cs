@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using ExitGames.Client.MultiplayCode;
+using Net;
 
 public class ConnectPageManager : ManagerPageBase
 {

@@ -263,7 +263,7 @@ public class BannerDownloader : SingleObject<BannerDownloader>
 	/// ダウンロードを再開します.
 	/// </summary>
 	/// <param name="time">Time.</param>
-	public void RetryDownload(float time)
+	public void RetryDownload(float time = 0f)
 	{
 		if (phase == Phase.Pause)
 		{

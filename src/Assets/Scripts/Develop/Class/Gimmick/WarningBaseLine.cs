@@ -29,7 +29,7 @@ public class WarningBaseLine : MonoBehaviour
     public void Update()
     {
         if (GameManager.instance != null
-            && GameManager.instance.GetTurnPhase != GameManager.TurnPhase.SKILL_READY)
+            && GameManager.instance.GetTurnPhase != GameManager.TurnPhase.Touch)
         {
             if ((time -= Time.deltaTime) < 0.0f)
             {

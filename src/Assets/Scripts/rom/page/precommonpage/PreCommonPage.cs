@@ -1,6 +1,7 @@
 using System.Collections;
 
 using UnityEngine;
+using Net;
 
 public class PreCommonPageManager : ManagerPageBase
 {

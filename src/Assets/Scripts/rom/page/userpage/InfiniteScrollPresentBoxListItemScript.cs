@@ -1,6 +1,7 @@
 using UnityEngine;
 
 using System.Collections.Generic;
+using Net;
 
 /// <summary>プレゼントボックスアイテム</summary>
 public class InfiniteScrollPresentBoxListItem : InfiniteScrollItemBase {

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Net;
 
 /// <summary>
 /// ユニット詳細シーンのページ遷移マネージャークラスです.
@@ -780,7 +781,7 @@ public class UnitDetailPageManager : ManagerPageBase
             {
                 currentMaxExp = baseUnit.GetExp(baseLevel + current);
 
-                ExpSync = unitExp.ExpStartSync((int)currentExp, currentMaxExp, currentMaxExp);
+                ExpSync = unitExp.ExpStartSync((int)currentExp, currentMaxExp, currentMaxExp, null);
                 while (ExpSync.MoveNext())
                 {
                     if (skip)
@@ -823,7 +824,7 @@ public class UnitDetailPageManager : ManagerPageBase
                 }
                 else
                 {
-                    ExpSync = unitExp.ExpStartSync((int)currentExp, (int)newChara.chara_exp, currentMaxExp);
+                    ExpSync = unitExp.ExpStartSync((int)currentExp, (int)newChara.chara_exp, currentMaxExp, null);
                     while (ExpSync.MoveNext())
                     {
                         if (skip)

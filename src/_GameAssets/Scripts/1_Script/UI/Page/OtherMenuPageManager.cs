@@ -1,10 +1,8 @@
 using System;
 using UnityEngine;
-using IxriNia;
 using System.Collections;
 using System.Collections.Generic;
 using Net;
-using ServerErrorCode;
 using ExitGames.Client.MultiplayCode;
 public class OtherMenuPageManager : ManagerPageBase
 {

@@ -70,6 +70,10 @@ public class BattleTutorialManager : SingleObject<BattleTutorialManager> {
 		FieldSkill = (1 << 5),
 		FieldAttr  = (1 << 6),
 		ChakraMax  = (1 << 7),
+		Meter      = (1 << 8),
+		BuddyInfo  = (1 << 9),
+		BuddyUse   = (1 << 10),
+		AllStop    = Stop,	// 全部止める (^ で許可する操作を足す)
 		FieldAttack= (FieldTouch|Attack),
 		Free = (FieldTouch|CharaView|BuddyChange|SkillChange|Attack),
 	}

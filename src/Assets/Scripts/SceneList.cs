@@ -1,0 +1,37 @@
+/// <summary>
+/// シーンの一覧. 名前がそのままシーンファイルの名前 (SceneManager.LoadScene に渡す名前).
+/// Back は「一つ前のシーンへ戻る」遷移に使う.
+/// </summary>
+public enum SceneList {
+	Back = 0,
+	SceneLauncher,
+	SceneBoot,
+	SceneTitle,
+	SceneHome,
+	SceneUnit,
+	SceneUnitDetail,
+	SceneUnitMenu,
+	SceneAlbum,
+	SceneMix,
+	SceneEvolve,
+	SceneGacha,
+	SceneGachaResult,
+	SceneGashaView,
+	SceneMission,
+	SceneLocation,
+	SceneBattleLoader,
+	SceneBattle,
+	SceneBattleResult,
+	SceneArena,
+	SceneFriend,
+	SceneFriendMenu,
+	SceneShop,
+	SceneMailBox,
+	ScenePresentBox,
+	SceneOtherMenu,
+	SceneNotes,
+	SceneDownLoader,
+	SceneConnect,
+	SceneStoryPlayer,
+	SceneDebugAPI,
+}

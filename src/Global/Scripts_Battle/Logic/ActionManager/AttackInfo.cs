@@ -1,0 +1,123 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace GameBattle
+{
+    /// <summary>
+    /// 攻撃の行動
+    /// 選んだ位置へ移動し、探索範囲の相手にダメージを計算してから攻撃モーションを出し、終わったら結果を反映する
+    /// </summary>
+    public class AttackInfo : ActionManager.ActionInfo
+    {
+        public enum AttackPhase : int
+        {
+            Move,
+            Attack,
+            Result,
+            End
+        }
+
+        /// <summary>移動先</summary>
+        public Vector2 selectPos;
+        /// <summary>探索範囲の中心</summary>
+        public Vector2 searchPos;
+        /// <summary>探索範囲の向き</summary>
+        public float searchRot;
+        /// <summary>攻撃対象になりうるキャラ</summary>
+        public IEnumerable<CharacterUnit> targetDeck;
+        /// <summary>攻撃のパラメータ (範囲・計算)</summary>
+        public CharacterUnit.AttackParamInfo paramInfo;
+
+        private AttackPhase phase;
+        private CharacterUnit.MoveUnitData move;
+        private ResultUpdate resultUpdater;
+        private List<CharacterUnit> targets = new List<CharacterUnit>();
+
+        /// <summary>
+        /// 攻撃モーション (スキル・奥義は上書きする)
+        /// </summary>
+        protected virtual void PlayMotion()
+        {
+            this.unit.AnimAttack();
+        }
+
+        /// <summary>
+        /// 攻撃を始める時の処理 (スキル・奥義は上書きする)
+        /// </summary>
+        protected virtual void OnAttackStart()
+        {
+        }
+
+        protected override bool Start()
+        {
+            if (this.paramInfo == null)
+            {
+                return false;
+            }
+            this.phase = AttackPhase.Move;
+            this.move = new CharacterUnit.MoveUnitData(this.unit, this.unit.viewPosition, this.selectPos, false, null);
+            this.unit.mapPosition = this.selectPos;
+            return true;
+        }
+
+        protected override void Update()
+        {
+            switch (this.phase)
+            {
+                case AttackPhase.Move:
+                    if (this.move != null && !this.move.Update())
+                    {
+                        return;
+                    }
+                    this.move = null;
+                    BeginAttack();
+                    this.phase = AttackPhase.Attack;
+                    break;
+
+                case AttackPhase.Attack:
+                    if (this.unit.isPlay())
+                    {
+                        return;
+                    }
+                    EndBlindScreen();
+                    this.paramInfo.compute.ComputeCommit();
+                    this.resultUpdater = new ResultUpdate(this.targets);
+                    this.phase = AttackPhase.Result;
+                    break;
+
+                case AttackPhase.Result:
+                    if (this.resultUpdater != null && !this.resultUpdater.Update())
+                    {
+                        return;
+                    }
+                    this.resultUpdater = null;
+                    this.phase = AttackPhase.End;
+                    SetEnd();
+                    break;
+
+                case AttackPhase.End:
+                    SetEnd();
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// 範囲内の相手を決めてダメージを計算し、攻撃モーションを出す
+        /// </summary>
+        private void BeginAttack()
+        {
+            IEnumerable<CharacterUnit> deck = this.targetDeck ?? new List<CharacterUnit>();
+            this.targets = GameUtility.SearchUnit_Custom(this.paramInfo.circle, this.searchPos, this.searchRot, deck);
+            this.targets.RemoveAll(target => !target || !target.isAlive);
+
+            this.paramInfo.compute.DamageComputes(this.targets);
+            this.unit.SetUserSetting_Targets(this.targets.ToArray());
+
+            OnAttackStart();
+            StartSkillLabel();
+            StartCutIn();
+            BeginBlindScreen();
+            PlayMotion();
+        }
+    }
+}
