@@ -527,7 +527,7 @@ public partial class NetworkManager : SingleObject<NetworkManager>
 		public Dictionary<string, CharaBookData> u_chara_book;
 		public Dictionary<string, CharaTeamMissionData> u_chara_team_mission;
 		public Dictionary<string, CharaTeamPvPData> u_chara_team_pvp;
-		public Dictionary<string, MissionData> u_mission;
+		public Dictionary<string, Net.MissionData> u_mission;
 		public Dictionary<string, Dictionary<string, MissionSubData>> u_mission_sub;
 		public Dictionary<string, PlayerPvPData> u_pvp;
 	}
@@ -897,8 +897,8 @@ public partial class NetworkManager : SingleObject<NetworkManager>
 	// /debug/modMission
 	public class ModMissionRequestBodyData : CommonRequestBodyData
 	{
-		public Dictionary<string, MissionData> add_mod_mission_list;
-		public ModMissionRequestBodyData(NetworkManager _nm, Dictionary<string, MissionData> _add_mod_mission_list) {
+		public Dictionary<string, Net.MissionData> add_mod_mission_list;
+		public ModMissionRequestBodyData(NetworkManager _nm, Dictionary<string, Net.MissionData> _add_mod_mission_list) {
 			SetCommonRequestBodyData(_nm);
 			add_mod_mission_list = _add_mod_mission_list;
 		}

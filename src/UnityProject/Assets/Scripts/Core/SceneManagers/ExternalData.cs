@@ -1030,7 +1030,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 
         if (userInfo != null && userInfo.playerData != null && userInfo.playerData.u_mission != null)
         {
-            MissionData clearData = new MissionData();
+            Net.MissionData clearData = new Net.MissionData();
             clearData.mission_id = _mission_id;
             clearData.clear_flag = _clear_flag;
             if (userInfo.playerData.u_mission.ContainsKey(_mission_id.ToString()))
@@ -1065,7 +1065,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 
         if (userInfo != null && userInfo.playerData != null && userInfo.playerData.u_mission != null)
         {
-            MissionData clearData = new MissionData();
+            Net.MissionData clearData = new Net.MissionData();
             clearData.mission_id = _mission_id;
             clearData.clear_flag = _clear_flag;
             if (userInfo.playerData.u_mission.ContainsKey(_mission_id.ToString()))
@@ -1095,7 +1095,7 @@ public partial class ExternalData : SingleObject<ExternalData>
         }
     }
 
-    public Dictionary<string, MissionData> getPlayerMissionClearData
+    public Dictionary<string, Net.MissionData> getPlayerMissionClearData
     {
         get
         {
@@ -1168,9 +1168,9 @@ public partial class ExternalData : SingleObject<ExternalData>
         return result;
     }
 
-    public void SetMissionClearData(Dictionary<string, MissionData> _u_mission_data, Dictionary<string, Dictionary<string, MissionSubData>> _u_mission_sub)
+    public void SetMissionClearData(Dictionary<string, Net.MissionData> _u_mission_data, Dictionary<string, Dictionary<string, MissionSubData>> _u_mission_sub)
     {
-        foreach (KeyValuePair<string, MissionData> data in _u_mission_data)
+        foreach (KeyValuePair<string, Net.MissionData> data in _u_mission_data)
         {
             if (playerMissions.ContainsKey(data.Value.mission_id))
             {
