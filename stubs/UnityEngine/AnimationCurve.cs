@@ -26,7 +26,7 @@ namespace UnityEngine
 	[Serializable]
 	public class AnimationCurve
 	{
-		List<Keyframe> keyList = new List<Keyframe>();
+		[SerializeField] List<Keyframe> keyList = new List<Keyframe>();
 
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 

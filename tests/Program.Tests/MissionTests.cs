@@ -1,0 +1,649 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+public class MissionTests
+{
+	public MissionTests()
+	{
+		EngineLoop.Reset();
+		File.Delete(Path.Combine(Application.persistentDataPath, "userinfo0.json"));
+	}
+
+	/// <summary>A signed-in player with no missions, characters or teams yet.</summary>
+	static ExternalData NewPlayer()
+	{
+		ExternalData ed = SingleObject<ExternalData>.instance;
+		ed.userInfo.playerData = new NetworkManager.ResPlayer
+		{
+			group_id = 1,
+			u_mission = new Dictionary<string, Net.MissionData>(),
+			u_mission_sub = new Dictionary<string, Dictionary<string, Net.MissionSubData>>(),
+			u_chara = new Dictionary<string, Net.CharaData>(),
+			u_chara_team_mission = new Dictionary<string, Net.CharaTeamMissionData>(),
+			u_chara_team_pvp = new Dictionary<string, Net.CharaTeamPvPData>(),
+		};
+		return ed;
+	}
+
+	/// <summary>The start-up master data, as the startup.json answer leaves it.</summary>
+	static void SetStartUp(ExternalData ed, NetworkManager.ResStartUp startUp)
+	{
+		typeof(NetworkManager).GetProperty("startUpData").SetValue(ed.nm, startUp);
+	}
+
+	/// <summary>The game server on 127.0.0.1: answers each api path with the JSON given, encrypted as the server does, and keeps the requests' paths and decrypted bodies.</summary>
+	sealed class LocalServer : IDisposable
+	{
+		const string Key = "YOUR_KEY_16_CHAR", Iv = "YOUR_IV_16_CHARS";
+		readonly HttpListener listener = new HttpListener();
+		readonly Func<string, string> answer;
+		public readonly string url;
+		public readonly List<string> paths = new List<string>(), bodies = new List<string>();
+
+		public LocalServer(Func<string, string> answer)
+		{
+			this.answer = answer;
+			System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			url = "http://127.0.0.1:" + port + "/";
+			listener.Prefixes.Add(url);
+			listener.Start();
+			listener.BeginGetContext(Serve, null);
+		}
+
+		void Serve(IAsyncResult result)
+		{
+			HttpListenerContext context;
+			try { context = listener.EndGetContext(result); listener.BeginGetContext(Serve, null); }
+			catch (Exception) { return; }
+			string body = new StreamReader(context.Request.InputStream).ReadToEnd();
+			lock (paths)
+			{
+				paths.Add(context.Request.Url.AbsolutePath);
+				bodies.Add(GameStateXML.DecryptRJ128(body, Key, Iv).TrimEnd('\0'));
+			}
+			byte[] reply = Encoding.UTF8.GetBytes(GameStateXML.EncryptRJ128(answer(context.Request.Url.AbsolutePath), Key, Iv));
+			context.Response.ContentType = "application/json";
+			context.Response.OutputStream.Write(reply, 0, reply.Length);
+			context.Response.Close();
+		}
+
+		public void Dispose() { listener.Close(); }
+	}
+
+	/// <summary>The common pages that a network call opens (the connecting page) without their prefab.</summary>
+	static void CommonPages()
+	{
+		CommonManager cm = SingleObject<CommonManager>.instance;
+		cm.pageManager = new GameObject("CommonPageManager").AddComponent<CommonPageManager>();
+		cm.pageManager.pageConnecting = new CommonPageManager.CommonPageConnecting(cm.pageManager, null);
+		cm.pageManager.pageIn = new CommonPageManager.PageIn(cm.pageManager, null);
+		cm.pageManager.pageCustumDialogWindow = new CommonPageManager.PageCustumDialogWindow(cm.pageManager, null);
+		cm.pageManager.pageConfirmDialogWindow = new CommonPageManager.PageConfirmDialogWindow(cm.pageManager, null);
+	}
+
+	/// <summary>Runs frames (with a short real pause each, for the HTTP answer) until done.</summary>
+	static void RunUntil(Func<bool> done)
+	{
+		for (int i = 0; i < 2000 && !done(); i++) { EngineLoop.Step(); Thread.Sleep(5); }
+		Assert.True(done());
+	}
+
+	// Missions: stage progress, clears, campaigns, stage openings, stamina recovery
+
+	static StageData Stage(int id, params uint[] missions) { return new StageData { id = id, missionList = new List<uint>(missions) }; }
+
+	static StageList Stages(params StageData[] stages) { StageList list = new StageList(); list.stageList.AddRange(stages); return list; }
+
+	/// <summary>Story stages 1 (101, 102), 2 (201, 202), 3 (301); event stage 50 (5001, 5002); hard stages 90 (9001), 91 (9101).</summary>
+	static void SetStages(ExternalData ed, params uint[] cleared)
+	{
+		ed.stageInfo = new StageInfo();
+		ed.stageInfo.stages.Add(Stages(Stage(1, 101, 102), Stage(2, 201, 202), Stage(3, 301)));
+		ed.stageInfo.stages.Add(Stages(Stage(50, 5001, 5002)));
+		ed.stageInfo.stages.Add(Stages(Stage(90, 9001), Stage(91, 9101)));
+		Dictionary<string, Net.MissionData> missions = new Dictionary<string, Net.MissionData>();
+		foreach (uint id in cleared) missions.Add(id.ToString(), new Net.MissionData { mission_id = id, clear_flag = 1 });
+		ed.SetMissionClearData(missions, new Dictionary<string, Dictionary<string, Net.MissionSubData>>());
+	}
+
+	[Fact]
+	public void StageProgressOpensTheStoryUpToItsFirstUnclearedMission()
+	{
+		ExternalData ed = NewPlayer();
+		SetStages(ed, 101, 102, 201, 5001);
+		ed.ApplyAllStageData();
+
+		Assert.Equal(new[] { 1, 2 }, ed.progressStoryStages.Keys);
+		Assert.True(ed.progressStoryStages[1]);
+		Assert.False(ed.progressStoryStages[2]);
+		Assert.Equal(new Dictionary<int, bool> { { 101, true }, { 102, true } }, ed.progressStoryMissions[1]);
+		Assert.Equal(new Dictionary<int, bool> { { 201, true }, { 202, false } }, ed.progressStoryMissions[2]);
+		Assert.False(ed.progressStoryMissions.ContainsKey(3));
+		Assert.True(ed.userInfo.IsNewMission(202));
+
+		Assert.Equal(new Dictionary<int, bool> { { 90, false } }, ed.progressHardStages);
+		Assert.Equal(new Dictionary<int, bool> { { 9001, false } }, ed.progressHardMissions[90]);
+		Assert.False(ed.progressEventStages[50]);
+		Assert.Equal(new Dictionary<int, bool> { { 5001, true }, { 5002, false } }, ed.progressEventMissions[50]);
+		Assert.True(ed.IsOpenMission(GameConfig.StageCategory.Story, 2));
+		Assert.False(ed.IsOpenMission(GameConfig.StageCategory.Story, 3));
+	}
+
+	[Fact]
+	public void ClearingAMissionKeepsItsSubMissionsAndOpensTheNextStage()
+	{
+		ExternalData ed = NewPlayer();
+		SetStages(ed, 101, 102, 201);
+		ed.userInfo.selectMissionData.subMisisons.Add(new SubMissionData(3, "three", true));
+		ed.userInfo.selectMissionData.subMisisons.Add(new SubMissionData(4, "four", false));
+
+		ed.UpdateMissionProgress(202, 1, new List<uint> { 2 });
+		ed.ApplyAllStageData();
+
+		Assert.True(ed.IsMissionClear(202));
+		Assert.False(ed.IsMissionClear(301));
+		Assert.Equal(new List<uint> { 2, 3 }, ed.GetSubMissionClearData(202));
+		Assert.Equal(1, ed.userInfo.playerData.u_mission["202"].clear_flag);
+		Assert.Equal(new[] { "2", "3" }, ed.userInfo.playerData.u_mission_sub["202"].Keys);
+		Assert.True(ed.IsSubMissionClear(202, 3));
+		Assert.False(ed.IsSubMissionClear(202, 4));
+		Assert.True(ed.progressStoryStages[2]);
+		Assert.Equal(new Dictionary<int, bool> { { 301, false } }, ed.progressStoryMissions[3]);
+
+		ed.missionInfoList[202] = new MissionInfo { subMission = { new SubMissionInfo { id = 3, langSubMissionNameId = "sub_3" }, new SubMissionInfo { id = 4, langSubMissionNameId = "sub_4" } } };
+		List<SubMissionData> shown = ed.GetSubMissionProgress(202);
+		Assert.Equal(new uint[] { 3, 4, 0 }, shown.ConvertAll(m => m.id));
+		Assert.Equal(new[] { true, false, false }, shown.ConvertAll(m => m.clear));
+		Assert.Equal("NO DATA", shown[2].name);
+	}
+
+	static Net.MissionCampData Campaign(uint id, GameConfig.MissionCampaignType type, ushort correction, string missions, DateTime from, DateTime to)
+	{
+		return new Net.MissionCampData { mission_camp_id = id, mission_camp_type = (ushort)type, correction = correction, mission_stage_id_list = missions, op_date = from, ed_date = to };
+	}
+
+	[Fact]
+	public void MissionCampaignsApplyToTheirListedMissionsWhileOpen()
+	{
+		ExternalData ed = NewPlayer();
+		DateTime now = DateTime.Now;
+		ed.SetMissionCampaignListData(new Dictionary<string, Net.MissionCampData>
+		{
+			{ "1", Campaign(1, GameConfig.MissionCampaignType.StaminaHalfCampaign, 999, "101,1020", now.AddDays(-1), now.AddDays(1)) },
+			{ "2", Campaign(2, GameConfig.MissionCampaignType.ExpCampaign, 1500, "102", now.AddDays(-1), now.AddDays(1)) },
+			{ "3", Campaign(3, GameConfig.MissionCampaignType.DropCampaign, 2000, "101", now.AddDays(-2), now.AddHours(-1)) },
+		});
+
+		Assert.Equal(new Dictionary<GameConfig.MissionCampaignType, float> { { GameConfig.MissionCampaignType.StaminaHalfCampaign, 0.5f } }, ed.GetMissionCampaigns(101));
+		Assert.Equal(new Dictionary<GameConfig.MissionCampaignType, float> { { GameConfig.MissionCampaignType.ExpCampaign, 1500f } }, ed.GetMissionCampaigns(102));
+		Assert.Empty(ed.GetMissionCampaigns(10));
+	}
+
+	static Net.StageOpenData Opening(uint stage, string groups, string hours, DateTime to)
+	{
+		return new Net.StageOpenData { mission_stage_id = stage, group_ids = groups, weeks = "1111111", hours = hours, op_date = DateTime.Now.AddDays(-1), ed_date = to };
+	}
+
+	[Fact]
+	public void StageOpensOnlyForItsGroupWithinItsHoursAndDates()
+	{
+		ExternalData ed = NewPlayer();
+		string allDay = new string('1', 24);
+		DateTime later = DateTime.Now.AddDays(1);
+		NetworkManager.ResStartUp startUp = new NetworkManager.ResStartUp();
+		SetStartUp(ed, startUp);
+		startUp.m_mission_stage_open = new Dictionary<string, Net.StageOpenData>
+		{
+			{ "1", Opening(1, "10", allDay, later) },
+			{ "2", Opening(2, "01", allDay, later) },
+			{ "3", Opening(3, "11", allDay, DateTime.Now.AddMinutes(-1)) },
+			{ "4", Opening(4, "11", new string('0', 24), later) },
+		};
+
+		Assert.True(ed.IsOpenStage(1));
+		Assert.False(ed.IsOpenStage(2));
+		Assert.False(ed.IsOpenStage(3));
+		Assert.False(ed.IsOpenStage(4));
+		Assert.False(ed.IsOpenStage(5));
+
+		Net.StageOpenData guerrilla = Opening(6, "1", "000011100000000000000000", later);
+		Assert.True(ed.IsGuerrilla(guerrilla));
+		Assert.False(ed.IsGuerrilla(Opening(7, "1", allDay, later)));
+		Assert.Equal(new DateTime(2026, 3, 2, 7, 0, 0), ed.GetRemainGuerrilla(guerrilla, new DateTime(2026, 3, 2, 4, 30, 0)));
+	}
+
+	/// <summary>The mission scene's stamina recovery page opens its dialog; the player, holding that many jewels, presses yes.</summary>
+	static void RecoverStamina(MissionPageManager mission, uint jewels)
+	{
+		CommonPageManager cpm = SingleObject<CommonManager>.instance.pageManager;
+		SingleObject<ExternalData>.instance.userInfo.playerData.u_status = new Net.PlayerStatusData { stamina = 5, stone_free = jewels };
+		cpm.dataPageConfirmDialogWindow.yesCallback = null;
+		MissionPageManager.PageMissionStaminaRecovery page = new MissionPageManager.PageMissionStaminaRecovery(mission, null);
+		mission.transitMode = TransitMode.Mission_StaminaRecovery;
+		page.Update();
+		Assert.Equal(TransitMode.Common_CustumDialogWindow, cpm.transitMode);
+		cpm.OnClickCustumDialogYes();
+	}
+
+	[Fact]
+	public void StaminaRecoveryAsksTheServerOnlyWhenAJewelIsLeft()
+	{
+		ExternalData ed = NewPlayer();
+		CommonPages();
+		CommonPageManager cpm = SingleObject<CommonManager>.instance.pageManager;
+		MissionPageManager mission = new GameObject("mission").AddComponent<MissionPageManager>();
+		string answer = "{\"status_code\":200,\"u_status\":{\"stamina\":120,\"stone_free\":2}}";
+		using (LocalServer server = new LocalServer(path => answer))
+		{
+			ed.nm.syvalixURL = server.url;
+			RecoverStamina(mission, 0);
+			EngineLoop.Run(5);
+			Assert.Empty(server.paths);
+
+			RecoverStamina(mission, 3);
+			RunUntil(() => cpm.dataPageConfirmDialogWindow.yesCallback != null);
+			Assert.Equal(new[] { "/api/shop/stamina.json" }, server.paths);
+			Assert.Equal(120u, ed.userInfo.playerData.u_status.stamina);
+			Assert.Equal(2u, ed.getPlayerJewel);
+
+			answer = "{\"status_code\":" + (int)Net.StatusCode.FullStamina + "}";
+			RecoverStamina(mission, 3);
+			RunUntil(() => cpm.dataPageConfirmDialogWindow.yesCallback != null);
+			Assert.Equal(2, server.paths.Count);
+			Assert.Equal(5u, ed.userInfo.playerData.u_status.stamina);
+			Assert.Equal(3u, ed.getPlayerJewel);
+		}
+	}
+
+	[Fact]
+	public void StaminaRecoversAPointEachIntervalUpToTheRankMaximum()
+	{
+		ExternalData ed = NewPlayer();
+		ed.rankTable = new List<RankTableData> { new RankTableData { rank = 1, stamina = 10 } };
+		Net.PlayerStatusData status = new Net.PlayerStatusData { player_rank = 1, stamina = 5, stamina_recovery_time = 300, stamina_next_recovery_time = 0 };
+		ed.userInfo.playerData.u_status = status;
+		GameObject go = new GameObject("StaminaInfo");
+		go.SetActive(false);
+		CommonStaminaInfo header = go.AddComponent<CommonStaminaInfo>();
+		header.stamina = new GameObject("bar").AddComponent<UISprite>();
+		header.staminaParent = new GameObject("timer");
+		header.staminaDate = new GameObject("time").AddComponent<UILabel>();
+		header.staminaLabel = new GameObject("value").AddComponent<UILabel>();
+		go.SetActive(true);
+		EngineLoop.Run(31);
+		Assert.Equal(6u, ed.getStamina);
+		Assert.Equal("6/10", header.staminaLabel.text);
+		Assert.Contains(header.staminaDate.text, new[] { "05:00", "04:59" });
+		Assert.True(header.staminaParent.activeSelf);
+
+		status.stamina = 5;
+		Assert.InRange(ed.userInfo.UpdateStamina(TimeUtil.GetNowTime() - 1000), 199, 200);
+		Assert.Equal(8u, status.stamina);
+		Assert.Equal(0, ed.userInfo.UpdateStamina(TimeUtil.GetNowTime() - 100000));
+		Assert.Equal(10u, status.stamina);
+
+		status.stamina_over = 2;
+		EngineLoop.Run(31);
+		Assert.Equal("[FF4500FF]12[-]/10", header.staminaLabel.text);
+		Assert.False(header.staminaParent.activeSelf);
+		Assert.Equal(10u, status.stamina);
+	}
+
+	// Location: decks and the party list
+
+	[Fact]
+	public void LocationDecksTakeTheirKindFromTheTransitAndCentreTheCurrentTeam()
+	{
+		ExternalData ed = NewPlayer();
+		for (uint no = 1; no <= 3; no++)
+			ed.userInfo.playerData.u_chara_team_mission.Add(no.ToString(), new Net.CharaTeamMissionData
+				{ team_no = no, main_team_flag = (byte)(no == 2 ? 1 : 0), member1_chara_no = 21, member3_chara_no = 99, member5_chara_no = 22 });
+		ed.userInfo.playerData.u_chara.Add("21", new Net.CharaData { chara_no = 21, chara_id = 7, chara_level = 1 });
+		ed.userInfo.playerData.u_chara.Add("22", new Net.CharaData { chara_no = 22, chara_id = 8, chara_level = 1 });
+		ed.units[7] = new Unit { id = 7, cost = 12 };
+		ed.units[8] = new Unit { id = 8, cost = 5 };
+		ed.userInfo.friendData = new Net.FriendData { player_id = 3, chara_id = 9 };
+
+		List<Net.CharaData> team = ed.GetTeamCharaDatas(2, true);
+		Assert.Equal(new uint[] { 7, 0, 0, 0, 9, 8 }, team.ConvertAll(c => c.chara_id));
+		Assert.Equal(0u, ed.GetTeamCharaDatas(2, false)[4].chara_id);
+		Assert.Equal(17, ed.GetMissionTeamCost(2));
+		Assert.Equal(2, ed.getCurrentMissionTeamNo);
+		Assert.Equal("3", ed.GetMissionTeamName(9));
+
+		GameObject root = new GameObject("location");
+		root.SetActive(false);
+		LocationPageManager location = root.AddComponent<LocationPageManager>();
+		GameObject item = new GameObject("item");
+		item.SetActive(false);
+		item.AddComponent<LocationListItem>();
+		GameObject adviser = new GameObject("adviser");
+		adviser.SetActive(false);
+		LocationRollListAdviser rollList = adviser.AddComponent<LocationRollListAdviser>();
+		rollList.itemSize = 600f;
+		rollList.panel = new GameObject("panel").AddComponent<UIPanel>();
+		rollList.contents = new GameObject("contents").transform;
+		location.dataPageLocationTop.rollListAdviser = rollList;
+		location.dataPageLocationTop.locationListItemPrefab = item;
+		location.dataPageLocationTop.locationListContents = rollList.contents;
+		root.SetActive(true);
+		Assert.Equal(3, location.locationDecks.Count);
+		Assert.Equal(3, location.locationListItems.Count);
+
+		ed.transitParam.to = (uint)TransitMode.Location_Top_mission_Solo_Setting;
+		location.SetDeckMembers();
+		Assert.All(location.locationDecks, d => Assert.Equal(LocationDeck.DeckType.DeckMembersWithFriend, d.deckType));
+		Assert.Equal(600f, rollList.panel.clipOffset.x);
+		Assert.Equal(-600f, rollList.panel.transform.localPosition.x);
+		Assert.Equal(new[] { 0f, 600f, 1200f }, location.locationListItems.ConvertAll(i => i.transform.localPosition.x));
+		Assert.True(location.locationListItems.TrueForAll(i => i.gameObject.activeSelf));
+
+		ed.transitParam.to = (uint)TransitMode.Location_Top_ChangePosition_mission_Host_Setting;
+		location.SetDeckMembers();
+		Assert.All(location.locationDecks, d => Assert.Equal(LocationDeck.DeckType.MultiStandby, d.deckType));
+		location.SetDeckMemberSingle();
+		Assert.All(location.locationDecks, d => Assert.Equal(LocationDeck.DeckType.DeckMembersWithoutFriend, d.deckType));
+		Assert.Equal(new[] { 1, 2, 3 }, location.locationDecks.ConvertAll(d => d.teamNo));
+	}
+
+	// Story
+
+	static void StoryPrefabs()
+	{
+		Resources.RegisterPrefab("Prefabs/Story/StoryScreenTap", typeof(UISprite));
+		Resources.RegisterPrefab("Prefabs/Story/StoryLetterBox", letterBox =>
+		{
+			StoryDataLibrary library = letterBox.AddComponent<StoryDataLibrary>();
+			foreach (string part in new[] { "Top", "Bottom", "Skip" })
+			{
+				GameObject child = new GameObject(part);
+				child.AddComponent<StoryDataSprite>();
+				if (part == "Skip") child.AddComponent<UIButton>();
+				library.AddCild(child);
+			}
+		});
+	}
+
+	/// <summary>A story script: a line of text typed over its first second, a face that changes at 0.6 s, a wait for a touch at 0.5 s.</summary>
+	static StoryDataList StoryScript()
+	{
+		GameObject go = new GameObject("Story_1");
+		go.SetActive(false);
+		go.AddComponent<Animation>();
+		StoryDataList story = go.AddComponent<StoryDataList>();
+		story.id = 1;
+		story.title = "Story_1";
+		StoryDataLabel text = new GameObject("Text").AddComponent<StoryDataLabel>();
+		text.animeFlag = true;
+		text.textData = "Hello world";
+		story.AddCild(text.gameObject);
+		StoryDataSprite face = new GameObject("Face").AddComponent<StoryDataSprite>();
+		face.animeFlag = true;
+		face.spriteList.AddRange(new[] { "smile", "cry" });
+		story.AddCild(face.gameObject);
+		story.StoryDataCurveAdd("Text", typeof(StoryDataLabel), "textLen", new AnimationCurve(new Keyframe(0f, 0f, 1f, 1f), new Keyframe(1f, 1f, 1f, 1f)));
+		story.StoryDataCurveAdd("Face", typeof(StoryDataSprite), "atlasId",
+			new AnimationCurve(new Keyframe(0f, 0f, 0f, float.PositiveInfinity), new Keyframe(0.6f, 1f, float.PositiveInfinity, 0f)));
+		story.AnimationEventAdd("ProceedTouch", 0.5f);
+		return story;
+	}
+
+	static void Touch()
+	{
+		Input.SetMouse(new Vector3(10f, 10f), 0, true);
+		EngineLoop.Run(2);
+		Input.SetMouse(new Vector3(10f, 10f), 0, false);
+		EngineLoop.Step();
+	}
+
+	[Fact]
+	public void StoryTypesItsTextWaitsForATouchThenEnds()
+	{
+		StoryPrefabs();
+		StoryDataList script = StoryScript();
+		StoryDataList story = UnityEngine.Object.Instantiate(script);
+		story.gameObject.SetActive(true);
+		int ended = 0;
+		story.Play(() => ended++);
+		Assert.True(story.IsPlaying());
+		EngineLoop.Run(40);
+
+		StoryDataLabel text = story.transform.Find("Text").GetComponent<StoryDataLabel>();
+		StoryDataSprite face = story.transform.Find("Face").GetComponent<StoryDataSprite>();
+		float waitedAt = story.currentTime;
+		Assert.InRange(waitedAt, 30f, 33f);
+		Assert.Equal("Hello ", text.text);
+		Assert.Equal("smile", face.spriteName);
+		Assert.True(story.transform.Find("LetterBoxFront/StoryScreenTap(Clone)").gameObject.activeSelf);
+		Assert.Equal(0, ended);
+
+		Touch();
+		Assert.False(story.transform.Find("LetterBoxFront/StoryScreenTap(Clone)").gameObject.activeSelf);
+		EngineLoop.Run(5);
+		Assert.True(story.currentTime > waitedAt);
+		Assert.Equal("cry", face.spriteName);
+		EngineLoop.Run(20);
+		Assert.Equal(1, ended);
+		Assert.False(story.IsPlaying());
+	}
+
+	// Tutorial
+
+	/// <summary>The tutorial data file of a progress step, obfuscated as the game's asset holds it.</summary>
+	static TextAsset TutorialFile(int progress, string json)
+	{
+		string dir = Path.Combine(Environment.CurrentDirectory, "Resources", "MissionTests");
+		Directory.CreateDirectory(dir);
+		File.WriteAllBytes(Path.Combine(dir, "Tutorial_" + progress + ".bytes"), ObfuscatedText.Encode(json));
+		return Resources.Load<TextAsset>("MissionTests/Tutorial_" + progress);
+	}
+
+	[Fact]
+	public void TutorialStepsAdvanceByEventAndTouchUntilTheProgressMovesOn()
+	{
+		ExternalData ed = NewPlayer();
+		ed.userInfo.playerData.tutorial_id = 3;
+		ed.SetTutorialData(TutorialFile(3, "[{\"tutorialId\":1,\"category\":1},{\"tutorialId\":2,\"category\":2},{\"tutorialId\":3,\"category\":4}]"));
+		SceneManager sm = SingleObject<SceneManager>.instance;
+		Assert.Equal(1u, sm.getNowPlayTutorialData.tutorialId);
+		Assert.True(ed.IsOpenStage(1000));
+		Assert.False(ed.IsOpenStage(1));
+
+		GameObject go = new GameObject("TutorialManager");
+		go.SetActive(false);
+		TutorialManager tutorial = go.AddComponent<TutorialManager>();
+		TutorialPageManager pages = go.AddComponent<TutorialPageManager>();
+		pages.touchEventCollider = go.AddComponent<BoxCollider>();
+		pages.rootPageNaviCharaMessageLeft = new GameObject("left").transform;
+		pages.rootPageNaviCharaMessageRight = new GameObject("right").transform;
+		pages.rootPageNaviCharaMessageLeft.gameObject.SetActive(false);
+		pages.rootPageNaviCharaMessageRight.gameObject.SetActive(false);
+		go.SetActive(true);
+		EngineLoop.Step();
+		Assert.True(tutorial.isTutorialPlay);
+
+		tutorial.PlayTutorialEvent();
+		EngineLoop.Step();
+		Assert.Equal(TutorialManager.TutorialState.Play, tutorial.tutorialState);
+		Assert.Equal(2u, sm.getNowPlayTutorialData.tutorialId);
+		Assert.True(pages.touchEventCollider.enabled);
+
+		tutorial.PlayNextEvent();
+		EngineLoop.Step();
+		Assert.Equal(TutorialManager.TutorialState.Wait, tutorial.tutorialState);
+		Assert.Equal(3u, sm.getNowPlayTutorialData.tutorialId);
+		Assert.False(pages.touchEventCollider.enabled);
+
+		ed.NextLocalTutorial();
+		Assert.Null(sm.getNowPlayTutorialData);
+		Assert.False(ed.isNowTutorialPlay);
+
+		ed.SetPlayerTutorialProgress(7);
+		ed.LoadCurrentTutorialList();
+		Assert.Equal(0, ed.tutorialIndex);
+		Assert.Null(sm.getNowPlayTutorialData);
+		Assert.False(tutorial.isTutorialPlay);
+		Assert.False(ed.IsOpenStage(1000));
+	}
+
+	// Home
+
+	[Fact]
+	public void HomeShowsTheOpenLargeBannersThatHaveAnImage()
+	{
+		ExternalData ed = NewPlayer();
+		DateTime now = DateTime.Now;
+		NetworkManager.ResStartUp startUp = new NetworkManager.ResStartUp();
+		Net.BannerData[] banners =
+		{
+			new Net.BannerData { banner_id = 1, banner_division = 2, op_date = now.AddDays(-1), ed_date = now.AddDays(1) },
+			new Net.BannerData { banner_id = 2, banner_division = 1, op_date = now.AddDays(-1), ed_date = now.AddDays(1) },
+			new Net.BannerData { banner_id = 3, banner_division = 2, op_date = now.AddDays(1), ed_date = now.AddDays(2) },
+			new Net.BannerData { banner_id = 4, banner_division = 2, op_date = now.AddDays(-1), ed_date = now.AddDays(1) },
+			new Net.BannerData { banner_id = 5, banner_division = 2, op_date = now.AddDays(-1), ed_date = now.AddDays(1) },
+		};
+		foreach (Net.BannerData banner in banners) startUp.m_banner.Add(banner.banner_id.ToString(), banner);
+		SetStartUp(ed, startUp);
+		foreach (uint id in new uint[] { 1, 2, 3, 4 }) ed.homeBanners[id] = new Texture2D(4, 4);
+
+		GameObject root = new GameObject("home");
+		root.SetActive(false);
+		HomeManager home = root.AddComponent<HomeManager>();
+		GameObject bannerPrefab = new GameObject("banner");
+		bannerPrefab.SetActive(false);
+		bannerPrefab.AddComponent<BannerEventHomeBase>().uiTexture = bannerPrefab.AddComponent<UITexture>();
+		GameObject adviser = new GameObject("banners");
+		adviser.SetActive(false);
+		home.dataPageHome.bannerSwapListAdviser = adviser.AddComponent<HomeBannerSwapListAdviser>();
+		home.dataPageHome.bannerListItemPrefab = bannerPrefab;
+		home.dataPageHome.bannerListContents = adviser.transform;
+		root.SetActive(true);
+		EngineLoop.Step();
+
+		List<BannerEventHomeBase> shown = home.dataPageHome.bannerSwapListAdviser.bannerHomes.FindAll(b => b != null);
+		Assert.Equal(new ushort[] { 1, 4 }, shown.ConvertAll(b => b.data.banner_id));
+		Assert.Equal(new[] { 0, 1 }, shown.ConvertAll(b => b.index));
+		Assert.Same(ed.homeBanners[4], shown[1].uiTexture.mainTexture);
+	}
+
+	// Present box
+
+	static Net.BoxData Box(ulong no, GameConfig.PresentItemType type, uint num, uint chara = 0, int day = 1)
+	{
+		return new Net.BoxData { box_no = no, type = (uint)type, num = num, chara_id = chara, in_date = new DateTime(2026, 1, day) };
+	}
+
+	static ExternalData PlayerWithPresents(uint friendPoint, params Net.BoxData[] boxes)
+	{
+		ExternalData ed = NewPlayer();
+		ed.userInfo.playerData.u_status = new Net.PlayerStatusData { friend_point = friendPoint };
+		ed.playerParamInfo.maxFriendPoint = 100;
+		ed.userInfo.boxListData = new NetworkManager.ResBoxList { u_box = new Dictionary<string, Net.BoxData>() };
+		foreach (Net.BoxData box in boxes) ed.userInfo.boxListData.u_box.Add(box.box_no.ToString(), box);
+		return ed;
+	}
+
+	[Fact]
+	public void ReceiveAllTakesThePresentsThatFitTheLimits()
+	{
+		ExternalData ed = PlayerWithPresents(90,
+			Box(1, GameConfig.PresentItemType.FriendPoint, 5), Box(2, GameConfig.PresentItemType.FriendPoint, 10),
+			Box(3, GameConfig.PresentItemType.Charactor, 1, 7), Box(4, GameConfig.PresentItemType.Charactor, 1, 7),
+			Box(5, GameConfig.PresentItemType.Coin, 100), Box(6, GameConfig.PresentItemType.FriendPoint, 5));
+		ExternalData.GetAllPresentBoxData all = ed.getAllPresentBoxList;
+		Assert.True(all.isReceive);
+		Assert.Equal(new List<ulong> { 1, 3, 4, 5, 6 }, all.getList);
+		Assert.NotEqual(string.Empty, all.error);
+
+		List<Net.BoxData> many = new List<Net.BoxData>();
+		for (ulong i = 1; i <= 85; i++) many.Add(Box(i, GameConfig.PresentItemType.Jewel, 1));
+		ed = PlayerWithPresents(0, many.ToArray());
+		Assert.Equal(80, ed.getAllPresentBoxList.getList.Count);
+		Assert.Equal(string.Empty, ed.getAllPresentBoxList.error);
+
+		ed = PlayerWithPresents(100, Box(9, GameConfig.PresentItemType.FriendPoint, 1));
+		Assert.False(ed.getAllPresentBoxList.isReceive);
+		Assert.Empty(ed.getAllPresentBoxList.getList);
+	}
+
+	[Fact]
+	public void ReceivedPresentsLeaveTheBoxWithTheServersNewStatus()
+	{
+		ExternalData ed = PlayerWithPresents(0, Box(1, GameConfig.PresentItemType.FriendPoint, 5, 0, 3),
+			Box(2, GameConfig.PresentItemType.Coin, 10, 0, 1), Box(3, GameConfig.PresentItemType.Jewel, 1, 0, 2));
+		PresentBoxPageManager page = new GameObject("presents").AddComponent<PresentBoxPageManager>();
+		Assert.Equal(new ulong[] { 2, 3, 1 }, page.GetSortedPresentBoxData(ed.userInfo.boxListData.u_box).ConvertAll(b => b.box_no));
+
+		CommonPages();
+		using (LocalServer server = new LocalServer(path =>
+			"{\"status_code\":200,\"item_save_info\":{\"u_status\":{\"friend_point\":5}},\"get_box_no_list\":[1,3],\"box_hash\":\"h\",\"box_count\":1}"))
+		{
+			ed.nm.syvalixURL = server.url;
+			Net.CommonData res = null;
+			ed.nm.BoxGet(new List<ulong> { 1, 3 }, r => res = r);
+			RunUntil(() => res != null);
+
+			Assert.Equal(new[] { "/api/box/get.json" }, server.paths);
+			Assert.Contains("\"box_no_list\":[1,3]", server.bodies[0]);
+		}
+		Assert.Equal(new[] { "2" }, ed.userInfo.boxListData.u_box.Keys);
+		Assert.Equal(5u, ed.getFriendPoint);
+		Assert.Equal(1u, ed.getPresentBoxCount);
+		Assert.True(ed.userInfo.IsPlayAction(TutorialDataAsset.TutorialEndTutorial.PresentBox));
+	}
+
+	// Mail box
+
+	[Fact]
+	public void MailLockTogglesProtectionUpToTheLimit()
+	{
+		ExternalData ed = NewPlayer();
+		CommonPages();
+		CommonPageManager cpm = SingleObject<CommonManager>.instance.pageManager;
+		MailBoxPageManager mailBox = new GameObject("mail").AddComponent<MailBoxPageManager>();
+		StringBuilder mails = new StringBuilder();
+		for (int no = 1; no <= 21; no++)
+			mails.Append((no > 1 ? "," : "") + "\"" + no + "\":{\"mail_no\":" + no + ",\"message\":\"m\",\"protect_flag\":" + (no <= 20 ? 1 : 0) + "}");
+		ed.userInfo.readedMails.AddRange(new ulong[] { 1, 21 });
+		using (LocalServer server = new LocalServer(path => path == "/api/mail/list.json"
+			? "{\"status_code\":200,\"u_mail\":{" + mails + "}}" : "{\"status_code\":200}"))
+		{
+			ed.nm.syvalixURL = server.url;
+			Net.CommonData res = null;
+			ed.nm.MailList(r => res = r);
+			RunUntil(() => res != null);
+			Assert.Equal(20, ed.getProtectMailNum);
+			Assert.Equal(new List<ulong> { 21 }, ed.getAllDeleteMailList());
+
+			ed.SetSelectMailData(ed.nm.mailListData.u_mail["21"]);
+			mailBox.OnMailDetailLockButton();
+			Assert.NotNull(cpm.dataPageConfirmDialogWindow.yesCallback);
+			EngineLoop.Run(5);
+			Assert.Single(server.paths);
+			Assert.Equal(0, ed.selectMailData.protect_flag);
+
+			ed.SetSelectMailData(ed.nm.mailListData.u_mail["1"]);
+			mailBox.OnMailDetailLockButton();
+			RunUntil(() => ed.selectMailData.protect_flag == 0);
+			Assert.Equal("/api/mail/protect.json", server.paths[1]);
+			Assert.Contains("\"protect_type\":2", server.bodies[1]);
+			Assert.Contains("\"mail_no\":1", server.bodies[1]);
+			Assert.Equal(19, ed.getProtectMailNum);
+
+			ed.SetSelectMailData(ed.nm.mailListData.u_mail["21"]);
+			mailBox.OnMailDetailLockButton();
+			RunUntil(() => ed.selectMailData.protect_flag == 1);
+			Assert.Contains("\"protect_type\":1", server.bodies[2]);
+			Assert.Equal(3, server.paths.Count);
+		}
+	}
+}
