@@ -185,6 +185,9 @@ namespace UnityEngine
 	{
 		internal static Vector2 scale = Vector2.one, pivot;
 
+		/// <summary>The system clipboard: there is none here, so it keeps the text put in it.</summary>
+		public static string systemCopyBuffer { get; set; } = "";
+
 		/// <summary>Scales the GUI drawn from here around the pivot.</summary>
 		public static void ScaleAroundPivot(Vector2 scale, Vector2 pivotPoint)
 		{

@@ -64,22 +64,7 @@ public class AudioManager : SingleObject<AudioManager>
 
 	// 再生状態.
 	private string _bgmName = string.Empty;
-	private float _bgmVolume = 1f;
-	private bool _isBgmLoop = true;
-	private string _lastSEName = string.Empty;
-	private float _lastSEPitch = 1f;
-	private string _voiceName = string.Empty;
 	private HashSet<CriAudioManager.AudioCategory> pauseCategories = new HashSet<CriAudioManager.AudioCategory>();
-
-	/// <summary>再生中のBGM名 (止まっているなら空).</summary>
-	public string bgmName { get { return _bgmName; } }
-	public float bgmVolume { get { return _bgmVolume; } }
-	public bool isBgmLoop { get { return _isBgmLoop; } }
-	/// <summary>最後に鳴らしたSE名.</summary>
-	public string lastSEName { get { return _lastSEName; } }
-	public float lastSEPitch { get { return _lastSEPitch; } }
-	/// <summary>最後に鳴らしたボイス名.</summary>
-	public string voiceName { get { return _voiceName; } }
 
 	/// <summary>シーンをまたいで残る音管理を作ります.</summary>
 	public static AudioManager Create()
@@ -109,7 +94,7 @@ public class AudioManager : SingleObject<AudioManager>
 	}
 
 	/// <summary>SE_Type のキュー名.</summary>
-	public static string GetSEName(SE_Type _type)
+	private static string GetSEName(SE_Type _type)
 	{
 		string name;
 		if (seNames.TryGetValue(_type, out name)) {
@@ -149,8 +134,6 @@ public class AudioManager : SingleObject<AudioManager>
 		if (string.IsNullOrEmpty(_name)) {
 			return;
 		}
-		_bgmVolume = _volume;
-		_isBgmLoop = _isLoop;
 		pauseCategories.Remove(CriAudioManager.AudioCategory.BGM);
 		if (_bgmName == _name) {
 			// 同じ曲は鳴らし直さない.
@@ -211,8 +194,6 @@ public class AudioManager : SingleObject<AudioManager>
 		if (pauseCategories.Contains(CriAudioManager.AudioCategory.SE)) {
 			return;
 		}
-		_lastSEName = _name;
-		_lastSEPitch = _pitch;
 		if (cri != null) {
 			cri.SetVolume(CriAudioManager.AudioCategory.SE, _volume);
 			cri.PlaySE(_name);
@@ -221,7 +202,6 @@ public class AudioManager : SingleObject<AudioManager>
 
 	public void StopSE()
 	{
-		_lastSEName = string.Empty;
 		if (cri != null) {
 			cri.StopSE();
 		}
@@ -247,7 +227,6 @@ public class AudioManager : SingleObject<AudioManager>
 
 	private void JinglePlay(string _name, float _volume)
 	{
-		_lastSEName = _name;
 		if (cri != null) {
 			cri.SetVolume(CriAudioManager.AudioCategory.JG, _volume);
 			cri.PlayJG(_name);
@@ -265,7 +244,6 @@ public class AudioManager : SingleObject<AudioManager>
 	/// <summary>ボイスを鳴らします. _callback は鳴り終わった時に呼ばれる.</summary>
 	public void VoicePlay(string _name, float _volume, Action _callback)
 	{
-		_voiceName = _name;
 		if (cri != null) {
 			cri.SetVolume(CriAudioManager.AudioCategory.VOICE, _volume);
 			cri.PlayVOICE(_name, _callback);
