@@ -10,8 +10,10 @@ namespace UnityEngine
 	/// <summary>Runs the engine's part for the built game: the start registers the scenes and steps the frames.</summary>
 	public static class EngineLoop
 	{
+		const float DefaultFrameStep = 1f / 30f;
+
 		/// <summary>Seconds of game time that one frame lasts.</summary>
-		public static float FrameStep = 1f / 30f;
+		public static float FrameStep = DefaultFrameStep;
 
 		internal const string DontDestroyScene = "DontDestroyOnLoad";
 		internal static string SceneForNewObjects = "";
@@ -130,7 +132,7 @@ namespace UnityEngine
 			LoadQueuedScenes();
 		}
 
-		/// <summary>Destroys every object and forgets the loaded scenes and the time (the scene table stays).</summary>
+		/// <summary>Destroys every object and forgets the loaded scenes, the time and the frame step (the scene table stays).</summary>
 		public static void Reset()
 		{
 			foreach (GameObject go in objects.ToArray())
@@ -145,6 +147,7 @@ namespace UnityEngine
 			loadedScenes.Clear();
 			SceneForNewObjects = "";
 			QuitRequested = false;
+			FrameStep = DefaultFrameStep;
 			Time.Reset();
 		}
 
