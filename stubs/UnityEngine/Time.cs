@@ -7,7 +7,17 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float unscaledTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
+		/// <summary>The frame's start in game time plus the real time spent in the frame so far, so that a loop that works until a time limit ends; it never goes back.</summary>
+		public static float realtimeSinceStartup
+		{
+			get
+			{
+				lastRealtime = System.Math.Max(lastRealtime, unscaledTime + (float)frameClock.Elapsed.TotalSeconds);
+				return lastRealtime;
+			}
+		}
+		static readonly System.Diagnostics.Stopwatch frameClock = System.Diagnostics.Stopwatch.StartNew();
+		static float lastRealtime;
 		public static float timeSinceLevelLoad { get { return time; } }
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -17,6 +27,7 @@ namespace UnityEngine
 		internal static void Advance(float step)
 		{
 			frameCount++;
+			frameClock.Restart();
 			unscaledDeltaTime = step;
 			unscaledTime += step;
 			deltaTime = step * timeScale;
@@ -28,6 +39,8 @@ namespace UnityEngine
 			time = deltaTime = unscaledTime = unscaledDeltaTime = 0f;
 			timeScale = 1f;
 			frameCount = 0;
+			lastRealtime = 0f;
+			frameClock.Restart();
 		}
 	}
 }

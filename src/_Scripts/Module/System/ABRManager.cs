@@ -1951,7 +1951,7 @@ namespace AssetBundleResource
         public static void DeleteMemoryCache(string assetPath)
         {
             string key = assetPath.ToLower();
-            if (!memoryCaches.ContainsKey(key))
+            if (memoryCaches.ContainsKey(key))
             {
                 memoryCaches[key].Unload(false);
                 memoryCaches.Remove(key);

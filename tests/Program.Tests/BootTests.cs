@@ -1,0 +1,227 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using AssetBundleResource;
+using UnityEngine;
+using UserCaching;
+using Xunit;
+
+public class BootTests : IDisposable
+{
+	readonly string oldDirectory = Environment.CurrentDirectory;
+	// ProjectManager's Awake sets the frame rate (and so the engine's time step), which the engine's Reset keeps
+	readonly int oldFrameRate = Application.targetFrameRate;
+	readonly float oldFrameStep = EngineLoop.FrameStep;
+	// persistentDataPath (the asset bundle cache, PlayerPrefs) in a folder of these tests' own: one for the run, as the cache's state is static
+	static readonly string dataDirectory = Directory.CreateTempSubdirectory("boottests").FullName;
+
+	public BootTests()
+	{
+		EngineLoop.Reset();
+		Environment.CurrentDirectory = dataDirectory;
+	}
+
+	public void Dispose()
+	{
+		EngineLoop.Reset();
+		Environment.CurrentDirectory = oldDirectory;
+		Application.targetFrameRate = oldFrameRate;
+		EngineLoop.FrameStep = oldFrameStep;
+	}
+
+	/// <summary>The game server and the asset bundle server on 127.0.0.1: startup.json, the bundle parameters and the bundles.</summary>
+	sealed class Server : IDisposable
+	{
+		readonly HttpListener listener = new HttpListener();
+		public readonly string url;
+		public readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
+		public readonly List<string> requests = new List<string>();
+		public readonly List<AssetBundleCache> bundles = new List<AssetBundleCache>();
+
+		public Server()
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			url = "http://127.0.0.1:" + port + "/";
+			listener.Prefixes.Add(url);
+			listener.Start();
+			new Thread(Serve) { IsBackground = true }.Start();
+		}
+
+		/// <summary>Puts a bundle (a zip of one asset) on the server and in the bundle parameters.</summary>
+		public void AddBundle(string path, string assetName, byte[] asset, string hash)
+		{
+			MemoryStream zip = new MemoryStream();
+			using (ZipArchive archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
+			using (Stream s = archive.CreateEntry(assetName).Open()) s.Write(asset, 0, asset.Length);
+			byte[] bytes = zip.ToArray();
+			byte[] crc = new CRC32().ComputeHash(bytes);
+			lock (files) files["ab/Android/" + path] = bytes;
+			bundles.RemoveAll(b => b.URL == path);
+			bundles.Add(new AssetBundleCache(path, Hash128.Parse(hash), (uint)(crc[0] << 24 | crc[1] << 16 | crc[2] << 8 | crc[3])));
+		}
+
+		void Serve()
+		{
+			while (listener.IsListening)
+			{
+				HttpListenerContext context;
+				try { context = listener.GetContext(); } catch (Exception) { return; }
+				string path = context.Request.Url.AbsolutePath.TrimStart('/');
+				lock (requests) requests.Add(path);
+				byte[] body = null;
+				if (path == "api/base/startup.json")
+					body = Encoding.UTF8.GetBytes(GameStateXML.EncryptRJ128(
+						"{\"status_code\":200,\"base_url_assetbundle\":\"" + url + "ab/\"}", "YOUR_KEY_16_CHAR", "YOUR_IV_16_CHARS"));
+				else if (path == "ab/Android/assetbundlelist_param.json")
+					body = Encoding.UTF8.GetBytes(StringUtil.Serialize(new AssetBundleCaches { bundleVersion = 1, assetBundleCache = bundles }, false));
+				else lock (files) files.TryGetValue(path, out body);
+				context.Response.StatusCode = body == null ? 404 : 200;
+				if (body != null) context.Response.OutputStream.Write(body, 0, body.Length);
+				context.Response.Close();
+			}
+		}
+
+		public void Dispose() { listener.Close(); }
+	}
+
+	/// <summary>Runs frames until done (the server answers on its own thread).</summary>
+	static void RunUntil(Func<bool> done)
+	{
+		for (int i = 0; i < 600 && !done(); i++)
+		{
+			EngineLoop.Step();
+			Thread.Sleep(2);
+		}
+		Assert.True(done());
+	}
+
+	static string Hash() { return Guid.NewGuid().ToString("N"); }
+
+	/// <summary>The first two phases of the boot download: startup (the game server gives the asset bundle server), then the manifest.</summary>
+	static void StartUpAndLoadManifest(Server server)
+	{
+		// Startup: the game server gives the asset bundle server
+		NetworkManager nm = SingleObject<NetworkManager>.instance;
+		nm.syvalixURL = server.url;
+		bool? started = null;
+		nm.StartUp(res => started = NetworkManager.IsStartUpConflictResponseOk((Net.StatusCode)res.status_code), ex => started = false);
+		RunUntil(() => started != null);
+		Assert.True(started);
+
+		// Manifest: the hash and CRC of every bundle
+		ABRManager abrm = SingleObject<ABRManager>.instance;
+		bool? manifest = null;
+		abrm.UnloadAssetBundleParam();
+		abrm.StartCoroutine(abrm.LoadAssetBundleParam(() => manifest = true, () => manifest = false));
+		RunUntil(() => manifest != null);
+		Assert.True(manifest);
+	}
+
+	[Fact]
+	public void LoadingSceneBootRunsBootManager()
+	{
+		Resources.RegisterPrefab("Prefabs/Manager/PreCommonManager", typeof(PreCommonManager));
+		Resources.RegisterPrefab("Prefabs/Manager/ProjectManager", go =>
+			go.AddComponent<ProjectManager>().preCommonManagerPrefab = Resources.Load<GameObject>("Prefabs/Manager/PreCommonManager"));
+		EngineLoop.RegisterScene("SceneBoot", typeof(BootManager));
+		UnityEngine.SceneManagement.SceneManager.LoadScene("SceneBoot");
+		EngineLoop.Step();
+
+		// Awake: the root is named for its scene, registered with the game's SceneManager, which made the managers
+		BootManager boot = UnityEngine.Object.FindObjectOfType<BootManager>();
+		Assert.Equal("SceneBoot", boot.name);
+		Assert.Same(boot, SingleObject<SceneManager>.instance.GetSceneCache(SceneList.SceneBoot));
+		Assert.Equal("1 / 8", boot.GetBootProgressText());
+		Assert.True(SingleObject<ProjectManager>.isInstance && SingleObject<ExternalData>.isInstance && SingleObject<ResourceManager>.isInstance);
+		Assert.False(SingleObject<PreCommonManager>.isInstance);
+
+		// Start: the pre-common manager from ProjectManager's prefab
+		EngineLoop.Step();
+		Assert.True(SingleObject<PreCommonManager>.isInstance);
+	}
+
+	[Fact]
+	public void BootDownloadsTheBundleListAndCachesTheBundles()
+	{
+		using (Server server = new Server())
+		{
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			string listPath = string.Format(GameConfig.ASSET_BUNDLE_FIRST_DATA_PATH, ed.language.ToString());
+			string listName = string.Format(GameConfig.ASSET_BUNDLE_FIRST_DATA_NAME, ed.language.ToString());
+			server.AddBundle(listPath, listName, ObfuscatedText.Encode(
+				"[{\"asset_path\":\"rulesbin/agreement.bytes\",\"asset_name\":\"agreement.bytes\",\"size\":10}]"), Hash());
+			server.AddBundle("rulesbin/agreement.bytes", "agreement.bytes", Encoding.UTF8.GetBytes("terms"), Hash());
+
+			StartUpAndLoadManifest(server);
+			ABRManager abrm = SingleObject<ABRManager>.instance;
+
+			// The bundle list (obfuscated JSON in a bundle)
+			string text = null;
+			abrm.StartCoroutine(abrm.LoadObfuscatedTextCoroutine(listPath, listName, true, false, t => text = t, name => text = ""));
+			RunUntil(() => text != null);
+			List<AssetBundleAssetData> list = new List<AssetBundleAssetData>(StringUtil.Deserialize<AssetBundleAssetData[]>(text, true));
+			Assert.Equal("rulesbin/agreement.bytes", list[0].asset_path);
+			Assert.False(ABRManager.IsCached(list[0]));
+
+			// Download: what is not cached yet
+			ABRCache cache = new ABRCache();
+			bool? toDownload = null;
+			cache.Cache(list, r => toDownload = r);
+			RunUntil(() => toDownload != null);
+			Assert.True(toDownload);
+			Assert.Equal(10, cache.assetBundleSize);
+			RunUntil(() => cache.Update());
+			Assert.True(ABRManager.IsCached(list[0]));
+
+			// The next boot finds everything cached and downloads nothing
+			int asked = server.requests.Count;
+			cache.Cache(list, r => toDownload = r);
+			RunUntil(() => toDownload == false);
+			Assert.Equal(asked, server.requests.Count);
+		}
+	}
+
+	[Fact]
+	public void APackedBundleStillServesItsDataFromTheCacheAfterAMissingId()
+	{
+		using (Server server = new Server())
+		{
+			server.AddBundle("mapinfobin/mapinfo.bytes", "mapinfo.bytes_1", ObfuscatedText.Encode("{\"id\":1}"), Hash());
+			StartUpAndLoadManifest(server);
+			ABRManager abrm = SingleObject<ABRManager>.instance;
+			string got = null;
+			Action<string> ask = id => { got = null; abrm.StartCoroutine(abrm.LoadObfuscatedPackingTextCoroutine("mapinfobin/mapinfo.bytes", "mapinfo.bytes", id, true, false, t => got = t, name => got = "failed")); };
+
+			ask("1");
+			RunUntil(() => got != null);
+			Assert.Equal("{\"id\":1}", got);
+
+			// From now on only the cache: an id the bundle lacks fails, the next one still loads
+			lock (server.files) server.files.Clear();
+			ask("9");
+			RunUntil(() => got != null);
+			Assert.Equal("failed", got);
+			ask("1");
+			RunUntil(() => got != null);
+			Assert.Equal("{\"id\":1}", got);
+		}
+	}
+
+	[Fact]
+	public void AcceptingTheTermsOnTheTitleIsKeptForTheNextStart()
+	{
+		TitleManager title = new GameObject("title").AddComponent<TitleManager>();
+		SingleObject<ExternalData>.instance.userInfo.IsAgreementConfirm = false;
+		SingleObject<ExternalData>.instance.userInfo.Save();
+		title.OnClickAgreementCheckOk();
+		Assert.True(new UserInfo().Load(0).IsAgreementConfirm);
+	}
+}
