@@ -132,7 +132,7 @@ namespace UnityEngine
 			LoadQueuedScenes();
 		}
 
-		/// <summary>Destroys every object and forgets the loaded scenes, the time and the frame step (the scene table stays).</summary>
+		/// <summary>Destroys every object and forgets the loaded scenes, the registered prefabs, the time and the frame step (the scene table stays).</summary>
 		public static void Reset()
 		{
 			foreach (GameObject go in objects.ToArray())
@@ -148,6 +148,7 @@ namespace UnityEngine
 			SceneForNewObjects = "";
 			QuitRequested = false;
 			FrameStep = DefaultFrameStep;
+			Resources.Reset();
 			Time.Reset();
 		}
 

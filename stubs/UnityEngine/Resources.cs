@@ -20,6 +20,14 @@ namespace UnityEngine
 			RegisterPrefab(path, go => { foreach (Type t in components) go.AddComponent(t); });
 		}
 
+		/// <summary>Forgets the registered prefabs and the loaded assets (EngineLoop.Reset).</summary>
+		internal static void Reset()
+		{
+			prefabBuilders.Clear();
+			loaded.Clear();
+			prefabHolder = null;
+		}
+
 		/// <summary>The folder the assets are read from: "Resources" under the working directory.</summary>
 		static string Folder { get { return Path.Combine(Environment.CurrentDirectory, "Resources"); } }
 
