@@ -321,17 +321,19 @@ namespace UnityEngine
 		internal static object Call(MonoBehaviour target, string method, object arg, bool returnRoutine)
 		{
 			MethodInfo chosen = null;
+			object[] args = null;
 			foreach (MethodInfo m in Methods(target.GetType(), method))
 			{
 				ParameterInfo[] ps = m.GetParameters();
-				if (ps.Length == 1 && (arg == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(arg))) { chosen = m; break; }
+				object a = ps.Length == 1 && arg is AnimationEvent e ? EventParameter(e, ps[0].ParameterType) : arg;
+				if (ps.Length == 1 && (a == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(a))) { chosen = m; args = new[] { a }; break; }
 				if (ps.Length == 0 && chosen == null) chosen = m;
 			}
 			if (chosen == null) return null;
 			object result;
 			try
 			{
-				result = chosen.Invoke(target, chosen.GetParameters().Length == 1 ? new[] { arg } : null);
+				result = chosen.Invoke(target, args);
 			}
 			catch (TargetInvocationException e)
 			{
@@ -340,6 +342,15 @@ namespace UnityEngine
 			}
 			if (!returnRoutine && result is IEnumerator routine && target.isActiveAndEnabled) target.StartCoroutine(routine);
 			return result;
+		}
+
+		/// <summary>What an animation event hands a method taking that type, as in Unity: its int, float, string or Object parameter, else the event itself.</summary>
+		static object EventParameter(AnimationEvent e, Type type)
+		{
+			if (type == typeof(int)) return e.intParameter;
+			if (type == typeof(float)) return e.floatParameter;
+			if (type == typeof(string)) return e.stringParameter;
+			return typeof(Object).IsAssignableFrom(type) ? e.objectReferenceParameter : e;
 		}
 
 		/// <summary>True when the behaviour has a method of that name that a message can call.</summary>

@@ -646,4 +646,21 @@ public class MissionTests
 			Assert.Equal(3, server.paths.Count);
 		}
 	}
+
+	[Fact]
+	public void StoryJumpEventLoopsBack()
+	{
+		StoryPrefabs();
+		StoryDataList script = StoryScript();
+		script.AnimationEventAdd(new AnimationEvent { functionName = "Loop", time = 0.41f, intParameter = 12 });
+		StoryDataList story = UnityEngine.Object.Instantiate(script);
+		story.gameObject.SetActive(true);
+		story.Play();
+		EngineLoop.Run(15);
+		Assert.InRange(story.currentTime, 15f, 17f);
+		EngineLoop.Run(30);
+		Assert.True(story.currentTime < 25f);
+		Assert.False(story.transform.Find("LetterBoxFront/StoryScreenTap(Clone)").gameObject.activeSelf);
+		Assert.True(story.IsPlaying());
+	}
 }
