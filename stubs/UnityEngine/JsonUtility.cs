@@ -9,7 +9,7 @@ namespace UnityEngine
 {
 	public static class JsonUtility
 	{
-		static readonly JsonSerializerSettings settings = new JsonSerializerSettings { ContractResolver = new FieldResolver() };
+		static readonly JsonSerializerSettings settings = new JsonSerializerSettings { ContractResolver = new FieldResolver(), ObjectCreationHandling = ObjectCreationHandling.Replace };
 
 		public static string ToJson(object obj)
 		{
@@ -24,6 +24,13 @@ namespace UnityEngine
 			T result = JsonConvert.DeserializeObject<T>(json, settings);
 			if (result != null && !typeof(T).IsValueType) Serializer.InitializeFields(result);
 			return result;
+		}
+
+		/// <summary>Overwrites the object's fields named in the JSON (lists and arrays are replaced); the others keep their values.</summary>
+		public static void FromJsonOverwrite(string json, object objectToOverwrite)
+		{
+			JsonConvert.PopulateObject(json, objectToOverwrite, settings);
+			Serializer.InitializeFields(objectToOverwrite);
 		}
 
 		/// <summary>Serializes the fields Unity serializes: public ones and [SerializeField] ones, never properties.</summary>

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -52,15 +53,7 @@ namespace UnityEngine
 		{
 			if (prefabBuilders.TryGetValue(path, out Action<GameObject> build))
 			{
-				if (prefabHolder == null)
-				{
-					prefabHolder = new GameObject("Resources (prefabs)");
-					prefabHolder.SetActive(false);
-					prefabHolder.hideFlags = HideFlags.HideAndDontSave;
-					Object.DontDestroyOnLoad(prefabHolder);
-				}
-				GameObject prefab = new GameObject(Path.GetFileName(path));
-				prefab.transform.SetParent(prefabHolder.transform, false);
+				GameObject prefab = NewPrefab(Path.GetFileName(path));
 				build(prefab);
 				return prefab;
 			}
@@ -71,7 +64,44 @@ namespace UnityEngine
 			return null;
 		}
 
-		/// <summary>A file as an asset: images as Texture2D, fonts as Font, sounds as AudioClip, anything else as TextAsset.</summary>
+		/// <summary>A new prefab, asleep under an inactive holder that outlives scene loads.</summary>
+		static GameObject NewPrefab(string name)
+		{
+			if (prefabHolder == null)
+			{
+				prefabHolder = new GameObject("Resources (prefabs)");
+				prefabHolder.SetActive(false);
+				prefabHolder.hideFlags = HideFlags.HideAndDontSave;
+				Object.DontDestroyOnLoad(prefabHolder);
+			}
+			GameObject prefab = new GameObject(name);
+			prefab.transform.SetParent(prefabHolder.transform, false);
+			return prefab;
+		}
+
+		/// <summary>A prefab from its text form: a line a component, its type name, a space and its serialized fields as JSON.</summary>
+		static GameObject PrefabFromText(string name, string text)
+		{
+			GameObject prefab = NewPrefab(name);
+			foreach (string line in text.Split('\n', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
+			{
+				int space = line.IndexOf(' ');
+				string typeName = space < 0 ? line : line.Substring(0, space);
+				Type type = null;
+				foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+					if ((type = assembly.GetType(typeName)) != null) break;
+				if (type == null)
+				{
+					Debug.LogWarning("The referenced script (" + typeName + ") on this Behaviour is missing!");
+					continue;
+				}
+				Component component = prefab.AddComponent(type);
+				if (space >= 0) JsonUtility.FromJsonOverwrite(line.Substring(space + 1), component);
+			}
+			return prefab;
+		}
+
+		/// <summary>A file as an asset: images as Texture2D, fonts as Font, sounds as AudioClip, prefabs (text form) as GameObject, anything else as TextAsset.</summary>
 		internal static Object FromFile(string file) { return FromBytes(Path.GetFileName(file), File.ReadAllBytes(file)); }
 
 		internal static Object FromBytes(string fileName, byte[] data)
@@ -86,6 +116,7 @@ namespace UnityEngine
 			}
 			else if (ext == ".ttf" || ext == ".otf") asset = new Font();
 			else if (ext == ".wav" || ext == ".ogg" || ext == ".mp3") asset = new AudioClip();
+			else if (ext == ".prefab") asset = PrefabFromText(fileName, System.Text.Encoding.UTF8.GetString(data));
 			else asset = new TextAsset(data);
 			asset.name = Path.GetFileNameWithoutExtension(fileName);
 			return asset;

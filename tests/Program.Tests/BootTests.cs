@@ -224,4 +224,31 @@ public class BootTests : IDisposable
 		title.OnClickAgreementCheckOk();
 		Assert.True(new UserInfo().Load(0).IsAgreementConfirm);
 	}
+
+	[Fact]
+	public void TheDataLoadReadsTheLanguageStringsAndTheUnitListFromPrefabsInBundles()
+	{
+		using (Server server = new Server())
+		{
+			server.AddBundle("language/ja/string/languagestring.prefab", "languagestring.prefab", Encoding.UTF8.GetBytes(
+				"LanguageStringAsset {\"lsd\":{\"dataLsd\":{\"lss\":[{\"id\":\"ticker_12\",\"languageString\":\"Welcome\"}]}}}"), Hash());
+			server.AddBundle("unitdata/unitlist.prefab", "unitlist.prefab", Encoding.UTF8.GetBytes(
+				"UnitList {\"units\":[{\"id\":7,\"nameJP\":\"Hero\",\"hp\":{\"s\":100}}]}"), Hash());
+			StartUpAndLoadManifest(server);
+
+			// The data load, as the boot's and the downloader's pages run it: each bundle's asset to its ExternalData setter
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			ABRLoad load = new ABRLoad();
+			load.Load(new List<LoadParam>
+			{
+				new LoadParam(new AssetBundleAssetData { asset_path = "language/ja/string/languagestring.prefab", asset_name = "languagestring.prefab" }, (e, asset, d) => e.SetLanguageString(asset)),
+				new LoadParam(new AssetBundleAssetData { asset_path = "unitdata/unitlist.prefab", asset_name = "unitlist.prefab" }, (e, asset, d) => e.SetUnitList(asset)),
+			});
+			RunUntil(() => load.Update());
+
+			Assert.Equal("Welcome", ed.GetLanguageData("ticker_12"));
+			Assert.Equal("Hero", ed.units[7].nameJP);
+			Assert.Equal(100, ed.units[7].hp.s);
+		}
+	}
 }
