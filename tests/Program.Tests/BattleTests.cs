@@ -62,6 +62,8 @@ public class BattleTests
 		unit.SetFieldBuff((u, mine) => new List<FieldBuff>());
 		unit.SetFieldBuffEnemy((u, mine) => new List<FieldBuff>());
 		unit.SetSlipEmitCall((a, b, p) => { });
+		unit.SetCurrentDeck(unit.CurrentEnumerable());
+		unit.SetBuffEffectEnumerator(new List<GameObject>().GetEnumerator());
 		unit.mapPosition = new Vector2(x, 0);
 		unit.SetSpriteController(Sprite());
 		unit.UpdatePassiveStatus();
@@ -84,6 +86,7 @@ public class BattleTests
 		am.Initialize();
 		am.SetBlindControl(() => { }, () => { });
 		am.SetCutInLabelCreate(CutInLabelPrefab);
+		am.SetComboCallback(combo => { });
 		return am;
 	}
 
@@ -617,5 +620,33 @@ public class BattleTests
 		Assert.Equal(77u, loaded[3].units[0].unitId);
 		Assert.Equal(1000, loaded[10].coin);
 		Assert.Null(loaded[4]);
+	}
+
+	[Fact]
+	public void AllyWithTheTargetInItsCircleJoinsTheAttackWithItsChainDamageAndTheComboCount()
+	{
+		StartBattle(5489);
+		AddUnit(101, 1, 1000, 50, 5000);
+		AddUnit(102, 2, 300, 200, 5000);
+		CharacterUnit attacker = Spawn(101, 0), ally = Spawn(101, -100), farAlly = Spawn(101, -900);
+		CharacterUnit target = Spawn(102, 100);
+		attacker.SetCurrentDeck(new List<CharacterUnit> { attacker, ally, farAlly });
+		ActionManager am = Actions();
+		am.SetChainEffectCreate(Effect);
+		am.SetChainCutInEffectCreate(countFirst => Effect());
+		List<int> combos = new List<int>();
+		am.SetComboCallback(combos.Add);
+		AttackInfo info = attacker.GetAttackInfo();
+		info.selectPos = info.searchPos = new Vector2(50, 0);
+		info.targetDeck = new List<CharacterUnit> { target };
+		info.paramInfo = attacker.paramInfo;
+		am.SetInfo(attacker, info);
+
+		Assert.True(RunActions(am) < 300);
+		// the ally's chain at its chain rate (50%): 1000 x 0.5 x 1.5 - 200
+		Assert.Equal(550, target.computeResult.chainDamage[ally].total);
+		Assert.False(target.computeResult.chainDamage.ContainsKey(farAlly));
+		Assert.Equal(5000 - 1300 - 550, target.hp);
+		Assert.Equal(new List<int> { 2 }, combos);
 	}
 }

@@ -32,6 +32,7 @@ namespace GameBattle
         private CharacterUnit.MoveUnitData move;
         private ResultUpdate resultUpdater;
         private List<CharacterUnit> targets = new List<CharacterUnit>();
+        private List<CharacterUnit> chains = new List<CharacterUnit>();
 
         /// <summary>
         /// 攻撃モーション (スキル・奥義は上書きする)
@@ -75,12 +76,15 @@ namespace GameBattle
                     break;
 
                 case AttackPhase.Attack:
-                    if (this.unit.isPlay())
+                    if (this.unit.isPlay() || this.chains.Exists(chain => chain.isPlay()))
                     {
                         return;
                     }
                     EndBlindScreen();
-                    this.paramInfo.compute.ComputeCommit();
+                    foreach (CharacterUnit counter in this.paramInfo.compute.ComputeCommit())
+                    {
+                        counter.attackInfo.compute.CounterCompute(counter.computeResult.counterList);
+                    }
                     this.resultUpdater = new ResultUpdate(this.targets);
                     this.phase = AttackPhase.Result;
                     break;
@@ -112,12 +116,39 @@ namespace GameBattle
 
             this.paramInfo.compute.DamageComputes(this.targets);
             this.unit.SetUserSetting_Targets(this.targets.ToArray());
+            if (this.paramInfo.compute.isChainBase())
+            {
+                BeginChain();
+            }
 
             OnAttackStart();
             StartSkillLabel();
             StartCutIn();
             BeginBlindScreen();
             PlayMotion();
+        }
+
+        /// <summary>
+        /// 連鎖: 相手が自分の範囲にいる味方が追撃のダメージを計算して連鎖モーションを出し、カットインとコンボを出す
+        /// </summary>
+        private void BeginChain()
+        {
+            this.chains = GameUtility.SearchChainUnit(this.unit.currentDeck, this.targets);
+            this.chains.Remove(this.unit);
+            foreach (CharacterUnit chain in this.chains)
+            {
+                List<CharacterUnit> chainTargets = GameUtility.SearchUnit_Simple(chain.attackInfo.circle, chain.mapPosition, this.targets);
+                foreach (CharacterUnit target in chainTargets)
+                {
+                    chain.attackInfo.compute.ChainDamage(target);
+                }
+                chain.SetUserSetting_Targets(chainTargets.ToArray());
+                EmitChainEffect(chain);
+                chain.AnimAttackChain();
+            }
+            this._noBlindTargets = this.chains;
+            EmitChainCutInEffect(this.chains);
+            ComboBonusCall(this.chains.Count + 1);
         }
     }
 }
