@@ -105,7 +105,7 @@ namespace ExitGames.Client.Photon.LoadBalancing
 			{
 				return;
 			}
-			State = (State == ClientState.ConnectedToNameServer) ? ClientState.DisconnectingFromNameServer : ClientState.Disconnecting;
+			State = ClientState.Disconnecting;
 			cloudRegion = null;
 			loadBalancingPeer.Disconnect();
 		}

@@ -45,19 +45,21 @@ public class MultiplayTests : IDisposable
 		}
 	}
 
-	// A player as the game connects it: a client on the master server, then into the lobby.
-	MultiplayManager Connect(MultiplayManager manager, string userId, string name)
+	// A player as the game connects it: a client on the master server, then into the lobby. On the cloud (as
+	// ConnectPageManager.PhotonStart starts it) the client first gets the regions from the name server and pings them.
+	MultiplayManager Connect(MultiplayManager manager, string userId, string name, bool cloud)
 	{
 		managers.Add(manager);
-		manager.CreateClient("app", "1.0", "master:5055", userId, name, null, 500, false);
+		manager.CreateClient("app", "1.0", cloud ? string.Empty : "master:5055", userId, name, null, 500, cloud);
+		Until(() => !cloud || manager.regionCode != string.Empty);
 		Assert.True(manager.ConnectStart("_0"));
 		Until(() => manager.CurrentPlayerState == MultiplayPlayer.ActionStateCode.InLobby && manager.Client.gotRoomList);
 		return manager;
 	}
 
-	MultiplayManager Host() { return Connect(hostManager, "1001", "Hostname"); }
+	MultiplayManager Host(bool cloud = false) { return Connect(hostManager, "1001", "Hostname", cloud); }
 
-	MultiplayManager Guest() { return Connect(new GameObject("guest").AddComponent<MultiplayManager>(), "2002", "Guestname"); }
+	MultiplayManager Guest(bool cloud = false) { return Connect(new GameObject("guest").AddComponent<MultiplayManager>(), "2002", "Guestname", cloud); }
 
 	// The host opens a room; the guest finds it in the lobby and comes in. The guest is in the lobby first: the client keeps
 	// the room it is in statically (to come back into it), which in one process would send a later guest into the host's place.
@@ -139,7 +141,7 @@ public class MultiplayTests : IDisposable
 		Assert.True(connecter.SetSelectorIndex(0));
 		Assert.False(connecter.SetSelectorIndex(1));
 		Assert.True(connecter.SetSelectorIndex(2));
-		connecter.SyncRestart();
+		Until(() => connecter.isSync);
 		BattleInfoConnecter.ConnectInfo? guestInfo = null;
 		List<BattleInfoConnecter.NextInfo> guestNexts = new List<BattleInfoConnecter.NextInfo>();
 		guest.SetReceiveInfoCallback(info => guestInfo = info, guestNexts.Add);
@@ -293,5 +295,29 @@ public class MultiplayTests : IDisposable
 		Assert.Equal("123,456,78", input.value);
 		input.value = "a";
 		Assert.Equal(string.Empty, input.value);
+	}
+
+	[Fact]
+	public void CloudPlayersStartTheBattleInSyncAndTheHostsGiveUpReachesItsOwnBattle()
+	{
+		// The region's master server, which the players ping before they connect.
+		LocalPhotonServer.Instance.Regions["jp"] = "127.0.0.1:5055";
+		MultiplayManager guest = Guest(true);
+		MultiplayManager host = Host(true);
+		MeetInRoom(host, guest);
+		host.StandbyToBattle();
+		guest.StandbyToBattle();
+
+		// The host's battle starts (as GameManager.Start sets it up): the ready sync goes round, both battles go on.
+		SingleObject<ExternalData>.instance.battleMode = GameConfig.BattleMode.Multi;
+		BattleInfoConnecter connecter = SingleObject<BattleInfoConnecter>.instance;
+		int giveups = 0;
+		connecter.SetReceiveCallBack(info => { }, () => { }, () => giveups++, null, null);
+		Until(() => connecter.isSync && guest.IsBattleStartSyncReady);
+
+		// The host gives up: its own battle hears it at once, the guest through the room.
+		connecter.SendGiveUp();
+		Assert.Equal(1, giveups);
+		Until(() => guest.CurrentPlayerState == MultiplayPlayer.ActionStateCode.GiveUp);
 	}
 }

@@ -85,6 +85,11 @@ public class BattleInfoConnecter : SingleObject<BattleInfoConnecter>
 		{
 			mpMng.SetReceiveInfoCallback(OnReceiveInfo, OnReceiveNext,
 				() => Call(this.receiveGiveup), () => Call(this.receiveContinue), () => Call(this.receiveGameOver));
+			// 戦闘開始の同期はマスターが全員に送り、そろったら進める (ゲストは GameManager が Ready を見て進める)
+			if (mpMng.LocalPlayer.IsMasterClient)
+			{
+				mpMng.SendBattleReadySync(() => isSync = true);
+			}
 		}
 	}
 
@@ -164,7 +169,6 @@ public class BattleInfoConnecter : SingleObject<BattleInfoConnecter>
 		if (isMulti)
 		{
 			mpMng.SendGiveup();
-			return;
 		}
 		Call(receiveGiveup);
 	}
@@ -174,7 +178,6 @@ public class BattleInfoConnecter : SingleObject<BattleInfoConnecter>
 		if (isMulti)
 		{
 			mpMng.SendContinue();
-			return;
 		}
 		Call(receiveContinue);
 	}
@@ -184,7 +187,6 @@ public class BattleInfoConnecter : SingleObject<BattleInfoConnecter>
 		if (isMulti)
 		{
 			mpMng.SendGameOver();
-			return;
 		}
 		Call(receiveGameOver);
 	}
