@@ -618,4 +618,39 @@ public class BattleTests
 		Assert.Equal(1000, loaded[10].coin);
 		Assert.Null(loaded[4]);
 	}
+
+	[Fact]
+	public void ArenaDeckIconsShowWhatTheirNamedOptionsAsk()
+	{
+		AddUnit(7, 1, 80, 50, 300).cost = 12;
+		AddUnit(8, 2, 60, 40, 200).cost = 5;
+		Ed.userInfo.playerData = new NetworkManager.ResPlayer
+		{
+			u_chara = new Dictionary<string, Net.CharaData> {
+				{ "31", new Net.CharaData { chara_no = 31, chara_id = 7, chara_level = 5 } },
+				{ "32", new Net.CharaData { chara_no = 32, chara_id = 8, chara_level = 12, luck = 4 } } },
+			u_chara_team_pvp = new Dictionary<string, Net.CharaTeamPvPData> {
+				{ "1", new Net.CharaTeamPvPData { team_no = 1, member1_chara_no = 31, member3_chara_no = 32 } } },
+		};
+		MissionTests.RegisterUnitIcon();
+		ArenaPlayerDeck deck = new GameObject("ArenaPlayerDeck").AddComponent<ArenaPlayerDeck>();
+		deck.unitIconBasePrefab = Resources.Load<GameObject>("Tests/UnitIcon");
+		deck.unitIconTexturePrefab = Resources.Load<GameObject>("Tests/UnitIconTexture");
+		MissionTests.WithParts(deck);
+
+		// the deck's icons: their button on, the level shown, the player's own units (not a friend's: they can change place)
+		Ed.transitParam.to = (uint)TransitMode.Arena_Confirm;
+		deck.SetPlayerDeck(Ed.userInfo.playerData.u_chara_team_pvp["1"], 1);
+		UnitIconBase[] icons = deck.unitAnchor.GetComponentsInChildren<UnitIconBase>();
+		Assert.Equal(new uint[] { 7, 0, 8 }, System.Array.ConvertAll(icons, i => i.id));
+		Assert.Equal(new[] { "common_name_85 5", "", "common_name_85 12" }, System.Array.ConvertAll(icons, i => i.sortlabel.text));
+		Assert.Equal(new[] { true, false, true }, System.Array.ConvertAll(icons, i => i.boxCollider.enabled));
+		Assert.True(icons[2].isLongPress && icons[2].isChangePosition);
+
+		// the arena party slot's icon hands it its unit, whose stats it shows
+		ArenaLocationListItemUnit slot = MissionTests.Slot<ArenaLocationListItemUnit>(new GameObject("ArenaLocationListItem"), 1);
+		Ed.transitParam.to = (uint)TransitMode.Arena_Location;
+		slot.SetState(0, Ed.GetPlayerCharaData(32), Ed);
+		Assert.Equal(new[] { "200", "60", "5", "4" }, new[] { slot.HpValue.text, slot.AttackValue.text, slot.CostValue.text, slot.LuckValue.text });
+	}
 }

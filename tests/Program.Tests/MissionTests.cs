@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -300,8 +301,8 @@ public class MissionTests
 
 	// Location: decks and the party list
 
-	[Fact]
-	public void LocationDecksTakeTheirKindFromTheTransitAndCentreTheCurrentTeam()
+	/// <summary>Three mission teams (the second is the current one) of units 7 and 8 in places 1 and 5 and a character the player lacks in place 3; friend unit 9.</summary>
+	static ExternalData PlayerWithTeams()
 	{
 		ExternalData ed = NewPlayer();
 		for (uint no = 1; no <= 3; no++)
@@ -312,7 +313,33 @@ public class MissionTests
 		ed.units[7] = new Unit { id = 7, cost = 12 };
 		ed.units[8] = new Unit { id = 8, cost = 5 };
 		ed.userInfo.friendData = new Net.FriendData { player_id = 3, chara_id = 9 };
+		return ed;
+	}
 
+	/// <summary>The location page (its scene root) with its roll list of decks 600 wide, cloning the list item prefab.</summary>
+	static LocationPageManager LocationPage(GameObject item)
+	{
+		GameObject root = new GameObject("location");
+		root.SetActive(false);
+		LocationPageManager location = root.AddComponent<LocationPageManager>();
+		GameObject adviser = new GameObject("adviser");
+		adviser.SetActive(false);
+		LocationRollListAdviser rollList = adviser.AddComponent<LocationRollListAdviser>();
+		rollList.itemSize = 600f;
+		rollList.panel = new GameObject("panel").AddComponent<UIPanel>();
+		rollList.scrollView = rollList.panel.transform;
+		rollList.contents = new GameObject("contents").transform;
+		location.dataPageLocationTop.rollListAdviser = rollList;
+		location.dataPageLocationTop.locationListItemPrefab = item;
+		location.dataPageLocationTop.locationListContents = rollList.contents;
+		root.SetActive(true);
+		return location;
+	}
+
+	[Fact]
+	public void LocationDecksTakeTheirKindFromTheTransitAndCentreTheCurrentTeam()
+	{
+		ExternalData ed = PlayerWithTeams();
 		List<Net.CharaData> team = ed.GetTeamCharaDatas(2, true);
 		Assert.Equal(new uint[] { 7, 0, 0, 0, 9, 8 }, team.ConvertAll(c => c.chara_id));
 		Assert.Equal(0u, ed.GetTeamCharaDatas(2, false)[4].chara_id);
@@ -320,22 +347,11 @@ public class MissionTests
 		Assert.Equal(2, ed.getCurrentMissionTeamNo);
 		Assert.Equal("3", ed.GetMissionTeamName(9));
 
-		GameObject root = new GameObject("location");
-		root.SetActive(false);
-		LocationPageManager location = root.AddComponent<LocationPageManager>();
 		GameObject item = new GameObject("item");
 		item.SetActive(false);
 		item.AddComponent<LocationListItem>();
-		GameObject adviser = new GameObject("adviser");
-		adviser.SetActive(false);
-		LocationRollListAdviser rollList = adviser.AddComponent<LocationRollListAdviser>();
-		rollList.itemSize = 600f;
-		rollList.panel = new GameObject("panel").AddComponent<UIPanel>();
-		rollList.contents = new GameObject("contents").transform;
-		location.dataPageLocationTop.rollListAdviser = rollList;
-		location.dataPageLocationTop.locationListItemPrefab = item;
-		location.dataPageLocationTop.locationListContents = rollList.contents;
-		root.SetActive(true);
+		LocationPageManager location = LocationPage(item);
+		LocationRollListAdviser rollList = location.dataPageLocationTop.rollListAdviser;
 		Assert.Equal(3, location.locationDecks.Count);
 		Assert.Equal(3, location.locationListItems.Count);
 
@@ -645,5 +661,84 @@ public class MissionTests
 			Assert.Contains("\"protect_type\":1", server.bodies[2]);
 			Assert.Equal(3, server.paths.Count);
 		}
+	}
+
+	// Location: the party slots' unit icons
+
+	/// <summary>A prefab's part as the prefab file holds it: each empty object, transform, widget or part script that the script
+	/// serializes gets a child of its own (a part script filled the same way).</summary>
+	internal static T WithParts<T>(T part) where T : Component
+	{
+		for (Type t = part.GetType(); t.Assembly == typeof(UnitIconBase).Assembly; t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.GetValue(part) != null) continue;
+				if (f.FieldType != typeof(GameObject) && !typeof(Component).IsAssignableFrom(f.FieldType)) continue;
+				GameObject child = new GameObject(f.Name);
+				child.transform.SetParent(part.transform, false);
+				if (f.FieldType == typeof(GameObject)) f.SetValue(part, child);
+				else if (f.FieldType == typeof(Transform)) f.SetValue(part, child.transform);
+				else if (f.FieldType.Assembly == t.Assembly) f.SetValue(part, WithParts(child.AddComponent(f.FieldType)));
+				else f.SetValue(part, child.AddComponent(f.FieldType));
+			}
+		return part;
+	}
+
+	/// <summary>The unit icon and its texture prefabs (Tests/UnitIcon, Tests/UnitIconTexture).</summary>
+	internal static void RegisterUnitIcon()
+	{
+		Resources.RegisterPrefab("Tests/UnitIcon", go => WithParts(go.AddComponent<UnitIconBase>()));
+		Resources.RegisterPrefab("Tests/UnitIconTexture", typeof(UITexture));
+	}
+
+	/// <summary>A party slot with its parts, in place id under the prefab, making its icon from the unit icon prefabs.</summary>
+	internal static T Slot<T>(GameObject prefab, int id) where T : ListItemUnitBase
+	{
+		GameObject go = new GameObject("slot" + id);
+		go.transform.SetParent(prefab.transform, false);
+		T slot = go.AddComponent<T>();
+		slot.locaionId = id;
+		slot.unitIconPrefab = Resources.Load<GameObject>("Tests/UnitIcon");
+		slot.unitIconTexturePrefab = Resources.Load<GameObject>("Tests/UnitIconTexture");
+		return WithParts(slot);
+	}
+
+	[Fact]
+	public void LocationPartySlotsShowTheTeamsUnitsWithTheirStats()
+	{
+		ExternalData ed = PlayerWithTeams();
+		ed.units[7] = new Unit { id = 7, cost = 12, rare = 3, maxLevel = 50, circleNormalId = 4, hp = new ExponentParam(300, 300, 0), atk = new ExponentParam(80, 80, 0) };
+		ed.units[8] = new Unit { id = 8, cost = 5, rare = 1, maxLevel = 50, circleNormalId = 4, hp = new ExponentParam(200, 200, 0), atk = new ExponentParam(60, 60, 0) };
+		ed.units[9] = new Unit { id = 9, cost = 9, rare = 2, maxLevel = 50, circleNormalId = 4, hp = new ExponentParam(250, 250, 0), atk = new ExponentParam(70, 70, 0) };
+		ed.rm.circleDatas[4] = new CircleData { id = 4, langId = "circle_4" };
+		ed.userInfo.playerData.u_chara["22"].luck = 6;
+		ed.userInfo.friendData.luck = 3;
+		RegisterUnitIcon();
+		Resources.RegisterPrefab("Tests/LocationListItem", go =>
+		{
+			LocationListItem item = go.AddComponent<LocationListItem>();
+			item.itemUnits = new LocationListItemUnit[6];
+			for (int i = 0; i < 6; i++) item.itemUnits[i] = Slot<LocationListItemUnit>(go, i + 1);
+			WithParts(item);
+		});
+
+		ed.transitParam.to = (uint)TransitMode.Location_Top_mission_Solo_Setting;
+		LocationPageManager location = LocationPage(Resources.Load<GameObject>("Tests/LocationListItem"));
+		LocationRollListAdviser rollList = location.dataPageLocationTop.rollListAdviser;
+		rollList.gameObject.SetActive(true);
+		rollList.Initialize(ed.getCurrentMissionTeamNo - 1);
+		location.SetDeckMembers();
+		EngineLoop.Step();
+
+		LocationListItemUnit[] slots = location.locationListItems[1].itemUnits;
+		Assert.Equal(new uint[] { 7, 0, 0, 0, 9, 8 }, Array.ConvertAll(slots, s => s.unit == null ? 0 : s.unit.id));
+		Assert.Equal(new[] { "300", "", "", "", "250", "200" }, Array.ConvertAll(slots, s => s.HpValue.text));
+		Assert.Equal(new[] { "80", "", "", "", "70", "60" }, Array.ConvertAll(slots, s => s.AttackValue.text));
+		Assert.Equal(new[] { "12", "", "", "", "9", "5" }, Array.ConvertAll(slots, s => s.CostValue.text));
+		Assert.Equal(new[] { "0", "", "", "", "3", "6" }, Array.ConvertAll(slots, s => s.LuckValue.text));
+		Assert.Equal("circle_4", slots[5].ReachValue.text);
+		UnitIconBase icon = slots[0].GetComponentInChildren<UnitIconBase>();
+		Assert.Equal(7u, icon.id);
+		Assert.Equal("common_name_85 1", icon.sortlabel.text);
 	}
 }

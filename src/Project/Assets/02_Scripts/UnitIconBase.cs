@@ -144,7 +144,15 @@ public class UnitIconBase : LongPressBase
 		CharaData charaData = new CharaData(_packageData);
 		return EditUnitData(_isCollider, _isLongPress, _isChangePosition, charaData, _isSelecter, _isGetUnitData, _sortType);
 	}
-	public Unit EditUnitData(bool _isCollider, bool _isLongPress, bool _isChangePosition, CharaData _charaData, bool _isSelecter = false, bool _isGetUnitData = false, InfiniteScrollItemBase.SortType _sortType = InfiniteScrollItemBase.SortType.None, FriendData _friendData = null,Unit _unit = null)
+	public Unit EditUnitData(bool _isCollider, bool _isLongPress, bool _isChangePosition, CharaData _charaData)
+	{
+		return EditUnitData(_isCollider, _isLongPress, _isChangePosition, _charaData, false, true, InfiniteScrollItemBase.SortType.Level);
+	}
+	public Unit EditUnitData(CharaData charaData, bool isSortButtonEnabled, bool isDispLevel, bool isDispFriendBg, bool isFriend, bool isDispDropIcon, InfiniteScrollItemBase.SortType sortType)
+	{
+		return EditUnitData(isSortButtonEnabled, isSortButtonEnabled, !isFriend, charaData, false, true, isDispLevel ? sortType : InfiniteScrollItemBase.SortType.None);
+	}
+	public Unit EditUnitData(bool _isCollider, bool _isLongPress, bool _isChangePosition, CharaData _charaData, bool _isSelecter, bool _isGetUnitData = false, InfiniteScrollItemBase.SortType _sortType = InfiniteScrollItemBase.SortType.None, FriendData _friendData = null,Unit _unit = null)
 	{
 		charaData = _charaData;
 

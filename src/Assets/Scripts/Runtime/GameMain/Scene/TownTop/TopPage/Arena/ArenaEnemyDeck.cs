@@ -51,13 +51,13 @@ public class ArenaEnemyDeck : LanguageUtil
 
         var charaData = new Net.CharaData(_opponentData);
         unitIconBase.EditUnitData(
-            true,
-            true,
-            false,
-            charaData,
-            false,
-            false,
-            global::InfiniteScrollItemBase.SortType.Level);
+            isSortButtonEnabled: true,
+            isDispLevel: true,
+            isDispFriendBg: false,
+            charaData: charaData,
+            isFriend: false,
+            isDispDropIcon: false,
+            sortType: global::InfiniteScrollItemBase.SortType.Level);
 
         this.opponentData = _opponentData;
         nameLabel.text  = this.opponentData.player_name;         //プレイヤー名

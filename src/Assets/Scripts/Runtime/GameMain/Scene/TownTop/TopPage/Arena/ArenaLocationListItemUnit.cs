@@ -15,13 +15,13 @@ public class ArenaLocationListItemUnit : ListItemUnitBase
 
         bool isFriendMode = true;
         Unit unit = unitIconBase.EditUnitData(
-            true,
-            isFriendMode,
-            true,
-            _charaData,
-            false,
-            true,
-            global::InfiniteScrollItemBase.SortType.Level);
+            isSortButtonEnabled: true,
+            isDispLevel: isFriendMode,
+            isDispFriendBg: true,
+            charaData: _charaData,
+            isFriend: false,
+            isDispDropIcon: true,
+            sortType: global::InfiniteScrollItemBase.SortType.Level);
 
         if (unit == null)
         {

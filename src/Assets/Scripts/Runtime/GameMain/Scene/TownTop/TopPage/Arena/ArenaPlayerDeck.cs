@@ -58,13 +58,13 @@ public class ArenaPlayerDeck : LanguageUtil
             if (_teamData.member1_chara_no > 0)
             {
                 this.unitIconBases[0].EditUnitData(
-                    true,
-                    true,
-                    false,
-                    ed.GetPlayerCharaData(_teamData.member1_chara_no),
-                    false,
-                    false,
-                    global::InfiniteScrollItemBase.SortType.Level);
+                    isSortButtonEnabled: true,
+                    isDispLevel: true,
+                    isDispFriendBg: false,
+                    charaData: ed.GetPlayerCharaData(_teamData.member1_chara_no),
+                    isFriend: false,
+                    isDispDropIcon: false,
+                    sortType: global::InfiniteScrollItemBase.SortType.Level);
             }
             else
             {
@@ -76,13 +76,13 @@ public class ArenaPlayerDeck : LanguageUtil
             if (_teamData.member2_chara_no > 0)
             {
                 this.unitIconBases[1].EditUnitData(
-                    true,
-                    true,
-                    false,
-                    ed.GetPlayerCharaData(_teamData.member2_chara_no),
-                    false,
-                    false,
-                    global::InfiniteScrollItemBase.SortType.Level);
+                    isSortButtonEnabled: true,
+                    isDispLevel: true,
+                    isDispFriendBg: false,
+                    charaData: ed.GetPlayerCharaData(_teamData.member2_chara_no),
+                    isFriend: false,
+                    isDispDropIcon: false,
+                    sortType: global::InfiniteScrollItemBase.SortType.Level);
             }
             else
             {
@@ -94,13 +94,13 @@ public class ArenaPlayerDeck : LanguageUtil
             if (_teamData.member3_chara_no > 0)
             {
                 this.unitIconBases[2].EditUnitData(
-                    true,
-                    true,
-                    false,
-                    ed.GetPlayerCharaData(_teamData.member3_chara_no),
-                    false,
-                    false,
-                    global::InfiniteScrollItemBase.SortType.Level);
+                    isSortButtonEnabled: true,
+                    isDispLevel: true,
+                    isDispFriendBg: false,
+                    charaData: ed.GetPlayerCharaData(_teamData.member3_chara_no),
+                    isFriend: false,
+                    isDispDropIcon: false,
+                    sortType: global::InfiniteScrollItemBase.SortType.Level);
             }
             else
             {
