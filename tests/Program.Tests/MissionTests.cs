@@ -38,7 +38,7 @@ public class MissionTests
 	}
 
 	/// <summary>The game server on 127.0.0.1: answers each api path with the JSON given, encrypted as the server does, and keeps the requests' paths and decrypted bodies.</summary>
-	sealed class LocalServer : IDisposable
+	internal sealed class LocalServer : IDisposable
 	{
 		const string Key = "YOUR_KEY_16_CHAR", Iv = "YOUR_IV_16_CHARS";
 		readonly HttpListener listener = new HttpListener();
@@ -80,7 +80,7 @@ public class MissionTests
 	}
 
 	/// <summary>The common pages that a network call opens (the connecting page) without their prefab.</summary>
-	static void CommonPages()
+	internal static void CommonPages()
 	{
 		CommonManager cm = SingleObject<CommonManager>.instance;
 		cm.pageManager = new GameObject("CommonPageManager").AddComponent<CommonPageManager>();
@@ -91,7 +91,7 @@ public class MissionTests
 	}
 
 	/// <summary>Runs frames (with a short real pause each, for the HTTP answer) until done.</summary>
-	static void RunUntil(Func<bool> done)
+	internal static void RunUntil(Func<bool> done)
 	{
 		for (int i = 0; i < 2000 && !done(); i++) { EngineLoop.Step(); Thread.Sleep(5); }
 		Assert.True(done());

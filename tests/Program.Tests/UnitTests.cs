@@ -6,12 +6,18 @@ using UnityEngine;
 using Xunit;
 using UnitListData = InfiniteScrollItemUnitList.UnitListData;
 
-public class UnitTests
+public class UnitTests : IDisposable
 {
 	public UnitTests()
 	{
 		EngineLoop.Reset();
 		GoogleIAB.TestReset();
+	}
+
+	/// <summary>SceneManager keeps in a static that the managers are up; the next test starts without them.</summary>
+	public void Dispose()
+	{
+		typeof(SceneManager).GetField("_isInitialize", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
 	}
 
 	// ---- the player's box as ExternalData holds it (master units, owned charas, selected materials)
@@ -371,5 +377,74 @@ public class UnitTests
 		bought = IAP.PurchaseStatus.Failed;
 		EngineLoop.Run(2);
 		Assert.Equal(IAP.PurchaseStatus.Success, bought);
+	}
+
+	// ---- the tutorial gasha (NetworkManager.TutorialGasha: the answer has the event gasha's shape)
+
+	[Fact]
+	public void TutorialGashaPutsItsUnitInTheBox()
+	{
+		ExternalData ed = Box(new[] { MakeUnit(1, 1, 5) });
+		MissionTests.CommonPages();
+		using (MissionTests.LocalServer server = new MissionTests.LocalServer(path =>
+			"{\"status_code\":200,\"u_gasha_rare_counter_each\":{},\"item_save_info\":{\"u_chara\":{\"20\":{\"chara_no\":20,\"chara_id\":1,\"chara_level\":1}}}}"))
+		{
+			ed.nm.syvalixURL = server.url;
+			CommonData res = null;
+			ed.nm.TutorialGasha(1, 1, 0, r => res = r);
+			MissionTests.RunUntil(() => res != null);
+			Assert.Equal(new[] { "/api/gasha/tutorial.json" }, server.paths);
+		}
+		Assert.True(ed.IsExsistCharaData(20));
+		Assert.Equal(20ul, Assert.Single(ed.dropResultDataList).charaData.chara_no);
+		Assert.True(ed.userInfo.IsPlayAction(TutorialDataAsset.TutorialEndTutorial.Gasha));
+	}
+
+	// ---- the unit detail scene (SceneUnitDetail: the favourite lock of the unit tapped in the list)
+
+	[Fact]
+	public void FavoriteLockOnTheUnitDetailSendsTheTappedUnitAndSetsItsFlag()
+	{
+		ExternalData ed = Box(new[] { MakeUnit(1, 1, 3) }, Chara(10, 1, 5), Chara(11, 1, 7));
+		ed.userInfo.playerData.u_status = new PlayerStatusData();
+		MissionTests.CommonPages();
+		CommonManager cm = SingleObject<CommonManager>.instance;
+		cm.systemFade = new GameObject("SystemFade", typeof(UIOperator)).AddComponent<SystemFade>();
+		cm.LastLayer = cm.CommonLayer = cm.StoryLayer = cm.SystemLayer = new GameObject("layer");
+		cm.commonTips = Widget<CommonTips>();
+		cm.pageManager.dataPageCommon.footer = Widget<CommonFooter>();
+		GameObject header = new GameObject("header");
+		header.SetActive(false);
+		CommonHeader info = cm.pageManager.dataPageCommon.header = header.AddComponent<CommonHeader>();
+		info.name = info.coin = info.jewel = Widget<UILabel>();
+		info.staminaInfo = header.AddComponent<CommonStaminaInfo>();
+		Resources.RegisterPrefab("Prefabs/Manager/ProjectManager", typeof(ProjectManager));
+		SceneManager sm = SingleObject<SceneManager>.instance;
+		sm.isCommonPage = true;
+		sm.nowScene = new TransitParam(SceneList.SceneUnit, TransitMode.Unit_Top);
+		ed.transitParam = sm.nowScene;
+		EngineLoop.RegisterScene("SceneUnitDetail", typeof(UnitDetailPageManager));
+
+		UnitIconBase icon = Widget<UnitIconBase>();
+		icon.charaData = ed.GetPlayerCharaData(11);
+		SingleObject<UIManager>.instance.OnClickSelectChara(icon, 0);
+		MissionTests.RunUntil(() => UnityEngine.Object.FindObjectOfType<UnitDetailPageManager>() != null);
+		UnitDetailPageManager detail = UnityEngine.Object.FindObjectOfType<UnitDetailPageManager>();
+		UnitDetail unit = detail.dataPageUnitDetail.unitDetail = Widget<UnitDetail>();
+		unit.favorite = Widget<UISprite>();
+		detail.dataPageUnitDetail.tabs = new GameObject("tabs");
+		detail.dataPageUnitDetailOptionPanel.changeViewButton = new GameObject("changeView");
+		MissionTests.RunUntil(() => detail.isReady);
+
+		using (MissionTests.LocalServer server = new MissionTests.LocalServer(path => "{\"status_code\":200}"))
+		{
+			ed.nm.syvalixURL = server.url;
+			detail.OnClickFavorite();
+			MissionTests.RunUntil(() => unit.favorite.spriteName == GameConfig.favoriteIconName[1]);
+			Assert.Equal(new[] { "/api/chara/favorite.json" }, server.paths);
+			Assert.Contains("\"on_chara_no_list\":[11]", server.bodies[0]);
+		}
+		Assert.Equal(1, ed.GetPlayerCharaData(11).favorite_flag);
+		Assert.Equal(0, ed.GetPlayerCharaData(10).favorite_flag);
 	}
 }

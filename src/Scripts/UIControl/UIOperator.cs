@@ -38,6 +38,7 @@ public class UIOperator : MonoBehaviour
 	private Action enableCallBack;
 	private Action disableCallBack;
 	private float timer = 0f;
+	private int closeCount = 0;
 
 	/// <summary>動きの種類と始点・終点、終わった時のコールバックを決めます.</summary>
 	public void Initialize(eAnime _anime, Vector3 _from, Vector3 _to, Action _enableCallBack, Action _disableCallBack)
@@ -60,13 +61,14 @@ public class UIOperator : MonoBehaviour
 		Apply(from);
 	}
 
-	/// <summary>to から from へ戻します. 戻し終わると _callBack (なければ Initialize の disableCallBack) を呼ぶ.</summary>
+	/// <summary>to から from へ戻します. 戻し終わると _callBack (なければ Initialize の disableCallBack) を呼ぶ. 新しい Close が始まると古い Close は止まる.</summary>
 	public IEnumerator Close(Action _callBack = null)
 	{
+		int close = ++closeCount;
 		timer = 0f;
 		operation = eOperation.Disable;
 		while (timer < animeTimeOut) {
-			if (operation == eOperation.Stop) {
+			if (operation == eOperation.Stop || close != closeCount) {
 				yield break;
 			}
 			timer += Time.deltaTime;

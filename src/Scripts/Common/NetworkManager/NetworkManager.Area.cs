@@ -651,7 +651,7 @@ public partial class NetworkManager : SingleObject<NetworkManager>
 	}
 
 	[Serializable]
-	public class ResTutorialGasha : Net.CommonData
+	public class ResTutorialGasha : ResEvent
 	{
 	}
 
