@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -645,5 +646,77 @@ public class MissionTests
 			Assert.Contains("\"protect_type\":1", server.bodies[2]);
 			Assert.Equal(3, server.paths.Count);
 		}
+	}
+
+	/// <summary>A prefab as its file holds it: each object and widget that the component's fields (and their serialized parts) name is made as a child, two levels down.</summary>
+	static T Prefab<T>() where T : Component
+	{
+		Resources.RegisterPrefab(typeof(T).Name, go => Wire(go.AddComponent<T>(), go.transform, 2));
+		return Resources.Load<GameObject>(typeof(T).Name).GetComponent<T>();
+	}
+
+	static void Wire(object target, Transform parent, int depth)
+	{
+		foreach (FieldInfo f in target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+		{
+			object value = f.GetValue(target);
+			if (value == null && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType) && depth > 0)
+				&& (f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
+			{
+				GameObject child = new GameObject(f.Name);
+				child.transform.parent = parent;
+				Component widget = f.FieldType == typeof(GameObject) ? null : child.GetComponent(f.FieldType) ?? child.AddComponent(f.FieldType);
+				f.SetValue(target, widget == null ? (object)child : widget);
+				if (widget != null) Wire(widget, child.transform, depth - 1);
+			}
+			else if (value != null && f.IsPublic && f.FieldType.Assembly == typeof(ExternalData).Assembly && f.FieldType.IsDefined(typeof(SerializableAttribute), false))
+				Wire(value, parent, depth);
+		}
+	}
+
+	[Fact]
+	public void TappingAMailRowInTheListOpensItInSceneMailBox()
+	{
+		ExternalData ed = NewPlayer();
+		CommonPages();
+		SceneManager sm = SingleObject<SceneManager>.instance;
+		EngineLoop.RegisterScene("SceneMailBox", typeof(MailBoxPageManager));
+		sm.nowScene = new TransitParam(SceneList.SceneFriend, TransitMode.Friend_Top_MailBox);
+		ed.friendListType = ExternalData.FriendListType.MailBox;
+
+		// The common manager's parts that a scene change uses: its fade and its layers.
+		CommonManager cm = SingleObject<CommonManager>.instance;
+		GameObject fade = new GameObject("SystemFade");
+		fade.AddComponent<UIOperator>();
+		cm.systemFade = fade.AddComponent<SystemFade>();
+		cm.LastLayer = cm.CommonLayer = cm.StoryLayer = cm.SystemLayer = new GameObject("layer");
+
+		// The friend scene's mail list: its row, the row's face and the face's unit icon (prefabs).
+		FriendListItem face = Prefab<FriendListItem>();
+		face.unitIconPrefab = Prefab<UnitIconBase>().gameObject;
+		face.unitIconTexturePrefab = new GameObject("texture").AddComponent<UITexture>().gameObject;
+		Resources.RegisterPrefab("MailRow", go => go.AddComponent<InfiniteScrollFriendListItem>().friendPrefab = face.gameObject);
+		InfiniteScrollFriendList list = new GameObject("list").AddComponent<InfiniteScrollFriendList>();
+		list.listItemPrefab = Resources.Load<GameObject>("MailRow");
+		list.table = new GameObject("table").AddComponent<EndlessScroller>();
+		list.table.gameObject.AddComponent<BoxCollider>();
+
+		using (LocalServer server = new LocalServer(path => "{\"status_code\":200,\"u_mail\":{\"1\":{\"mail_no\":1,\"partner_player_id\":5,\"message\":\"hello\"},"
+			+ "\"2\":{\"mail_no\":2,\"partner_player_id\":6,\"message\":\"come\",\"room_id\":\"r1\"}},"
+			+ "\"player_list\":{\"5\":{\"player_id\":5,\"player_name\":\"Kakashi\"},\"6\":{\"player_id\":6,\"player_name\":\"Gai\"}}}"))
+		{
+			ed.nm.syvalixURL = server.url;
+			Net.CommonData res = null;
+			ed.nm.MailList(r => res = r);
+			RunUntil(() => res != null);
+		}
+		list.Initialize(ed.nm.mailListData.u_mail);
+		InfiniteScrollFriendListItem[] rows = list.table.GetComponentsInChildren<InfiniteScrollFriendListItem>();
+		Assert.Equal(2, rows.Length);
+
+		rows[1].OnClickSelectFriend();
+		RunUntil(() => sm.GetNowSceneCache() is MailBoxPageManager);
+		Assert.Equal((uint)TransitMode.MailBox_MailDetail, sm.nowScene.to);
+		Assert.Same(ed.nm.mailListData.u_mail["2"], ed.selectMailData);
 	}
 }

@@ -455,4 +455,32 @@ public class NetworkTests : IDisposable
 		Assert.Equal("AB12CD34", ompm.dataPageOtherMenuInheritData.SecretCodeValue.text);
 		Assert.Equal("123456789", ompm.dataPageOtherMenuInheritData.UserIdValue.text);
 	}
+
+	[Fact]
+	public void MailListAndFriendSearchSendTheSessionAndTheNewOneAfterReauthentication()
+	{
+		int mailListCalls = 0;
+		StartServer(path =>
+		{
+			if (path == "/api/base/auth.json") return "{\"status_code\":200,\"player_id\":77,\"ssid\":\"session-2\"}";
+			if (path == "/api/friend/search.json") return "{\"status_code\":" + (int)StatusCode.NoDataPlayerId + "}";
+			return ++mailListCalls == 1 ? "{\"status_code\":401}" : "{\"status_code\":200,\"u_mail\":{}}";
+		});
+		CommonData got = null;
+		nm.MailList(res => got = res);
+		StepUntil(() => got != null && got.status_code == 200);
+
+		SingleObject<ExternalData>.instance.userInfo.playerData = new NetworkManager.ResPlayer { public_id = 987 };
+		FriendPageManager friend = new GameObject("SceneFriend").AddComponent<FriendPageManager>();
+		friend.dataSearchFriend.uiInputFriendId = new GameObject("id").AddComponent<UIInput>();
+		friend.dataSearchFriend.uiInputFriendId.value = "123,456";
+		friend.OnClickSerchStartButton();
+		StepUntil(() => cpm.transitMode == TransitMode.Common_ConfirmDialogWindow);
+
+		Assert.Equal(new[] { "/api/mail/list.json", "/api/base/auth.json", "/api/mail/list.json", "/api/friend/search.json" }, server.Paths);
+		Assert.Equal("session-1", (string)server.Bodies[0]["ssid"]);
+		Assert.Equal("session-2", (string)server.Bodies[2]["ssid"]);
+		Assert.Equal("session-2", (string)server.Bodies[3]["ssid"]);
+		Assert.Equal(123456, (int)server.Bodies[3]["public_id"]);
+	}
 }

@@ -44,6 +44,10 @@ public class PostParam
 		if (bodyData != null) {
 			bodyData.ssid = _session;
 		}
+		Net.CommonData commonData = requestBodyData as Net.CommonData;
+		if (commonData != null) {
+			commonData.ssid = _session;
+		}
 		return CreateWWW();
 	}
 }

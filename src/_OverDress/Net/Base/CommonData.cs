@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace Net
 {
@@ -88,11 +89,24 @@ namespace Net
 		public Int32 assetbundle_revision;
 
 		/// <summary>
+		/// セッションID
+		/// </summary>
+		public String ssid;
+
+		/// <summary>
 		/// Emptyコンストラクタ
 		/// </summary>
 		public CommonData()
 		{
 			this.Initialize();
+		}
+
+		/// <summary>
+		/// 送信用コンストラクタ (セッションIDをセット)
+		/// </summary>
+		public CommonData(MonoBehaviour _monoBehaviour)
+		{
+			this.ssid = ((NetworkManager)_monoBehaviour).ed.getSSId;
 		}
 
 		/// <summary>
