@@ -683,22 +683,30 @@ public class MissionTests
 	// Location: the party slots' unit icons
 
 	/// <summary>A prefab's part as the prefab file holds it: each empty object, transform, widget or part script that the script
-	/// serializes gets a child of its own (a part script filled the same way).</summary>
-	internal static T WithParts<T>(T part) where T : Component
+	/// (or a [Serializable] group of its) serializes gets a child of its own (a part script filled the same way, depth levels down).</summary>
+	internal static T WithParts<T>(T part, int depth = 3) where T : Component
 	{
-		for (Type t = part.GetType(); t.Assembly == typeof(UnitIconBase).Assembly; t = t.BaseType)
+		Fill(part, part.GetType(), part.transform, depth);
+		return part;
+	}
+
+	/// <summary>Fills the serialized parts of a script or of one of its [Serializable] groups of parts, as children of parent.</summary>
+	static void Fill(object target, Type type, Transform parent, int depth)
+	{
+		for (Type t = type; t.Assembly == typeof(UnitIconBase).Assembly; t = t.BaseType)
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.GetValue(part) != null) continue;
-				if (f.FieldType != typeof(GameObject) && !typeof(Component).IsAssignableFrom(f.FieldType)) continue;
+				if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
+				object value = f.GetValue(target);
+				if (value != null && !(value is Component) && f.FieldType.Assembly == t.Assembly && f.FieldType.IsDefined(typeof(SerializableAttribute), false)) Fill(value, f.FieldType, parent, depth);
+				if (value != null || f.FieldType != typeof(GameObject) && !typeof(Component).IsAssignableFrom(f.FieldType)) continue;
 				GameObject child = new GameObject(f.Name);
-				child.transform.SetParent(part.transform, false);
-				if (f.FieldType == typeof(GameObject)) f.SetValue(part, child);
-				else if (f.FieldType == typeof(Transform)) f.SetValue(part, child.transform);
-				else if (f.FieldType.Assembly == t.Assembly) f.SetValue(part, WithParts(child.AddComponent(f.FieldType)));
-				else f.SetValue(part, child.AddComponent(f.FieldType));
+				child.transform.SetParent(parent, false);
+				if (f.FieldType == typeof(GameObject)) f.SetValue(target, child);
+				else if (f.FieldType == typeof(Transform)) f.SetValue(target, child.transform);
+				else if (f.FieldType.Assembly == t.Assembly && depth > 0) f.SetValue(target, WithParts(child.AddComponent(f.FieldType), depth - 1));
+				else f.SetValue(target, child.AddComponent(f.FieldType));
 			}
-		return part;
 	}
 
 	/// <summary>The unit icon and its texture prefabs (Tests/UnitIcon, Tests/UnitIconTexture).</summary>
@@ -757,5 +765,58 @@ public class MissionTests
 		UnitIconBase icon = slots[0].GetComponentInChildren<UnitIconBase>();
 		Assert.Equal(7u, icon.id);
 		Assert.Equal("common_name_85 1", icon.sortlabel.text);
+	}
+
+	/// <summary>A prefab as its file holds it, registered under its script's name.</summary>
+	static T Prefab<T>() where T : Component
+	{
+		Resources.RegisterPrefab(typeof(T).Name, go => WithParts(go.AddComponent<T>()));
+		return Resources.Load<GameObject>(typeof(T).Name).GetComponent<T>();
+	}
+
+	[Fact]
+	public void TappingAMailRowInTheListOpensItInSceneMailBox()
+	{
+		ExternalData ed = NewPlayer();
+		CommonPages();
+		SceneManager sm = SingleObject<SceneManager>.instance;
+		EngineLoop.RegisterScene("SceneMailBox", typeof(MailBoxPageManager));
+		sm.nowScene = new TransitParam(SceneList.SceneFriend, TransitMode.Friend_Top_MailBox);
+		ed.friendListType = ExternalData.FriendListType.MailBox;
+
+		// The common manager's parts that a scene change uses: its fade and its layers.
+		CommonManager cm = SingleObject<CommonManager>.instance;
+		GameObject fade = new GameObject("SystemFade");
+		fade.AddComponent<UIOperator>();
+		cm.systemFade = fade.AddComponent<SystemFade>();
+		cm.LastLayer = cm.CommonLayer = cm.StoryLayer = cm.SystemLayer = new GameObject("layer");
+
+		// The friend scene's mail list: its row, the row's face and the face's unit icon (prefabs).
+		FriendListItem face = Prefab<FriendListItem>();
+		face.unitIconPrefab = Prefab<UnitIconBase>().gameObject;
+		face.unitIconTexturePrefab = new GameObject("texture").AddComponent<UITexture>().gameObject;
+		Resources.RegisterPrefab("MailRow", go => go.AddComponent<InfiniteScrollFriendListItem>().friendPrefab = face.gameObject);
+		InfiniteScrollFriendList list = new GameObject("list").AddComponent<InfiniteScrollFriendList>();
+		list.listItemPrefab = Resources.Load<GameObject>("MailRow");
+		list.table = new GameObject("table").AddComponent<EndlessScroller>();
+		list.table.gameObject.AddComponent<BoxCollider>();
+
+		using (LocalServer server = new LocalServer(path => "{\"status_code\":200,\"u_mail\":{\"1\":{\"mail_no\":1,\"partner_player_id\":5,\"message\":\"hello\"},"
+			+ "\"2\":{\"mail_no\":2,\"partner_player_id\":6,\"message\":\"come\",\"room_id\":\"r1\"}},"
+			+ "\"player_list\":{\"5\":{\"player_id\":5,\"player_name\":\"Kakashi\"},\"6\":{\"player_id\":6,\"player_name\":\"Gai\"}}}"))
+		{
+			ed.nm.syvalixURL = server.url;
+			Net.CommonData res = null;
+			ed.nm.MailList(r => res = r);
+			RunUntil(() => res != null);
+		}
+		list.Initialize(ed.nm.mailListData.u_mail);
+		InfiniteScrollFriendListItem[] rows = list.table.GetComponentsInChildren<InfiniteScrollFriendListItem>();
+		Assert.Equal(2, rows.Length);
+
+		rows[1].OnClickSelectFriend();
+		RunUntil(() => sm.GetNowSceneCache() is MailBoxPageManager);
+		Assert.Equal((uint)TransitMode.MailBox_MailDetail, sm.nowScene.to);
+		Assert.Same(ed.nm.mailListData.u_mail["2"], ed.selectMailData);
 	}
 }
