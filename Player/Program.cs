@@ -1,10 +1,10 @@
 // The start: plays the engine's part for the built game. It registers the scene table (each scene with
-// its root manager, as the scene files hold it), loads SceneBoot and runs the frame loop.
+// its root manager, as the scene files hold it), loads the launcher scene, enters the boot and runs the frame loop.
 using System;
 using System.Reflection;
 using UnityEngine;
 
-static class Program
+public static class Program
 {
 	/// <summary>Each scene of SceneList with the manager component at its root.</summary>
 	static readonly string[,] Scenes =
@@ -24,6 +24,17 @@ static class Program
 	static int Main(string[] args)
 	{
 		int frames = args.Length > 1 && args[0] == "--frames" ? int.Parse(args[1]) : 300;
+		RegisterScenes();
+		Start();
+		int ran = EngineLoop.Run(frames);
+		Console.WriteLine("Ran " + ran + " frames, " + Time.time.ToString("F2") + " s of game time");
+		return 0;
+	}
+
+	/// <summary>The scene table: the launcher (no manager of its own in these scripts) and each scene with its root manager.</summary>
+	public static void RegisterScenes()
+	{
+		EngineLoop.RegisterScene(SceneList.SceneLauncher.ToString());
 		Assembly game = Assembly.Load("Assembly-CSharp");
 		for (int i = 0; i < Scenes.GetLength(0); i++)
 		{
@@ -36,10 +47,13 @@ static class Program
 			EngineLoop.RegisterScene(Scenes[i, 0], manager);
 			Console.WriteLine("Scene " + Scenes[i, 0] + ": " + Scenes[i, 1]);
 		}
-		if (EngineLoop.RegisteredScenes.Contains("SceneBoot")) UnityEngine.SceneManagement.SceneManager.LoadScene("SceneBoot");
-		else Console.WriteLine("SceneBoot has no root manager in the build: running the frame loop empty");
-		int ran = EngineLoop.Run(frames);
-		Console.WriteLine("Ran " + ran + " frames, " + Time.time.ToString("F2") + " s of game time");
-		return 0;
+	}
+
+	/// <summary>The engine's and the launcher's part: the launcher is the first scene and stays the active one (the managers made at run time live in it); the boot is entered through the game's SceneManager.</summary>
+	public static void Start()
+	{
+		UnityEngine.SceneManagement.SceneManager.LoadScene(SceneList.SceneLauncher.ToString());
+		EngineLoop.Step();
+		SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneBoot, TransitMode.Boot_Top);
 	}
 }

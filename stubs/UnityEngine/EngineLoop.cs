@@ -19,6 +19,7 @@ namespace UnityEngine
 		internal static string SceneForNewObjects = "";
 
 		static readonly Dictionary<string, Type[]> sceneTable = new Dictionary<string, Type[]>();
+		static readonly Dictionary<string, Action<GameObject>> sceneBuilders = new Dictionary<string, Action<GameObject>>();
 		static readonly List<string> sceneOrder = new List<string>();
 		static readonly List<string> loadedScenes = new List<string>();
 		static readonly List<GameObject> objects = new List<GameObject>();
@@ -55,6 +56,14 @@ namespace UnityEngine
 		{
 			if (!sceneTable.ContainsKey(name)) sceneOrder.Add(name);
 			sceneTable[name] = rootComponents;
+			sceneBuilders.Remove(name);
+		}
+
+		/// <summary>Stand-in only: a scene whose root holds the component; build adds the scene's other objects to the root before it wakes (forgotten at Reset).</summary>
+		public static void RegisterScene(string name, Type rootComponent, Action<GameObject> build)
+		{
+			RegisterScene(name, rootComponent);
+			sceneBuilders[name] = build;
 		}
 
 		public static IList<string> RegisteredScenes { get { return sceneOrder.AsReadOnly(); } }
@@ -132,7 +141,7 @@ namespace UnityEngine
 			LoadQueuedScenes();
 		}
 
-		/// <summary>Destroys every object and forgets the loaded scenes, the registered prefabs, the time and the frame step (the scene table stays).</summary>
+		/// <summary>Destroys every object and forgets the loaded scenes, the registered prefabs and scene objects, the time and the frame step (the scene table stays).</summary>
 		public static void Reset()
 		{
 			foreach (GameObject go in objects.ToArray())
@@ -144,6 +153,7 @@ namespace UnityEngine
 			delayedDestroys.Clear();
 			invokes.Clear();
 			sceneLoads.Clear();
+			sceneBuilders.Clear();
 			loadedScenes.Clear();
 			SceneForNewObjects = "";
 			QuitRequested = false;
@@ -192,10 +202,15 @@ namespace UnityEngine
 				string previous = SceneForNewObjects;
 				SceneForNewObjects = load.name;
 				Debug.Log("Loaded scene " + load.name);
+				Action<GameObject> build;
+				sceneBuilders.TryGetValue(load.name, out build);
 				foreach (Type root in sceneTable[load.name])
 				{
 					GameObject go = new GameObject(root.Name);
+					go.SetActive(false);
 					go.AddComponent(root);
+					if (build != null) build(go);
+					go.SetActive(true);
 				}
 				if (load.additive && previous.Length > 0) SceneForNewObjects = previous;
 				load.operation.Finish();

@@ -224,4 +224,109 @@ public class BootTests : IDisposable
 		title.OnClickAgreementCheckOk();
 		Assert.True(new UserInfo().Load(0).IsAgreementConfirm);
 	}
+
+	/// <summary>A new child of the parent (a scene or prefab object).</summary>
+	static GameObject Child(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
+		return go;
+	}
+
+	static T Child<T>(GameObject parent) where T : Component { return Child(parent, typeof(T).Name).AddComponent<T>(); }
+
+	[Fact]
+	public void ANewPlayerGoesFromTheLauncherThroughTheBootToTheTermsOnTheTitle()
+	{
+		using (Server server = new Server())
+		{
+			// The managers' prefabs; the project manager's holds the resource manager with the one region, served here
+			Resources.RegisterPrefab("Prefabs/Manager/PreCommonManager", go =>
+			{
+				PreCommonManager pcm = go.AddComponent<PreCommonManager>();
+				pcm.pageManager = Child<PreCommonPageManager>(go);
+				pcm.pageManager.dataPageCommon.systemMask = Child<BoxCollider>(go);
+			});
+			Resources.RegisterPrefab("Prefabs/Manager/CommonManager", go =>
+			{
+				CommonManager cm = go.AddComponent<CommonManager>();
+				cm.pageManager = Child<CommonPageManager>(go);
+				cm.systemFade = Child<SystemFade>(go);
+				cm.systemFade.gameObject.AddComponent<UIOperator>();
+				cm.LastLayer = Child(go, "LastLayer");
+				cm.CommonLayer = Child(go, "CommonLayer");
+				cm.StoryLayer = Child(go, "StoryLayer");
+				cm.SystemLayer = Child(go, "SystemLayer");
+			});
+			Resources.RegisterPrefab("Prefabs/Manager/SystemTextManager", go => go.AddComponent<SystemTextManager>().stpm = Child<SystemTextPageManager>(go));
+			Resources.RegisterPrefab("Prefabs/Manager/PurchaseManager", typeof(PurchaseManager));
+			Resources.RegisterPrefab("Prefabs/Manager/TutorialManager", typeof(TutorialManager));
+			Resources.RegisterPrefab("Prefabs/Manager/ProjectManager", go =>
+			{
+				ProjectManager pm = go.AddComponent<ProjectManager>();
+				pm.preCommonManagerPrefab = Resources.Load<GameObject>("Prefabs/Manager/PreCommonManager");
+				pm.commonManagerPrefab = Resources.Load<GameObject>("Prefabs/Manager/CommonManager");
+				pm.systemTextManagerPrefab = Resources.Load<GameObject>("Prefabs/Manager/SystemTextManager");
+				pm.purchaseManagerPrefab = Resources.Load<GameObject>("Prefabs/Manager/PurchaseManager");
+				pm.tutorialManagerPrefab = Resources.Load<GameObject>("Prefabs/Manager/TutorialManager");
+				RegionAsset regions = go.AddComponent<RegionAsset>();
+				regions.regionList.Add(new RegionAssetData((int)GameConfig.RegionList.Tokyo, "Tokyo", "ja", server.url, ""));
+				go.AddComponent<ResourceManager>().regionAssetBNE = regions;
+			});
+
+			// The start's scene table, and the boot scene's objects: the camera, the language, country and server pages and the download page's progress
+			Program.RegisterScenes();
+			UILabel serverName = null;
+			EngineLoop.RegisterScene("SceneBoot", typeof(BootManager), go =>
+			{
+				BootManager boot = go.GetComponent<BootManager>();
+				boot.mainCamera = Child<UICamera>(go);
+				boot.dataPageSelectServer.AppropriateServerNameValue = serverName = Child<UILabel>(go);
+				boot.dataPageSelectServer.AppropriateServerFrameValue = Child<UISprite>(go);
+				boot.dataPageSelectServer.list = Child<InfiniteScrollSelectServerList>(go);
+				boot.dataPageSelectServer.okButtonSetting = Child<CommonButtonSetting>(go);
+				boot.dataPageSelectCountry.list = Child<InfiniteScrollSelectCountryList>(go);
+				boot.dataPageSelectLanguage.list = Child<InfiniteScrollSelectLanguageList>(go);
+				boot.dataPageBootDownload.progress = Child<UILabel>(go);
+				boot.dataPageBootDownload.slider = Child<UISlider>(go);
+			});
+
+			// The title scene's objects: the input mask and the banner list
+			EngineLoop.RegisterScene("SceneTitle", typeof(TitleManager), go =>
+			{
+				TitleManager title = go.GetComponent<TitleManager>();
+				title.titleMask = Child(go, "titleMask");
+				title.dataPageTitleBanner.bannerRollListAdviser = Child<TitleBannerRollListAdviser>(go);
+			});
+
+			// The bundle lists, the boot's and the game's: nothing to download
+			string language = ((LanguageStringParams.LANGUAGE)new UserInfo().language).ToString();
+			server.AddBundle(string.Format(GameConfig.ASSET_BUNDLE_FIRST_DATA_PATH, language), string.Format(GameConfig.ASSET_BUNDLE_FIRST_DATA_NAME, language), ObfuscatedText.Encode("[]"), Hash());
+			server.AddBundle(string.Format(GameConfig.ASSET_BUNDLE_DATA_PATH, language), string.Format(GameConfig.ASSET_BUNDLE_DATA_NAME, language), ObfuscatedText.Encode("[]"), Hash());
+
+			// A fresh install: no saved player
+			File.Delete(Path.Combine(Application.persistentDataPath, "userinfo0.json"));
+			List<string> loaded = new List<string>();
+			Action<string> onLoaded = loaded.Add;
+			EngineLoop.SceneLoaded += onLoaded;
+			TitleManager title = null;
+			try
+			{
+				Program.Start();
+				RunUntil(() => (title = UnityEngine.Object.FindObjectOfType<TitleManager>()) != null && title.isReady);
+			}
+			finally
+			{
+				EngineLoop.SceneLoaded -= onLoaded;
+				// SceneManager keeps "every manager is made" in a static once true: the next tests start without the managers
+				typeof(SceneManager).GetField("_isInitialize", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+			}
+
+			// The managers made on the way live on in the launcher; the server page was built for the default region; the terms come first
+			Assert.Equal(new[] { "SceneLauncher", "SceneBoot", "SceneNotes", "SceneTitle" }, loaded);
+			Assert.True(SingleObject<SceneManager>.isInstance && SingleObject<ExternalData>.isInstance && SingleObject<NetworkManager>.isInstance && SingleObject<CommonManager>.isInstance);
+			Assert.Equal("Tokyo", serverName.text);
+			Assert.Equal(TransitMode.Title_AgreementCheck, title.transitMode);
+		}
+	}
 }

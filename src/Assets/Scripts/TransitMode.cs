@@ -53,6 +53,18 @@ public enum TransitMode : uint {
 	Purchase_JewellPurchaseBattle,
 	Purchase_JewellPaymentBonus,
 	Purchase_ParentAgreePaymentConfirm,
+	// SceneTitle (UnitSelect_Top 以下: TitleManager の CheckStartTransitMode が利用規約確認か Title_Title を選ぶ)
+	Title_Title = 500,
+	Title_AgreementCheck,
+	Title_StartAgreementConfirm,
+	Title_StartAgreementJewelConfirm,
+	Title_StartPrivacyPolicyConfirm,
+	Title_ClearCacheConfirm,
+	Title_ClearCaching,
+	Title_InheritTop,
+	Title_InheritSelect,
+	Title_InheritConfirm,
+	Title_InputSecretCode,
 	// ここから各シーンのページ. これより小さい値はメッセージページ遷移 (ManagerPageBase.TransitPage), 1000 より大きい値は戻るシーンに積む (SceneManager.AddBackScene)
 	UnitSelect_Top = 1000,
 	// SceneBoot
@@ -65,18 +77,6 @@ public enum TransitMode : uint {
 	Boot_SelectCountry,
 	Boot_SelectLanguage,
 	Boot_SelectServer,
-	// SceneTitle
-	Title_Title = 1200,
-	Title_AgreementCheck,
-	Title_StartAgreementConfirm,
-	Title_StartAgreementJewelConfirm,
-	Title_StartPrivacyPolicyConfirm,
-	Title_ClearCacheConfirm,
-	Title_ClearCaching,
-	Title_InheritTop,
-	Title_InheritSelect,
-	Title_InheritConfirm,
-	Title_InputSecretCode,
 	// SceneHome
 	Home_Home = 1300,
 	Home_Image,

@@ -38,7 +38,7 @@ public class UserInfo
     public int language;
     public string country_code = string.Empty;
     public string currency_code = string.Empty;
-    public int region_code;
+    public int region_code = (int)GameConfig.RegionList.Tokyo;
     public bool isPush = true;
     public float bgm = 1f;
     public float se = 1f;
