@@ -141,20 +141,6 @@ public static class FileUtility
 		}
 
 		/// <summary>
-		/// 最後に確認した日時 (UNIX時間、未確認なら0)
-		/// </summary>
-		public static int utc
-		{
-			get {
-				int value;
-				return File.Exists(FilePath) && int.TryParse(File.ReadAllText(FilePath), out value) ? value : 0;
-			}
-			set {
-				File.WriteAllText(FilePath, value.ToString());
-			}
-		}
-
-		/// <summary>
 		/// 確認日時を消し、次回は最初から確認させる
 		/// </summary>
 		public static void ResetUTC()

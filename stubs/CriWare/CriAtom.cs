@@ -38,7 +38,6 @@ public static class CriAtomEx
 {
 	public struct CueInfo
 	{
-		public int id;
 		public string name;
 		/// <summary>Length in milliseconds; -1 for a cue that loops until stopped.</summary>
 		public long length;

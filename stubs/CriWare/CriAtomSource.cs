@@ -79,19 +79,6 @@ public class CriAtomExPlayer
 		else Finish(CriAtomSource.Status.Stop);
 	}
 
-	/// <summary>Volume now, with the fader's fade in and fade out applied.</summary>
-	public float currentVolume
-	{
-		get
-		{
-			if (status != CriAtomSource.Status.Playing) return 0f;
-			float v = volume;
-			if (faderAttached && fadeInTime > 0) v *= Mathf.Clamp01((Time.time - startTime) * 1000f / fadeInTime);
-			if (stopTime >= 0f) v *= 1f - Mathf.Clamp01((Time.time - stopTime) * 1000f / fadeOutTime);
-			return v;
-		}
-	}
-
 	internal void Update()
 	{
 		if (status != CriAtomSource.Status.Playing) return;

@@ -30,8 +30,6 @@ public class CriManaPlayer : MonoBehaviour
 	public MovieInfo movieInfo { get; private set; }
 	public uint width { get { return movieInfo == null ? 0 : movieInfo.width; } }
 	public uint height { get { return movieInfo == null ? 0 : movieInfo.height; } }
-	/// <summary>Seconds of the movie played so far.</summary>
-	public float time { get { return playTime; } }
 
 	public Status GetStatus() { return state; }
 

@@ -1,12 +1,2 @@
-// Stand-in for M4u (MVVM for Unity)'s M4uProperty<T>: a bindable value that keeps what is set on it.
-namespace M4u
-{
-	public class M4uProperty<T>
-	{
-		public M4uProperty() { }
-
-		public M4uProperty(T value) { Value = value; }
-
-		public T Value { get; set; }
-	}
-}
+// Stand-in for M4u (MVVM for Unity)'s namespace (its M4uProperty, empty), so that scripts that say `using M4u;` build: its bindable properties are not used by the game.
+namespace M4u { public class M4uProperty<T> { } }

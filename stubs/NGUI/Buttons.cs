@@ -1,39 +1,18 @@
-// Stand-in for NGUI's UICamera (touch delivery), UIButton, UIButtonMessage, UIButtonScale and UIEventTrigger: handlers run on OnClick/OnPress messages.
+// Stand-in for NGUI's UICamera (the current touch), UIButton, UIButtonMessage, UIButtonScale and UIEventTrigger: handlers run on OnClick/OnPress messages.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
 {
-	/// <summary>What NGUI knows of a touch: how far it moved this time and since it went down, and what it pressed.</summary>
+	/// <summary>What NGUI knows of a touch: how far it moved this time and since it went down.</summary>
 	public class MouseOrTouch
 	{
 		public Vector2 delta;
 		public Vector2 totalDelta;
-		public GameObject pressed;
 	}
 
 	/// <summary>The touch whose event is being delivered.</summary>
 	public static MouseOrTouch currentTouch = new MouseOrTouch();
-
-	/// <summary>Delivers a touch event to go as NGUI does: SendMessage(funcName, obj). OnPress(true) starts a touch on go,
-	/// OnDrag(delta) moves it.</summary>
-	public static void Notify(GameObject go, string funcName, object obj)
-	{
-		if (go == null || !go.activeInHierarchy) return;
-		MouseOrTouch touch = currentTouch;
-		if (funcName == "OnPress" && obj is bool down)
-		{
-			touch.pressed = down ? go : null;
-			touch.delta = Vector2.zero;
-			if (down) touch.totalDelta = Vector2.zero;
-		}
-		else if (funcName == "OnDrag" && obj is Vector2 d)
-		{
-			touch.delta = d;
-			touch.totalDelta += d;
-		}
-		go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
-	}
 }
 
 public class UIButton : MonoBehaviour

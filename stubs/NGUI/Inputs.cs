@@ -10,7 +10,6 @@ public class UIInput : MonoBehaviour
 	public UILabel label;
 	/// <summary>At most this many characters are kept (0: no limit).</summary>
 	public int characterLimit;
-	public List<EventDelegate> onSubmit = new List<EventDelegate>();
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	[SerializeField] string mValue = "";
@@ -50,9 +49,6 @@ public class UIInput : MonoBehaviour
 
 	/// <summary>Where the caret is: typing adds at the end, so it stays after the last character.</summary>
 	public int selectionStart { get { return mValue.Length; } }
-
-	/// <summary>Runs onSubmit (what the return key does).</summary>
-	public void Submit() { EventDelegate.Execute(onSubmit); }
 
 	void Start()
 	{

@@ -98,12 +98,6 @@ public class BetterList<T> : IEnumerable<T>
 	public T[] buffer;
 	public int size;
 
-	public T this[int i]
-	{
-		get { return buffer[i]; }
-		set { buffer[i] = value; }
-	}
-
 	public void Add(T item)
 	{
 		if (buffer == null) buffer = new T[32];

@@ -34,9 +34,6 @@ public abstract class UITweener : MonoBehaviour
 		}
 	}
 
-	/// <summary>Where the tween is, 0 (from) .. 1 (to).</summary>
-	public float tweenFactor { get { return mFactor; } }
-
 	/// <summary>Once the delay is over, moves the factor by the frame's time, applies the value; at the end of a Once tween
 	/// sets the final value, disables itself and runs onFinished.</summary>
 	void Update()

@@ -110,16 +110,6 @@ namespace ExitGames.Client.Photon.LoadBalancing
 			loadBalancingPeer.Disconnect();
 		}
 
-		// Delivers everything queued: sends the operations and hands each incoming message to the callbacks.
-		public void Service()
-		{
-			loadBalancingPeer.SendOutgoingCommands();
-			while (loadBalancingPeer.DispatchIncomingCommands())
-			{
-			}
-			loadBalancingPeer.SendOutgoingCommands();
-		}
-
 		public bool OpGetRegions()
 		{
 			if (State != ClientState.ConnectedToNameServer)

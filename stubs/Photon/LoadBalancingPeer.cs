@@ -194,19 +194,6 @@ namespace ExitGames.Client.Photon.LoadBalancing
 			}
 		}
 
-		// Called by the server when it drops this peer.
-		internal void Dropped(StatusCode cause)
-		{
-			lock (outgoing)
-			{
-				outgoing.Clear();
-				ServerAddress = null;
-				server = null;
-			}
-			Enqueue(cause);
-			Enqueue(StatusCode.Disconnect);
-		}
-
 		// What serialising and reading back does to a value: tables and arrays are copied, enums become their underlying number.
 		internal static object WireCopy(object value)
 		{

@@ -45,13 +45,9 @@ namespace ExitGames.Client.Photon.LoadBalancing
 		// Regions the name server lists, each with its master server's address.
 		public Dictionary<string, string> Regions { get; private set; }
 
-		// While stopped, connecting fails (StatusCode.ExceptionOnConnect).
-		public bool IsRunning { get; private set; }
-
 		public LocalPhotonServer()
 		{
 			Regions = new Dictionary<string, string> { { "jp", "jp-master:5055" } };
-			IsRunning = true;
 		}
 
 		public int RoomCount
@@ -59,37 +55,10 @@ namespace ExitGames.Client.Photon.LoadBalancing
 			get { lock (this) { return rooms.Count; } }
 		}
 
-		// Drops every peer (StatusCode.DisconnectByServer) and refuses new ones until Start().
-		public void Stop()
-		{
-			lock (this)
-			{
-				IsRunning = false;
-				foreach (LoadBalancingPeer peer in new List<LoadBalancingPeer>(sessions.Keys))
-				{
-					Drop(peer);
-					peer.Dropped(StatusCode.DisconnectByServer);
-				}
-			}
-		}
-
-		public void Start()
-		{
-			lock (this)
-			{
-				IsRunning = true;
-			}
-		}
-
 		internal void Accept(LoadBalancingPeer peer, string address)
 		{
 			lock (this)
 			{
-				if (!IsRunning)
-				{
-					peer.Dropped(StatusCode.ExceptionOnConnect);
-					return;
-				}
 				sessions[peer] = new Session { OnNameServer = address == NameServerAddress };
 				peer.Enqueue(StatusCode.Connect);
 			}

@@ -72,8 +72,8 @@ namespace ExitGames.Client.Photon
 		Udp = 0,
 	}
 
-	// What a peer reports about its connection; the in-process server raises Connect, Disconnect,
-	// EncryptionEstablished, ExceptionOnConnect (server stopped) and DisconnectByServer (server stopped).
+	// What a peer reports about its connection; the in-process server raises Connect, Disconnect and
+	// EncryptionEstablished.
 	public enum StatusCode
 	{
 		Connect,

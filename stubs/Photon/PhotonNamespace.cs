@@ -1,8 +1,2 @@
-// Stand-in for PUN's Photon namespace: its base behaviour, so that scripts that say `using Photon;` build.
-namespace Photon
-{
-	// PUN's Photon.MonoBehaviour: a MonoBehaviour for networked scripts; nothing of PUN's networking is used by the game.
-	public class MonoBehaviour : UnityEngine.MonoBehaviour
-	{
-	}
-}
+// Stand-in for PUN's Photon namespace (its MonoBehaviour, empty), so that scripts that say `using Photon;` build: nothing of PUN is used by the game.
+namespace Photon { public class MonoBehaviour : UnityEngine.MonoBehaviour { } }

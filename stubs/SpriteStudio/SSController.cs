@@ -77,12 +77,6 @@ namespace SpriteStudioForUnity
 
 		public void SetTextureScale(int index, Vector2 scale) { textureScales[index] = scale; }
 
-		public Vector2 GetTextureScale(int index)
-		{
-			Vector2 s;
-			return textureScales.TryGetValue(index, out s) ? s : Vector2.one;
-		}
-
 		/// <summary>UV transform of every part: scale (x, y) and offset; (1, -1) flips it.</summary>
 		public void SetTextureUV(float scaleX, float scaleY, Vector2 offset)
 		{

@@ -28,8 +28,6 @@ namespace SpriteStudioForUnity
 		public bool stop { get { return stopped; } }
 		/// <summary>Current time in the animation, in seconds.</summary>
 		public float time { get; private set; }
-		/// <summary>Current frame at the data's frame rate.</summary>
-		public int frame { get { return animeData == null ? 0 : Mathf.FloorToInt(time * animeData.fps); } }
 
 		/// <summary>Plays data (or the current data when null) from startLabel to endLabel, count times (0 = loop).</summary>
 		public void Play(SSTRData data, int count, bool isRandomTime)

@@ -40,8 +40,6 @@ namespace UnityEngine
 			return FromBytes(data, path);
 		}
 
-		public static AssetBundle LoadFromFile(string path) { return LoadFromFile(path, 0); }
-
 		/// <summary>A bundle from the bytes of a zip file; null when they are not one.</summary>
 		internal static AssetBundle FromBytes(byte[] data, string source)
 		{

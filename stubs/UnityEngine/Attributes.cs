@@ -1,4 +1,4 @@
-// Stand-in for Unity's script attributes (RequireComponent, Range, ContextMenu, FormerlySerializedAs): they keep their arguments.
+// Stand-in for Unity's script attributes (RequireComponent, Range, ContextMenu: they keep their arguments) and the UnityEngine.Serialization namespace.
 using System;
 
 namespace UnityEngine
@@ -7,11 +7,9 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1, m_Type2;
+		public Type m_Type0;
 
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
@@ -29,13 +27,4 @@ namespace UnityEngine
 	}
 }
 
-namespace UnityEngine.Serialization
-{
-	/// <summary>Names the field's earlier serialized name.</summary>
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-	public class FormerlySerializedAsAttribute : Attribute
-	{
-		public FormerlySerializedAsAttribute(string oldName) { this.oldName = oldName; }
-		public string oldName { get; }
-	}
-}
+namespace UnityEngine.Serialization { public class FormerlySerializedAsAttribute : Attribute { } }

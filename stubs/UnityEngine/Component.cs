@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Component, Behaviour and MonoBehaviour: components on a GameObject, their messages, coroutines and Invoke.
+// Stand-in for Unity's UnityEngine.Component, Behaviour and MonoBehaviour: components on a GameObject, their messages and coroutines.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -25,18 +25,10 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return owner.GetComponent(type); }
-		public Component GetComponent(string type) { return owner.GetComponent(type); }
-		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-		public Component[] GetComponents(Type type) { return owner.GetComponents(type); }
 		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
-
-		public void SendMessage(string methodName) { owner.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
-		public void SendMessageUpwards(string methodName) { owner.SendMessageUpwards(methodName); }
-		public void SendMessageUpwards(string methodName, object value) { owner.SendMessageUpwards(methodName, value); }
 	}
 
 	public class Behaviour : Component
@@ -107,58 +99,19 @@ namespace UnityEngine
 			return c;
 		}
 
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			object result = EngineLoop.Call(this, methodName, value, true);
-			IEnumerator routine = result as IEnumerator;
-			if (routine == null) return null;
-			Coroutine c = StartCoroutine(routine);
-			if (c != null) c.methodName = methodName;
-			return c;
-		}
-
 		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in coroutines.ToArray())
-				if (c.Runs(routine)) c.Stop();
-		}
-
-		public void StopCoroutine(string methodName)
-		{
-			foreach (Coroutine c in coroutines.ToArray())
-				if (c.methodName == methodName) c.Stop();
-		}
 
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine c in coroutines.ToArray()) c.Stop();
 		}
 
-		public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time, -1f); }
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineLoop.AddInvoke(this, methodName, time, repeatRate); }
-
-		public void CancelInvoke() { EngineLoop.CancelInvoke(this, null); }
-
-		public void CancelInvoke(string methodName) { EngineLoop.CancelInvoke(this, methodName); }
-
-		public bool IsInvoking() { return EngineLoop.IsInvoking(this, null); }
-
-		public bool IsInvoking(string methodName) { return EngineLoop.IsInvoking(this, methodName); }
-
 		/// <summary>Whether OnGUI lays controls out automatically (kept; there is no layout pass to skip here).</summary>
 		public bool useGUILayout { get; set; } = true;
-
-		public static void print(object message) { Debug.Log(message); }
 
 		internal override void OnObjectDestroyed()
 		{
 			StopAllCoroutines();
-			EngineLoop.CancelInvoke(this, null);
 			base.OnObjectDestroyed();
 		}
 	}

@@ -15,8 +15,6 @@ namespace UnityEngine
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
 		public abstract bool keepWaiting { get; }
@@ -25,35 +23,12 @@ namespace UnityEngine
 		public virtual void Reset() { }
 	}
 
-	public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		readonly float until;
-		public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
-		public override bool keepWaiting { get { return Time.realtimeSinceStartup < until; } }
-	}
-
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-		public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting { get { return !predicate(); } }
-	}
-
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-		public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting { get { return predicate(); } }
-	}
-
 	/// <summary>An operation that finishes later; a coroutine that yields it waits until isDone.</summary>
 	public class AsyncOperation : YieldInstruction
 	{
 		float doneProgress;
 		public bool isDone { get; internal set; }
 		public float progress { get { return isDone ? 1f : doneProgress; } internal set { doneProgress = value; } }
-		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 		public event Action<AsyncOperation> completed;
 
 		internal void Finish()
@@ -68,24 +43,17 @@ namespace UnityEngine
 	{
 		readonly MonoBehaviour owner;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-		readonly IEnumerator first;
 		object waitingFor;
 		float resumeAt;
 		int yieldedFrame;
-		internal string methodName;
 
 		internal bool done { get; private set; }
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			this.owner = owner;
-			first = routine;
 			stack.Push(routine);
 		}
-
-		internal bool Runs(IEnumerator routine) { return first == routine; }
-
-		internal bool WaitsForEndOfFrame { get { return !done && waitingFor is WaitForEndOfFrame; } }
 
 		internal void Stop()
 		{

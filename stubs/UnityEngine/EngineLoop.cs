@@ -1,4 +1,4 @@
-// Stand-in for Unity's player loop: the scene table, the frame loop with a fixed time step, messages by reflection, Invoke and destruction.
+// Stand-in for Unity's player loop: the scene table, the frame loop with a fixed time step, messages by reflection and destruction.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -26,16 +26,8 @@ namespace UnityEngine
 		static readonly List<Coroutine> routines = new List<Coroutine>();
 		static readonly List<Object> destroyQueue = new List<Object>();
 		static readonly List<KeyValuePair<Object, float>> delayedDestroys = new List<KeyValuePair<Object, float>>();
-		static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
 		static readonly List<SceneLoad> sceneLoads = new List<SceneLoad>();
 		static readonly Dictionary<string, MethodInfo[]> methodCache = new Dictionary<string, MethodInfo[]>();
-
-		class InvokeEntry
-		{
-			public MonoBehaviour target;
-			public string method;
-			public float due, repeat;
-		}
 
 		class SceneLoad
 		{
@@ -59,13 +51,7 @@ namespace UnityEngine
 
 		public static IList<string> RegisteredScenes { get { return sceneOrder.AsReadOnly(); } }
 
-		internal static IList<string> LoadedScenes { get { return loadedScenes; } }
-
 		internal static string ActiveScene { get { return SceneForNewObjects; } }
-
-		internal static int SceneIndex(string name) { return sceneOrder.IndexOf(name); }
-
-		internal static string SceneName(int index) { return index >= 0 && index < sceneOrder.Count ? sceneOrder[index] : null; }
 
 		internal static IEnumerable<GameObject> AllObjects { get { return objects.ToArray(); } }
 
@@ -93,7 +79,7 @@ namespace UnityEngine
 			return n;
 		}
 
-		/// <summary>One frame: Start, Update, coroutines, animations, Invoke, LateUpdate, OnGUI, end-of-frame coroutines, destruction, scene loads.</summary>
+		/// <summary>One frame: Start, Update, coroutines, animations, LateUpdate, OnGUI, end-of-frame coroutines, destruction, scene loads.</summary>
 		public static void Step()
 		{
 			Time.Advance(FrameStep);
@@ -109,7 +95,6 @@ namespace UnityEngine
 				if (mb.enabledState && mb.started && !mb.isDestroyed) SendMessage(mb, "Update");
 			ResumeCoroutines(false);
 			Animation.StepAll(Time.deltaTime);
-			RunInvokes();
 			foreach (MonoBehaviour mb in behaviours.ToArray())
 				if (mb.enabledState && mb.started && !mb.isDestroyed) SendMessage(mb, "LateUpdate");
 			foreach (MonoBehaviour mb in behaviours.ToArray())
@@ -142,7 +127,6 @@ namespace UnityEngine
 			routines.Clear();
 			destroyQueue.Clear();
 			delayedDestroys.Clear();
-			invokes.Clear();
 			sceneLoads.Clear();
 			loadedScenes.Clear();
 			SceneForNewObjects = "";
@@ -157,17 +141,6 @@ namespace UnityEngine
 			routines.RemoveAll(c => c.done);
 			foreach (Coroutine c in routines.ToArray())
 				if (c.Ready(endOfFrame)) c.Step();
-		}
-
-		static void RunInvokes()
-		{
-			foreach (InvokeEntry e in invokes.ToArray())
-			{
-				if (!invokes.Contains(e) || e.due > Time.time) continue;
-				if (e.repeat > 0f) e.due += e.repeat;
-				else invokes.Remove(e);
-				if (e.target.isActiveAndEnabled || e.repeat <= 0f) Call(e.target, e.method, null, false);
-			}
 		}
 
 		static void LoadQueuedScenes()
@@ -357,20 +330,5 @@ namespace UnityEngine
 		internal static bool HasMethod(MonoBehaviour target, string method) { return Methods(target.GetType(), method).Length > 0; }
 
 		internal static void SendMessage(MonoBehaviour target, string message) { Call(target, message, null, false); }
-
-		internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeat)
-		{
-			invokes.Add(new InvokeEntry { target = target, method = method, due = Time.time + time, repeat = repeat });
-		}
-
-		internal static void CancelInvoke(MonoBehaviour target, string method)
-		{
-			invokes.RemoveAll(e => e.target == (object)target && (method == null || e.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour target, string method)
-		{
-			return invokes.Exists(e => e.target == (object)target && (method == null || e.method == method));
-		}
 	}
 }

@@ -1,11 +1,10 @@
-// Stand-in for Unity's immediate-mode GUI (GUI, GUILayout, GUIUtility, GUIStyle, GUISkin, GUILayoutOption, Event): OnGUI runs each frame; there is no screen: the texts shown are listed, and a button is pressed only through GUI.Click.
+// Stand-in for Unity's immediate-mode GUI (GUI, GUILayout, GUIUtility, GUIStyle, GUISkin, GUILayoutOption, Event): OnGUI runs each frame; there is no screen, so nothing is shown and no button is pressed.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public class GUIStyle
 	{
-		public GUIStyle() { }
 		internal GUIStyle(string name) { this.name = name; }
 		public string name { get; set; } = "";
 	}
@@ -37,43 +36,10 @@ namespace UnityEngine
 
 		static readonly Stack<string> groups = new Stack<string>();
 		static readonly HashSet<string> controlNames = new HashSet<string>();
-		static readonly List<string> shown = new List<string>();
-		static int shownFrame = -1, groupsFrame = -1;
-		static string pendingClick, focused = "";
+		static int groupsFrame = -1;
+		static string focused = "";
 
 		public static GUISkin skin { get; set; } = new GUISkin();
-
-		/// <summary>Stand-in only: the next Button (GUI or GUILayout) showing this text returns true once.</summary>
-		public static void Click(string buttonText) { pendingClick = buttonText; }
-
-		/// <summary>Stand-in only: the texts of the controls shown during the current frame, in order.</summary>
-		public static IList<string> Shown
-		{
-			get
-			{
-				if (shownFrame != Time.frameCount) shown.Clear();
-				return shown.AsReadOnly();
-			}
-		}
-
-		/// <summary>Shows a control's text (the frame's list starts afresh each frame).</summary>
-		internal static void Show(string text)
-		{
-			if (shownFrame != Time.frameCount)
-			{
-				shown.Clear();
-				shownFrame = Time.frameCount;
-			}
-			shown.Add(text ?? "");
-		}
-
-		internal static bool Pressed(string text)
-		{
-			Show(text);
-			if (pendingClick == null || pendingClick != text) return false;
-			pendingClick = null;
-			return true;
-		}
 
 		/// <summary>Begins a group; each frame's GUI starts with none open.</summary>
 		internal static void Open(string kind)
@@ -93,23 +59,19 @@ namespace UnityEngine
 			else groups.Pop();
 		}
 
-		public static bool Button(Rect position, string text) { return Pressed(text); }
+		/// <summary>No mouse is on the screen: never pressed.</summary>
+		public static bool Button(Rect position, string text) { return false; }
 
-		public static void Label(Rect position, string text) { Show(text); }
+		public static void Label(Rect position, string text) { }
 
-		public static void Box(Rect position, string text) { Show(text); }
+		public static void Box(Rect position, string text) { }
 
-		/// <summary>Shows the text and returns it as given: nothing types into it.</summary>
-		public static string TextArea(Rect position, string text)
-		{
-			Show(text);
-			return text;
-		}
+		/// <summary>Returns the text as given: nothing types into it.</summary>
+		public static string TextArea(Rect position, string text) { return text; }
 
 		/// <summary>Runs the window's function and returns where the window is.</summary>
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text)
 		{
-			Show(text);
 			Open("Window");
 			func(id);
 			Close("Window");
@@ -132,31 +94,23 @@ namespace UnityEngine
 	{
 		public static GUILayoutOption ExpandWidth(bool expand) { return new GUILayoutOption("ExpandWidth", expand); }
 
-		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Pressed(text); }
+		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Button(new Rect(), text); }
 
-		public static void Label(string text, params GUILayoutOption[] options) { GUI.Show(text); }
+		public static void Label(string text, params GUILayoutOption[] options) { }
 
 		public static string TextField(string text, params GUILayoutOption[] options) { return TextField(text, -1, options); }
 
-		/// <summary>Shows the text and returns it as given, cut to maxLength: nothing types into it.</summary>
+		/// <summary>Returns the text as given, cut to maxLength: nothing types into it.</summary>
 		public static string TextField(string text, int maxLength, params GUILayoutOption[] options)
 		{
 			text = text ?? "";
-			if (maxLength >= 0 && text.Length > maxLength) text = text.Substring(0, maxLength);
-			GUI.Show(text);
-			return text;
+			return maxLength >= 0 && text.Length > maxLength ? text.Substring(0, maxLength) : text;
 		}
 
 		public static string TextArea(string text, params GUILayoutOption[] options) { return GUI.TextArea(new Rect(), text); }
 
-		/// <summary>Shows the buttons; the selection changes only to a clicked one.</summary>
-		public static int Toolbar(int selected, string[] texts, params GUILayoutOption[] options)
-		{
-			int result = selected;
-			for (int i = 0; i < texts.Length; i++)
-				if (GUI.Pressed(texts[i])) result = i;
-			return result;
-		}
+		/// <summary>No button of it is pressed: the selection stays.</summary>
+		public static int Toolbar(int selected, string[] texts, params GUILayoutOption[] options) { return selected; }
 
 		/// <summary>Leaves room between controls; with no screen there is nothing to place.</summary>
 		public static void Space(float pixels) { }

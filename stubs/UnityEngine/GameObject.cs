@@ -39,8 +39,6 @@ namespace UnityEngine
 			}
 		}
 
-		public SceneManagement.Scene scene { get { return new SceneManagement.Scene(transform.root.gameObject.sceneName); } }
-
 		public void SetActive(bool value)
 		{
 			if (selfActive == value) return;
@@ -85,8 +83,7 @@ namespace UnityEngine
 		public Component AddComponent(Type componentType)
 		{
 			foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type needed in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
-					if (needed != null && GetComponent(needed) == null) AddComponent(needed);
+				if (GetComponent(require.m_Type0) == null) AddComponent(require.m_Type0);
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			c.gameObject = this;
 			Serializer.InitializeFields(c);
@@ -109,24 +106,12 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components)
-				if (!c.isDestroyed && c.GetType().Name == type) return c;
-			return null;
-		}
-
 		public T[] GetComponents<T>()
 		{
 			List<T> list = new List<T>();
 			foreach (Component c in components)
 				if (!c.isDestroyed && c is T t) list.Add(t);
 			return list.ToArray();
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			return components.FindAll(c => !c.isDestroyed && type.IsInstanceOfType(c)).ToArray();
 		}
 
 		/// <summary>The first component of the type on this GameObject or a descendant (active ones unless includeInactive).</summary>

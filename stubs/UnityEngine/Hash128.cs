@@ -31,7 +31,5 @@ namespace UnityEngine
 		public bool Equals(Hash128 other) { return high == other.high && low == other.low; }
 		public override bool Equals(object obj) { return obj is Hash128 h && Equals(h); }
 		public override int GetHashCode() { return (high ^ low).GetHashCode(); }
-		public static bool operator ==(Hash128 a, Hash128 b) { return a.Equals(b); }
-		public static bool operator !=(Hash128 a, Hash128 b) { return !a.Equals(b); }
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Input, Touch, TouchPhase and KeyCode: no device, so nothing is pressed or touched until a test sets it.
+// Stand-in for Unity's UnityEngine.Input, Touch, TouchPhase and KeyCode: no device, so nothing is touched or typed, and the mouse is pressed only when a test sets it.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,7 +9,6 @@ namespace UnityEngine
 		static readonly Dictionary<int, int> buttonDownFrame = new Dictionary<int, int>();
 		static readonly Dictionary<int, int> buttonUpFrame = new Dictionary<int, int>();
 		static readonly HashSet<int> buttonsHeld = new HashSet<int>();
-		static readonly Dictionary<KeyCode, int> keyUpFrame = new Dictionary<KeyCode, int>();
 
 		public static bool multiTouchEnabled { get; set; } = true;
 
@@ -26,14 +25,8 @@ namespace UnityEngine
 
 		public static bool GetMouseButtonUp(int button) { return buttonUpFrame.TryGetValue(button, out int f) && f == Time.frameCount; }
 
-		public static bool GetKeyUp(KeyCode key) { return keyUpFrame.TryGetValue(key, out int f) && f == Time.frameCount; }
-
-		/// <summary>Stand-in only: the touches that the next frames see (none: no touch).</summary>
-		public static void SetTouches(params Touch[] current)
-		{
-			touches.Clear();
-			touches.AddRange(current);
-		}
+		/// <summary>No keyboard: no key goes up.</summary>
+		public static bool GetKeyUp(KeyCode key) { return false; }
 
 		/// <summary>Stand-in only: moves the mouse and presses or releases a button; Down/Up report it during the next frame.</summary>
 		public static void SetMouse(Vector3 position, int button, bool pressed)
@@ -43,9 +36,6 @@ namespace UnityEngine
 			if (pressed) { buttonsHeld.Add(button); buttonDownFrame[button] = Time.frameCount + 1; }
 			else { buttonsHeld.Remove(button); buttonUpFrame[button] = Time.frameCount + 1; }
 		}
-
-		/// <summary>Stand-in only: a key released, which GetKeyUp reports during the next frame.</summary>
-		public static void ReleaseKey(KeyCode key) { keyUpFrame[key] = Time.frameCount + 1; }
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }

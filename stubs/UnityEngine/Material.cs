@@ -45,7 +45,6 @@ namespace UnityEngine
 		public void SetColor(string name, Color value) { values[name] = value; }
 		public Color GetColor(string name) { return Get(name, Color.white); }
 		public void SetVector(string name, Vector4 value) { values[name] = value; }
-		public Vector4 GetVector(string name) { return Get(name, Vector4.zero); }
 
 		internal override Object CloneObject()
 		{

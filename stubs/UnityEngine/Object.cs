@@ -19,8 +19,6 @@ namespace UnityEngine
 
 		public HideFlags hideFlags { get; set; }
 
-		public int GetInstanceID() { return instanceId; }
-
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.isDestroyed; }
 
 		public static bool operator ==(Object a, Object b)
@@ -55,8 +53,6 @@ namespace UnityEngine
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 
 		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) EngineLoop.DestroyNow(obj); }
-
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
 
 		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
 

@@ -5,8 +5,6 @@ namespace UnityEngine
 	{
 		static System.Random generator = new System.Random(0);
 
-		public static void InitState(int seed) { generator = new System.Random(seed); }
-
 		/// <summary>A float in [0, 1].</summary>
 		public static float value { get { return (float)generator.NextDouble(); } }
 
@@ -15,14 +13,5 @@ namespace UnityEngine
 
 		/// <summary>A float in [min, max].</summary>
 		public static float Range(float min, float max) { return min + (max - min) * value; }
-
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				float angle = Range(0f, Mathf.PI * 2f), r = Mathf.Sqrt(value);
-				return new Vector2(Mathf.Cos(angle) * r, Mathf.Sin(angle) * r);
-			}
-		}
 	}
 }

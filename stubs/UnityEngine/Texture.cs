@@ -70,8 +70,6 @@ namespace UnityEngine
 
 		public void SetPixel(int x, int y, Color color) { pixels[Index(x, y)] = color; }
 
-		public Color GetPixel(int x, int y) { return pixels[Index(x, y)]; }
-
 		/// <summary>Sets every pixel, row by row from the bottom left.</summary>
 		public void SetPixels(Color[] colors)
 		{

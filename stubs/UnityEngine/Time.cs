@@ -18,10 +18,7 @@ namespace UnityEngine
 		}
 		static readonly System.Diagnostics.Stopwatch frameClock = System.Diagnostics.Stopwatch.StartNew();
 		static float lastRealtime;
-		public static float timeSinceLevelLoad { get { return time; } }
 		public static float timeScale { get; set; } = 1f;
-		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static int frameCount { get; private set; }
 
 		internal static void Advance(float step)

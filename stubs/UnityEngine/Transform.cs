@@ -70,32 +70,6 @@ namespace UnityEngine
 
 		public Transform FindChild(string path) { return Find(path); }
 
-		public bool IsChildOf(Transform other)
-		{
-			for (Transform t = this; t != null; t = t.parentTransform)
-				if (t == other) return true;
-			return false;
-		}
-
-		public int GetSiblingIndex() { return parentTransform == null ? 0 : parentTransform.children.IndexOf(this); }
-
-		public void SetSiblingIndex(int index)
-		{
-			if (parentTransform == null) return;
-			List<Transform> list = parentTransform.children;
-			list.Remove(this);
-			list.Insert(Mathf.Clamp(index, 0, list.Count), this);
-		}
-
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
-		public void DetachChildren()
-		{
-			foreach (Transform child in children.ToArray()) child.SetParent(null);
-		}
-
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public Vector3 TransformPoint(Vector3 point)
@@ -110,10 +84,6 @@ namespace UnityEngine
 			p = Quaternion.Inverse(localRotation) * (p - localPosition);
 			return new Vector3(Div(p.x, localScale.x), Div(p.y, localScale.y), Div(p.z, localScale.z));
 		}
-
-		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-
-		public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
 
 		public Vector3 position
 		{
@@ -132,26 +102,10 @@ namespace UnityEngine
 			get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
-
 		public Vector3 localEulerAngles
 		{
 			get { return localRotation.eulerAngles; }
 			set { localRotation = Quaternion.Euler(value); }
 		}
-
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
-
-		public void Translate(Vector3 translation) { position += rotation * translation; }
-
-		public void Rotate(Vector3 eulerAngles) { localRotation = localRotation * Quaternion.Euler(eulerAngles); }
-
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 	}
 }

@@ -1,12 +1,7 @@
-// Stand-in for Unity's UnityEngine.UnityException: the engine's own exception type.
+// Stand-in for Unity's UnityEngine.UnityException: the engine's own exception type, which the game catches.
 using System;
 
 namespace UnityEngine
 {
-	public class UnityException : Exception
-	{
-		public UnityException() : base("A Unity Runtime error occurred!") { }
-		public UnityException(string message) : base(message) { }
-		public UnityException(string message, Exception innerException) : base(message, innerException) { }
-	}
+	public class UnityException : Exception { }
 }

@@ -19,9 +19,6 @@ namespace UnityEngine
 			if (fields.Length > 0) fields.Append('&');
 			fields.Append(Uri.EscapeDataString(fieldName)).Append('=').Append(Uri.EscapeDataString(value ?? ""));
 		}
-
-		/// <summary>The fields as an application/x-www-form-urlencoded body.</summary>
-		public byte[] data { get { return Encoding.UTF8.GetBytes(fields.ToString()); } }
 	}
 
 	/// <summary>Starts at construction; a coroutine that yields it resumes once isDone.</summary>
@@ -56,7 +53,6 @@ namespace UnityEngine
 		/// <summary>Null on success, else what went wrong ("404 Not Found", a network message).</summary>
 		public string error { get { return done ? failure : null; } }
 		public byte[] bytes { get { return done ? body : new byte[0]; } }
-		public string text { get { return done ? Encoding.UTF8.GetString(body) : ""; } }
 		public Dictionary<string, string> responseHeaders { get { return done ? headers : new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase); } }
 
 		/// <summary>A new texture from the downloaded image each time it is read.</summary>

@@ -514,7 +514,8 @@ public class BattleTests
 	{
 		string dir = System.IO.Path.Combine(System.Environment.CurrentDirectory, "Resources", "BattleTests");
 		System.IO.Directory.CreateDirectory(dir);
-		System.IO.File.WriteAllBytes(System.IO.Path.Combine(dir, name + ".bytes"), ObfuscatedText.Encode(LitJson.JsonMapper.ToJson(data)));
+		// Obfuscated as the game's assets are: its XOR transform is its own inverse
+		System.IO.File.WriteAllBytes(System.IO.Path.Combine(dir, name + ".bytes"), ObfuscatedText.DecodeToBin(System.Text.Encoding.UTF8.GetBytes(LitJson.JsonMapper.ToJson(data))));
 		TextAsset asset = Resources.Load<TextAsset>("BattleTests/" + name);
 		System.IO.Directory.Delete(dir, true);
 		return asset;

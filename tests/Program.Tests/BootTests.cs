@@ -156,8 +156,9 @@ public class BootTests : IDisposable
 			ExternalData ed = SingleObject<ExternalData>.instance;
 			string listPath = string.Format(GameConfig.ASSET_BUNDLE_FIRST_DATA_PATH, ed.language.ToString());
 			string listName = string.Format(GameConfig.ASSET_BUNDLE_FIRST_DATA_NAME, ed.language.ToString());
-			server.AddBundle(listPath, listName, ObfuscatedText.Encode(
-				"[{\"asset_path\":\"rulesbin/agreement.bytes\",\"asset_name\":\"agreement.bytes\",\"size\":10}]"), Hash());
+			// Obfuscated as the game's assets are: its XOR transform is its own inverse
+			server.AddBundle(listPath, listName, ObfuscatedText.DecodeToBin(Encoding.UTF8.GetBytes(
+				"[{\"asset_path\":\"rulesbin/agreement.bytes\",\"asset_name\":\"agreement.bytes\",\"size\":10}]")), Hash());
 			server.AddBundle("rulesbin/agreement.bytes", "agreement.bytes", Encoding.UTF8.GetBytes("terms"), Hash());
 
 			StartUpAndLoadManifest(server);
@@ -194,7 +195,7 @@ public class BootTests : IDisposable
 	{
 		using (Server server = new Server())
 		{
-			server.AddBundle("mapinfobin/mapinfo.bytes", "mapinfo.bytes_1", ObfuscatedText.Encode("{\"id\":1}"), Hash());
+			server.AddBundle("mapinfobin/mapinfo.bytes", "mapinfo.bytes_1", ObfuscatedText.DecodeToBin(Encoding.UTF8.GetBytes("{\"id\":1}")), Hash());
 			StartUpAndLoadManifest(server);
 			ABRManager abrm = SingleObject<ABRManager>.instance;
 			string got = null;

@@ -459,7 +459,8 @@ public class MissionTests
 	{
 		string dir = Path.Combine(Environment.CurrentDirectory, "Resources", "MissionTests");
 		Directory.CreateDirectory(dir);
-		File.WriteAllBytes(Path.Combine(dir, "Tutorial_" + progress + ".bytes"), ObfuscatedText.Encode(json));
+		// Obfuscated as the game's assets are: its XOR transform is its own inverse
+		File.WriteAllBytes(Path.Combine(dir, "Tutorial_" + progress + ".bytes"), ObfuscatedText.DecodeToBin(Encoding.UTF8.GetBytes(json)));
 		return Resources.Load<TextAsset>("MissionTests/Tutorial_" + progress);
 	}
 

@@ -65,13 +65,6 @@ public class SumiLine : MonoBehaviour
 		}
 	}
 
-	/// <summary>描いている途中かどうか.</summary>
-	public bool isPlaying { get { return _isPlaying; } }
-	/// <summary>墨の飛沫の数.</summary>
-	public int splash { get { return splashCount; } }
-	/// <summary>線の点の数.</summary>
-	public int pointCount { get { return points.Count; } }
-
 	/// <summary>使っていない墨の線を返します (なければ null).</summary>
 	public static SumiLine Get()
 	{

@@ -15,13 +15,7 @@ public class PresentIconBase : LanguageUtil
 	// 使えない時の色.
 	private static readonly Color grayOutColor = new Color(0.5f, 0.5f, 0.5f, 1f);
 
-	private GameConfig.PresentItemType _itemType = GameConfig.PresentItemType.None;
-	private uint _itemNum = 0;
 	private bool _isActive = true;
-
-	public GameConfig.PresentItemType itemType { get { return _itemType; } }
-	public uint itemNum { get { return _itemNum; } }
-	public bool isActive { get { return _isActive; } }
 
 	private GameObject _cachedGameObject = null;
 	public GameObject cachedGameObject
@@ -36,9 +30,6 @@ public class PresentIconBase : LanguageUtil
 	/// <summary>アイテムの種類と個数を表示します (個数 0 は個数なし).</summary>
 	public void EditItemData(GameConfig.PresentItemType _type, uint _num = 0)
 	{
-		_itemType = _type;
-		_itemNum = _num;
-
 		string iconName;
 		if (!GameConfig.presentItemIconNameList.TryGetValue(_type, out iconName)) {
 			iconName = string.Empty;
@@ -53,8 +44,6 @@ public class PresentIconBase : LanguageUtil
 	/// <summary>石購入の商品アイコンを表示します.</summary>
 	public void EditJewelPurchaseItem(uint _iconType)
 	{
-		_itemType = GameConfig.PresentItemType.Jewel;
-		_itemNum = 0;
 		SetIcon(string.Format(JEWEL_PURCHASE_ICON_FORMAT, _iconType));
 		if (numLabel != null) {
 			numLabel.text = string.Empty;

@@ -200,13 +200,6 @@ public class AudioManager : SingleObject<AudioManager>
 		}
 	}
 
-	public void StopSE()
-	{
-		if (cri != null) {
-			cri.StopSE();
-		}
-	}
-
 	/// <summary>ロックオンのSE.</summary>
 	public void SELockOn(float _volume)
 	{

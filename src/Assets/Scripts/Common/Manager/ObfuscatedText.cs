@@ -2,7 +2,7 @@ using System.Text;
 
 /// <summary>
 /// アセットバンドルに入れるデータ (マスタデータの json など) の難読化.
-/// 各バイトを位置から作った値と XOR する. Encode と Decode は互いに逆.
+/// 各バイトを位置から作った値と XOR する (同じ変換をもう一度かけると元に戻る).
 /// </summary>
 public static class ObfuscatedText
 {
@@ -23,12 +23,6 @@ public static class ObfuscatedText
 			return string.Empty;
 		}
 		return Encoding.UTF8.GetString(Transform(_bytes));
-	}
-
-	/// <summary>文字列を難読化したバイト列にします (アセットを作る側).</summary>
-	public static byte[] Encode(string _text)
-	{
-		return Transform(Encoding.UTF8.GetBytes(_text ?? string.Empty));
 	}
 
 	private static byte[] Transform(byte[] _bytes)
