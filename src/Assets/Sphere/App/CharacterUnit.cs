@@ -1614,12 +1614,6 @@ public class CharacterUnit : CharacterBase
     private Vector3 dragStartPos = Vector3.zero;
 
     /// <summary> ドラッグ操作 </summary>
-    /// <summary> ドラッグ開始・開放 (アイコンは今の位置のまま) </summary>
-    public void DragBuddy(bool isFront, bool isDrag)
-    {
-        DragBuddy(isFront, isDrag, this.battleGauge ? (Vector2)this.battleGauge.charaIcon.cachedTransform.localPosition : Vector2.zero);
-    }
-
     public void DragBuddy(bool isFront, bool isDrag, Vector2 position)
     {
         if(!battleGauge) { return; }
@@ -1638,6 +1632,12 @@ public class CharacterUnit : CharacterBase
             this.battleGauge.charaIcon.cachedTransform.localPosition = this.dragStartPos;
             this.battleGauge.charaIcon.depth = -20;
         }
+    }
+
+    /// <summary> ドラッグ開始・開放 (アイコンは今の位置のまま) </summary>
+    public void DragBuddy(bool isFront, bool isDrag)
+    {
+        DragBuddy(isFront, isDrag, this.battleGauge ? (Vector2)this.battleGauge.charaIcon.cachedTransform.localPosition : Vector2.zero);
     }
 
     public virtual void PileUpChakra()
