@@ -329,8 +329,8 @@ public class BootTests : IDisposable
 
 			// The bundle lists, the boot's and the game's: nothing to download
 			string language = ((LanguageStringParams.LANGUAGE)new UserInfo().language).ToString();
-			server.AddBundle(string.Format(GameConfig.ASSET_BUNDLE_FIRST_DATA_PATH, language), string.Format(GameConfig.ASSET_BUNDLE_FIRST_DATA_NAME, language), ObfuscatedText.Encode("[]"), Hash());
-			server.AddBundle(string.Format(GameConfig.ASSET_BUNDLE_DATA_PATH, language), string.Format(GameConfig.ASSET_BUNDLE_DATA_NAME, language), ObfuscatedText.Encode("[]"), Hash());
+			server.AddBundle(string.Format(GameConfig.ASSET_BUNDLE_FIRST_DATA_PATH, language), string.Format(GameConfig.ASSET_BUNDLE_FIRST_DATA_NAME, language), ObfuscatedText.DecodeToBin(Encoding.UTF8.GetBytes("[]")), Hash());
+			server.AddBundle(string.Format(GameConfig.ASSET_BUNDLE_DATA_PATH, language), string.Format(GameConfig.ASSET_BUNDLE_DATA_NAME, language), ObfuscatedText.DecodeToBin(Encoding.UTF8.GetBytes("[]")), Hash());
 
 			// A fresh install: no saved player
 			File.Delete(Path.Combine(Application.persistentDataPath, "userinfo0.json"));
