@@ -2,14 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using AssetBundleResource;
 using UnityEngine;
 using UserCaching;
 using Xunit;
+using static LocalServer;
 
 public class BootTests : IDisposable
 {
@@ -34,79 +32,40 @@ public class BootTests : IDisposable
 		EngineLoop.FrameStep = oldFrameStep;
 	}
 
+	// The bundles on the asset bundle server (a zip of one asset each) by path, and their parameters
+	readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
+	readonly List<AssetBundleCache> bundles = new List<AssetBundleCache>();
+
 	/// <summary>The game server and the asset bundle server on 127.0.0.1: startup.json, the bundle parameters and the bundles.</summary>
-	sealed class Server : IDisposable
+	LocalServer Server()
 	{
-		readonly HttpListener listener = new HttpListener();
-		public readonly string url;
-		public readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
-		public readonly List<string> requests = new List<string>();
-		public readonly List<AssetBundleCache> bundles = new List<AssetBundleCache>();
-
-		public Server()
+		LocalServer server = null;
+		return server = new LocalServer(path =>
 		{
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			url = "http://127.0.0.1:" + port + "/";
-			listener.Prefixes.Add(url);
-			listener.Start();
-			new Thread(Serve) { IsBackground = true }.Start();
-		}
-
-		/// <summary>Puts a bundle (a zip of one asset) on the server and in the bundle parameters.</summary>
-		public void AddBundle(string path, string assetName, byte[] asset, string hash)
-		{
-			MemoryStream zip = new MemoryStream();
-			using (ZipArchive archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
-			using (Stream s = archive.CreateEntry(assetName).Open()) s.Write(asset, 0, asset.Length);
-			byte[] bytes = zip.ToArray();
-			byte[] crc = new CRC32().ComputeHash(bytes);
-			lock (files) files["ab/Android/" + path] = bytes;
-			bundles.RemoveAll(b => b.URL == path);
-			bundles.Add(new AssetBundleCache(path, Hash128.Parse(hash), (uint)(crc[0] << 24 | crc[1] << 16 | crc[2] << 8 | crc[3])));
-		}
-
-		void Serve()
-		{
-			while (listener.IsListening)
-			{
-				HttpListenerContext context;
-				try { context = listener.GetContext(); } catch (Exception) { return; }
-				string path = context.Request.Url.AbsolutePath.TrimStart('/');
-				lock (requests) requests.Add(path);
-				byte[] body = null;
-				if (path == "api/base/startup.json")
-					body = Encoding.UTF8.GetBytes(GameStateXML.EncryptRJ128(
-						"{\"status_code\":200,\"base_url_assetbundle\":\"" + url + "ab/\"}", "YOUR_KEY_16_CHAR", "YOUR_IV_16_CHARS"));
-				else if (path == "ab/Android/assetbundlelist_param.json")
-					body = Encoding.UTF8.GetBytes(StringUtil.Serialize(new AssetBundleCaches { bundleVersion = 1, assetBundleCache = bundles }, false));
-				else lock (files) files.TryGetValue(path, out body);
-				context.Response.StatusCode = body == null ? 404 : 200;
-				if (body != null) context.Response.OutputStream.Write(body, 0, body.Length);
-				context.Response.Close();
-			}
-		}
-
-		public void Dispose() { listener.Close(); }
+			if (path == "/api/base/startup.json") return "{\"status_code\":200,\"base_url_assetbundle\":\"" + server.url + "ab/\"}";
+			if (path == "/ab/Android/assetbundlelist_param.json")
+				return Encoding.UTF8.GetBytes(StringUtil.Serialize(new AssetBundleCaches { bundleVersion = 1, assetBundleCache = bundles }, false));
+			lock (files) return files.TryGetValue(path, out byte[] body) ? body : 404;
+		});
 	}
 
-	/// <summary>Runs frames until done (the server answers on its own thread).</summary>
-	static void RunUntil(Func<bool> done)
+	/// <summary>Puts a bundle (a zip of one asset) on the server and in the bundle parameters.</summary>
+	void AddBundle(string path, string assetName, byte[] asset, string hash)
 	{
-		for (int i = 0; i < 600 && !done(); i++)
-		{
-			EngineLoop.Step();
-			Thread.Sleep(2);
-		}
-		Assert.True(done());
+		MemoryStream zip = new MemoryStream();
+		using (ZipArchive archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
+		using (Stream s = archive.CreateEntry(assetName).Open()) s.Write(asset, 0, asset.Length);
+		byte[] bytes = zip.ToArray();
+		byte[] crc = new CRC32().ComputeHash(bytes);
+		lock (files) files["/ab/Android/" + path] = bytes;
+		bundles.RemoveAll(b => b.URL == path);
+		bundles.Add(new AssetBundleCache(path, Hash128.Parse(hash), (uint)(crc[0] << 24 | crc[1] << 16 | crc[2] << 8 | crc[3])));
 	}
 
 	static string Hash() { return Guid.NewGuid().ToString("N"); }
 
 	/// <summary>The first two phases of the boot download: startup (the game server gives the asset bundle server), then the manifest.</summary>
-	static void StartUpAndLoadManifest(Server server)
+	static void StartUpAndLoadManifest(LocalServer server)
 	{
 		// Startup: the game server gives the asset bundle server
 		NetworkManager nm = SingleObject<NetworkManager>.instance;
@@ -151,15 +110,15 @@ public class BootTests : IDisposable
 	[Fact]
 	public void BootDownloadsTheBundleListAndCachesTheBundles()
 	{
-		using (Server server = new Server())
+		using (LocalServer server = Server())
 		{
 			ExternalData ed = SingleObject<ExternalData>.instance;
 			string listPath = string.Format(GameConfig.ASSET_BUNDLE_FIRST_DATA_PATH, ed.language.ToString());
 			string listName = string.Format(GameConfig.ASSET_BUNDLE_FIRST_DATA_NAME, ed.language.ToString());
 			// Obfuscated as the game's assets are: its XOR transform is its own inverse
-			server.AddBundle(listPath, listName, ObfuscatedText.DecodeToBin(Encoding.UTF8.GetBytes(
+			AddBundle(listPath, listName, ObfuscatedText.DecodeToBin(Encoding.UTF8.GetBytes(
 				"[{\"asset_path\":\"rulesbin/agreement.bytes\",\"asset_name\":\"agreement.bytes\",\"size\":10}]")), Hash());
-			server.AddBundle("rulesbin/agreement.bytes", "agreement.bytes", Encoding.UTF8.GetBytes("terms"), Hash());
+			AddBundle("rulesbin/agreement.bytes", "agreement.bytes", Encoding.UTF8.GetBytes("terms"), Hash());
 
 			StartUpAndLoadManifest(server);
 			ABRManager abrm = SingleObject<ABRManager>.instance;
@@ -183,19 +142,19 @@ public class BootTests : IDisposable
 			Assert.True(ABRManager.IsCached(list[0]));
 
 			// The next boot finds everything cached and downloads nothing
-			int asked = server.requests.Count;
+			int asked = server.paths.Count;
 			cache.Cache(list, r => toDownload = r);
 			RunUntil(() => toDownload == false);
-			Assert.Equal(asked, server.requests.Count);
+			Assert.Equal(asked, server.paths.Count);
 		}
 	}
 
 	[Fact]
 	public void APackedBundleStillServesItsDataFromTheCacheAfterAMissingId()
 	{
-		using (Server server = new Server())
+		using (LocalServer server = Server())
 		{
-			server.AddBundle("mapinfobin/mapinfo.bytes", "mapinfo.bytes_1", ObfuscatedText.DecodeToBin(Encoding.UTF8.GetBytes("{\"id\":1}")), Hash());
+			AddBundle("mapinfobin/mapinfo.bytes", "mapinfo.bytes_1", ObfuscatedText.DecodeToBin(Encoding.UTF8.GetBytes("{\"id\":1}")), Hash());
 			StartUpAndLoadManifest(server);
 			ABRManager abrm = SingleObject<ABRManager>.instance;
 			string got = null;
@@ -206,7 +165,7 @@ public class BootTests : IDisposable
 			Assert.Equal("{\"id\":1}", got);
 
 			// From now on only the cache: an id the bundle lacks fails, the next one still loads
-			lock (server.files) server.files.Clear();
+			lock (files) files.Clear();
 			ask("9");
 			RunUntil(() => got != null);
 			Assert.Equal("failed", got);
@@ -229,11 +188,11 @@ public class BootTests : IDisposable
 	[Fact]
 	public void TheDataLoadReadsTheLanguageStringsAndTheUnitListFromPrefabsInBundles()
 	{
-		using (Server server = new Server())
+		using (LocalServer server = Server())
 		{
-			server.AddBundle("language/ja/string/languagestring.prefab", "languagestring.prefab", Encoding.UTF8.GetBytes(
+			AddBundle("language/ja/string/languagestring.prefab", "languagestring.prefab", Encoding.UTF8.GetBytes(
 				"LanguageStringAsset {\"lsd\":{\"dataLsd\":{\"lss\":[{\"id\":\"ticker_12\",\"languageString\":\"Welcome\"}]}}}"), Hash());
-			server.AddBundle("unitdata/unitlist.prefab", "unitlist.prefab", Encoding.UTF8.GetBytes(
+			AddBundle("unitdata/unitlist.prefab", "unitlist.prefab", Encoding.UTF8.GetBytes(
 				"UnitList {\"units\":[{\"id\":7,\"nameJP\":\"Hero\",\"hp\":{\"s\":100}}]}"), Hash());
 			StartUpAndLoadManifest(server);
 
@@ -266,7 +225,7 @@ public class BootTests : IDisposable
 	[Fact]
 	public void ANewPlayerGoesFromTheLauncherThroughTheBootToTheTermsOnTheTitle()
 	{
-		using (Server server = new Server())
+		using (LocalServer server = Server())
 		{
 			// The managers' prefabs; the project manager's holds the resource manager with the one region, served here
 			Resources.RegisterPrefab("Prefabs/Manager/PreCommonManager", go =>
@@ -329,8 +288,8 @@ public class BootTests : IDisposable
 
 			// The bundle lists, the boot's and the game's: nothing to download
 			string language = ((LanguageStringParams.LANGUAGE)new UserInfo().language).ToString();
-			server.AddBundle(string.Format(GameConfig.ASSET_BUNDLE_FIRST_DATA_PATH, language), string.Format(GameConfig.ASSET_BUNDLE_FIRST_DATA_NAME, language), ObfuscatedText.DecodeToBin(Encoding.UTF8.GetBytes("[]")), Hash());
-			server.AddBundle(string.Format(GameConfig.ASSET_BUNDLE_DATA_PATH, language), string.Format(GameConfig.ASSET_BUNDLE_DATA_NAME, language), ObfuscatedText.DecodeToBin(Encoding.UTF8.GetBytes("[]")), Hash());
+			AddBundle(string.Format(GameConfig.ASSET_BUNDLE_FIRST_DATA_PATH, language), string.Format(GameConfig.ASSET_BUNDLE_FIRST_DATA_NAME, language), ObfuscatedText.DecodeToBin(Encoding.UTF8.GetBytes("[]")), Hash());
+			AddBundle(string.Format(GameConfig.ASSET_BUNDLE_DATA_PATH, language), string.Format(GameConfig.ASSET_BUNDLE_DATA_NAME, language), ObfuscatedText.DecodeToBin(Encoding.UTF8.GetBytes("[]")), Hash());
 
 			// A fresh install: no saved player
 			File.Delete(Path.Combine(Application.persistentDataPath, "userinfo0.json"));

@@ -1,12 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
 using System.Reflection;
 using System.Text;
-using System.Threading;
 using UnityEngine;
 using Xunit;
+using static LocalServer;
 
 public class MissionTests
 {
@@ -38,48 +37,6 @@ public class MissionTests
 		typeof(NetworkManager).GetProperty("startUpData").SetValue(ed.nm, startUp);
 	}
 
-	/// <summary>The game server on 127.0.0.1: answers each api path with the JSON given, encrypted as the server does, and keeps the requests' paths and decrypted bodies.</summary>
-	internal sealed class LocalServer : IDisposable
-	{
-		const string Key = "YOUR_KEY_16_CHAR", Iv = "YOUR_IV_16_CHARS";
-		readonly HttpListener listener = new HttpListener();
-		readonly Func<string, string> answer;
-		public readonly string url;
-		public readonly List<string> paths = new List<string>(), bodies = new List<string>();
-
-		public LocalServer(Func<string, string> answer)
-		{
-			this.answer = answer;
-			System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			url = "http://127.0.0.1:" + port + "/";
-			listener.Prefixes.Add(url);
-			listener.Start();
-			listener.BeginGetContext(Serve, null);
-		}
-
-		void Serve(IAsyncResult result)
-		{
-			HttpListenerContext context;
-			try { context = listener.EndGetContext(result); listener.BeginGetContext(Serve, null); }
-			catch (Exception) { return; }
-			string body = new StreamReader(context.Request.InputStream).ReadToEnd();
-			lock (paths)
-			{
-				paths.Add(context.Request.Url.AbsolutePath);
-				bodies.Add(GameStateXML.DecryptRJ128(body, Key, Iv).TrimEnd('\0'));
-			}
-			byte[] reply = Encoding.UTF8.GetBytes(GameStateXML.EncryptRJ128(answer(context.Request.Url.AbsolutePath), Key, Iv));
-			context.Response.ContentType = "application/json";
-			context.Response.OutputStream.Write(reply, 0, reply.Length);
-			context.Response.Close();
-		}
-
-		public void Dispose() { listener.Close(); }
-	}
-
 	/// <summary>The common pages that a network call opens (the connecting page) without their prefab.</summary>
 	internal static void CommonPages()
 	{
@@ -89,13 +46,6 @@ public class MissionTests
 		cm.pageManager.pageIn = new CommonPageManager.PageIn(cm.pageManager, null);
 		cm.pageManager.pageCustumDialogWindow = new CommonPageManager.PageCustumDialogWindow(cm.pageManager, null);
 		cm.pageManager.pageConfirmDialogWindow = new CommonPageManager.PageConfirmDialogWindow(cm.pageManager, null);
-	}
-
-	/// <summary>Runs frames (with a short real pause each, for the HTTP answer) until done.</summary>
-	internal static void RunUntil(Func<bool> done)
-	{
-		for (int i = 0; i < 2000 && !done(); i++) { EngineLoop.Step(); Thread.Sleep(5); }
-		Assert.True(done());
 	}
 
 	// Missions: stage progress, clears, campaigns, stage openings, stamina recovery

@@ -4,6 +4,7 @@ using ExitGames.Client.MultiplayCode;
 using ExitGames.Client.Photon.LoadBalancing;
 using UnityEngine;
 using Xunit;
+using static LocalServer;
 
 public class MultiplayTests : IDisposable
 {
@@ -33,27 +34,15 @@ public class MultiplayTests : IDisposable
 		}
 	}
 
-	// Runs frames (the game's side, which keeps the client thread alive) until the condition holds.
-	static void Until(Func<bool> condition)
-	{
-		DateTime end = DateTime.Now.AddSeconds(10);
-		while (!condition())
-		{
-			Assert.True(DateTime.Now < end, "timed out");
-			EngineLoop.Step();
-			System.Threading.Thread.Sleep(5);
-		}
-	}
-
 	// A player as the game connects it: a client on the master server, then into the lobby. On the cloud (as
 	// ConnectPageManager.PhotonStart starts it) the client first gets the regions from the name server and pings them.
 	MultiplayManager Connect(MultiplayManager manager, string userId, string name, bool cloud)
 	{
 		managers.Add(manager);
 		manager.CreateClient("app", "1.0", cloud ? string.Empty : "master:5055", userId, name, null, 500, cloud);
-		Until(() => !cloud || manager.regionCode != string.Empty);
+		RunUntil(() => !cloud || manager.regionCode != string.Empty);
 		Assert.True(manager.ConnectStart("_0"));
-		Until(() => manager.CurrentPlayerState == MultiplayPlayer.ActionStateCode.InLobby && manager.Client.gotRoomList);
+		RunUntil(() => manager.CurrentPlayerState == MultiplayPlayer.ActionStateCode.InLobby && manager.Client.gotRoomList);
 		return manager;
 	}
 
@@ -67,10 +56,10 @@ public class MultiplayTests : IDisposable
 	{
 		const string password = "";
 		Assert.True(host.CreateRoom(12, 345, 67, 3, password, "hello", 8, 2, 9001));
-		Until(() => host.CurrentPlayerState == MultiplayPlayer.ActionStateCode.Entered && guest.GetRoomInfoList().Count == 1);
+		RunUntil(() => host.CurrentPlayerState == MultiplayPlayer.ActionStateCode.Entered && guest.GetRoomInfoList().Count == 1);
 		RoomInfo room = new List<RoomInfo>(guest.GetRoomInfoList().Values)[0];
 		Assert.True(guest.JoinRoom(room, password));
-		Until(() => guest.GetPlayerByIndex(1) != null && host.GetPlayerByIndex(1) != null && host.GetPlayerByIndex(1).UserId != null);
+		RunUntil(() => guest.GetPlayerByIndex(1) != null && host.GetPlayerByIndex(1) != null && host.GetPlayerByIndex(1).UserId != null);
 	}
 
 	[Fact]
@@ -79,7 +68,7 @@ public class MultiplayTests : IDisposable
 		MultiplayManager guest = Guest();
 		MultiplayManager host = Host();
 		Assert.True(host.CreateRoom(12, 345, 67, 3, "ab12c", "hello", 8, 2, 9001));
-		Until(() => guest.GetRoomInfoList().Count == 1);
+		RunUntil(() => guest.GetRoomInfoList().Count == 1);
 
 		RoomInfo room = new List<RoomInfo>(guest.GetRoomInfoList().Values)[0];
 		MultiplayManager.RoomInfoData data = MultiplayManager.GetRoomInfoData(room);
@@ -94,7 +83,7 @@ public class MultiplayTests : IDisposable
 		Assert.False(guest.JoinRoom(room, "wrong"));
 		Assert.Equal(MultiplayClient.LeaveCause.WrongPass, guest.GetAndResetLeaveCause());
 		Assert.True(guest.JoinRoom(room, "ab12c"));
-		Until(() => guest.CurrentPlayerState == MultiplayPlayer.ActionStateCode.Entered && host.PlayerCountInRoom == 2
+		RunUntil(() => guest.CurrentPlayerState == MultiplayPlayer.ActionStateCode.Entered && host.PlayerCountInRoom == 2
 			&& host.GetPlayerByIndex(1) != null && host.GetPlayerByIndex(1).UserId != null);
 
 		Assert.True(host.IsHost);
@@ -108,7 +97,7 @@ public class MultiplayTests : IDisposable
 
 		// The host closes the room: the guest is sent back to the lobby, told why.
 		host.DeleteRoom();
-		Until(() => guest.CurrentClientState == ClientState.JoinedLobby && host.CurrentClientState == ClientState.JoinedLobby
+		RunUntil(() => guest.CurrentClientState == ClientState.JoinedLobby && host.CurrentClientState == ClientState.JoinedLobby
 			&& guest.GetRoomInfoList().Count == 0);
 		Assert.Equal(MultiplayClient.LeaveCause.Deleted, guest.GetAndResetLeaveCause());
 		Assert.Equal(0, LocalPhotonServer.Instance.RoomCount);
@@ -125,7 +114,7 @@ public class MultiplayTests : IDisposable
 
 		// The host hands out the guests' data and the battle's random seed.
 		host.SendGuestInfoList("{\"stage\":8}", 77);
-		Until(() => guest.randomSeed == 77);
+		RunUntil(() => guest.randomSeed == 77);
 		MultiplayManager.JsonDataKind kind;
 		Assert.Equal("{\"stage\":8}", guest.GetDataJsonFromHost(out kind));
 		Assert.Equal(MultiplayManager.JsonDataKind.GuestInfoList, kind);
@@ -141,7 +130,7 @@ public class MultiplayTests : IDisposable
 		Assert.True(connecter.SetSelectorIndex(0));
 		Assert.False(connecter.SetSelectorIndex(1));
 		Assert.True(connecter.SetSelectorIndex(2));
-		Until(() => connecter.isSync);
+		RunUntil(() => connecter.isSync);
 		BattleInfoConnecter.ConnectInfo? guestInfo = null;
 		List<BattleInfoConnecter.NextInfo> guestNexts = new List<BattleInfoConnecter.NextInfo>();
 		guest.SetReceiveInfoCallback(info => guestInfo = info, guestNexts.Add);
@@ -150,7 +139,7 @@ public class MultiplayTests : IDisposable
 		connecter.SendInfo(new BattleInfoConnecter.ConnectInfo { px = 120, py = 340, action = 2, change = true });
 		Assert.Single(hostInfos);
 		Assert.Equal("1001", hostInfos[0].userId);
-		Until(() => guestInfo.HasValue);
+		RunUntil(() => guestInfo.HasValue);
 		Assert.Equal("1001", guestInfo.Value.userId);
 		Assert.Equal(120, guestInfo.Value.px);
 		Assert.Equal(340, guestInfo.Value.py);
@@ -162,20 +151,20 @@ public class MultiplayTests : IDisposable
 		// The turn ends once every player has sent its next, however often the host asks.
 		connecter.SendNext();
 		connecter.SendNext();
-		Until(() => guestNexts.Count == 1);
+		RunUntil(() => guestNexts.Count == 1);
 		Assert.Equal("1001", guestNexts[0].userId);
 		Assert.Equal(0, hostNexts);
 		guest.SendNext(new BattleInfoConnecter.NextInfo { userId = "2002", turn = 0 });
-		Until(() => { connecter.SendNext(); return hostNexts == 1; });
+		RunUntil(() => { connecter.SendNext(); return hostNexts == 1; });
 		connecter.SendNext();
 		Assert.Equal(1, hostNexts);
 
 		// The guest gives up: held while the host's battle is paused, handed on when it goes on.
 		connecter.SyncPause();
 		Assert.True(guest.SendGiveup());
-		Until(() => host.CurrentPlayerState == MultiplayPlayer.ActionStateCode.GiveUp);
+		RunUntil(() => host.CurrentPlayerState == MultiplayPlayer.ActionStateCode.GiveUp);
 		guest.SetChatSymbol(MultiplayManager.ChatSymbol.Symbol02);
-		Until(() => host.Client.ChatLogs.Count == 1);
+		RunUntil(() => host.Client.ChatLogs.Count == 1);
 		Assert.Equal(0, hostGiveups);
 		connecter.SyncRestart();
 		Assert.Equal(1, hostGiveups);
@@ -192,7 +181,7 @@ public class MultiplayTests : IDisposable
 		Assert.False(guest.KickPlayerByIndex(0));
 		Assert.False(host.KickPlayerByIndex(0));
 		Assert.True(host.KickPlayerByIndex(1));
-		Until(() => guest.CurrentClientState == ClientState.JoinedLobby && host.PlayerCountInRoom == 1);
+		RunUntil(() => guest.CurrentClientState == ClientState.JoinedLobby && host.PlayerCountInRoom == 1);
 		Assert.Equal(MultiplayClient.LeaveCause.Kicked, guest.GetAndResetLeaveCause());
 		Assert.Null(guest.CurrentRoom);
 
@@ -212,10 +201,10 @@ public class MultiplayTests : IDisposable
 		MeetInRoom(host, guest);
 
 		host.ConnectStop();
-		Until(() => guest.CurrentPlayerState == MultiplayPlayer.ActionStateCode.TempMaster);
+		RunUntil(() => guest.CurrentPlayerState == MultiplayPlayer.ActionStateCode.TempMaster);
 		Assert.True(guest.LocalPlayer.IsMasterClient);
 		Assert.False(guest.IsHostPlayerExist);
-		Until(() => guest.CurrentClientState == ClientState.JoinedLobby);
+		RunUntil(() => guest.CurrentClientState == ClientState.JoinedLobby);
 		Assert.Equal(MultiplayClient.LeaveCause.Deleted, guest.GetAndResetLeaveCause());
 		Assert.Equal(MultiplayClient.LeaveCause.MySelf, host.GetAndResetLeaveCause());
 	}
@@ -313,11 +302,11 @@ public class MultiplayTests : IDisposable
 		BattleInfoConnecter connecter = SingleObject<BattleInfoConnecter>.instance;
 		int giveups = 0;
 		connecter.SetReceiveCallBack(info => { }, () => { }, () => giveups++, null, null);
-		Until(() => connecter.isSync && guest.IsBattleStartSyncReady);
+		RunUntil(() => connecter.isSync && guest.IsBattleStartSyncReady);
 
 		// The host gives up: its own battle hears it at once, the guest through the room.
 		connecter.SendGiveUp();
 		Assert.Equal(1, giveups);
-		Until(() => guest.CurrentPlayerState == MultiplayPlayer.ActionStateCode.GiveUp);
+		RunUntil(() => guest.CurrentPlayerState == MultiplayPlayer.ActionStateCode.GiveUp);
 	}
 }

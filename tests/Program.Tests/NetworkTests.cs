@@ -1,26 +1,20 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Security.Cryptography;
-using System.Text;
-using System.Threading;
 using ExitGames.Client.MultiplayCode;
 using Net;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
+using static LocalServer;
 
 public class NetworkTests : IDisposable
 {
-	const string Key = "YOUR_KEY_16_CHAR", IV = "YOUR_IV_16_CHARS";
-
 	readonly NetworkManager nm;
 	readonly CommonPageManager cpm;
 	readonly FrameDialog frameDialog = new FrameDialog();
 	readonly ConfirmDialog confirmDialog = new ConfirmDialog();
-	GameServer server;
+	LocalServer server;
 
 	public NetworkTests()
 	{
@@ -61,119 +55,14 @@ public class NetworkTests : IDisposable
 		File.Delete(SavedUserInfo);
 	}
 
-	// AES-128-CBC with zero padding in Base64, the game server's scheme, written here apart from the game's GameStateXML.
-	static Aes Cipher()
+	void StartServer(Func<string, string> reply, int port = 0)
 	{
-		Aes aes = Aes.Create();
-		aes.Mode = CipherMode.CBC;
-		aes.Padding = PaddingMode.Zeros;
-		aes.Key = Encoding.UTF8.GetBytes(Key);
-		aes.IV = Encoding.UTF8.GetBytes(IV);
-		return aes;
+		server = new LocalServer(reply, port);
+		nm.syvalixURL = server.url;
 	}
 
-	static string Encrypt(string text)
-	{
-		using (Aes aes = Cipher())
-		{
-			byte[] plain = Encoding.UTF8.GetBytes(text);
-			return Convert.ToBase64String(aes.CreateEncryptor().TransformFinalBlock(plain, 0, plain.Length));
-		}
-	}
-
-	static string Decrypt(string base64)
-	{
-		using (Aes aes = Cipher())
-		{
-			byte[] data = Convert.FromBase64String(base64);
-			return Encoding.UTF8.GetString(aes.CreateDecryptor().TransformFinalBlock(data, 0, data.Length)).TrimEnd('\0');
-		}
-	}
-
-	static int FreePort()
-	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		return port;
-	}
-
-	/// <summary>The game server on 127.0.0.1: keeps each request (path, headers, decrypted body) and answers with the reply given for its path.</summary>
-	class GameServer : IDisposable
-	{
-		readonly HttpListener listener = new HttpListener();
-		public readonly string Url;
-		public readonly List<string> Paths = new List<string>();
-		public readonly List<JObject> Bodies = new List<JObject>();
-		public readonly List<NameValueHeaders> Headers = new List<NameValueHeaders>();
-		public Func<string, string> Reply;   // path -> answer JSON (encrypted on the way out); null: no answer
-
-		public class NameValueHeaders : Dictionary<string, string> { public NameValueHeaders() : base(StringComparer.OrdinalIgnoreCase) { } }
-
-		public GameServer(int port)
-		{
-			Url = "http://127.0.0.1:" + port + "/";
-			listener.Prefixes.Add(Url);
-			listener.Start();
-			new Thread(Serve) { IsBackground = true }.Start();
-		}
-
-		void Serve()
-		{
-			while (listener.IsListening)
-			{
-				HttpListenerContext context;
-				try { context = listener.GetContext(); } catch { return; }
-				try
-				{
-					string body;
-					using (StreamReader reader = new StreamReader(context.Request.InputStream)) body = reader.ReadToEnd();
-					NameValueHeaders headers = new NameValueHeaders();
-					foreach (string key in context.Request.Headers.AllKeys) headers[key] = context.Request.Headers[key];
-					string answer;
-					lock (this)
-					{
-						Paths.Add(context.Request.Url.AbsolutePath);
-						Headers.Add(headers);
-						Bodies.Add(JObject.Parse(Decrypt(body)));
-						answer = Reply == null ? null : Reply(context.Request.Url.AbsolutePath);
-					}
-					if (answer == null) continue;   // never answered: the game has to time out
-					byte[] bytes = Encoding.UTF8.GetBytes(Encrypt(answer));
-					context.Response.ContentType = "text/plain";
-					context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-					context.Response.Close();
-				}
-				catch (Exception)
-				{
-					// A request the server can't read (not our cipher, not JSON) is refused.
-					try { context.Response.StatusCode = 400; context.Response.Close(); } catch { }
-				}
-			}
-		}
-
-		public void Dispose() { try { listener.Close(); } catch { } }
-	}
-
-	GameServer StartServer(Func<string, string> reply, int port = 0)
-	{
-		server = new GameServer(port == 0 ? FreePort() : port) { Reply = reply };
-		nm.syvalixURL = server.Url;
-		return server;
-	}
-
-	/// <summary>Steps frames (with a short real pause for the local answer) until done, at most a few seconds.</summary>
-	static void StepUntil(Func<bool> done)
-	{
-		DateTime end = DateTime.UtcNow.AddSeconds(10);
-		while (!done() && DateTime.UtcNow < end)
-		{
-			EngineLoop.Step();
-			Thread.Sleep(2);
-		}
-		EngineLoop.Step();
-	}
+	/// <summary>The decrypted JSON body of the i-th request.</summary>
+	JObject Body(int i) { return JObject.Parse(server.bodies[i]); }
 
 	[Fact]
 	public void FriendListPostsTheEncryptedRequestAndHandsTheDecryptedAnswerToTheCallback()
@@ -182,11 +71,11 @@ public class NetworkTests : IDisposable
 		CommonData got = null;
 		nm.FriendList(res => got = res);
 		Assert.Equal(TransitMode.Common_Connecting, cpm.transitMode);
-		StepUntil(() => got != null);
+		RunUntil(() => got != null);
 
-		Assert.Equal("/api/friend/friendlist.json", server.Paths[0]);
-		Assert.Equal("session-1", (string)server.Bodies[0]["ssid"]);
-		Assert.Equal("77", server.Headers[0]["X-Player-Id"]);
+		Assert.Equal("/api/friend/friendlist.json", server.paths[0]);
+		Assert.Equal("session-1", (string)Body(0)["ssid"]);
+		Assert.Equal("77", server.headers[0]["X-Player-Id"]);
 		NetworkManager.ResFriendList list = Assert.IsType<NetworkManager.ResFriendList>(got);
 		Assert.Equal("Kakashi", list.friend_list["1"].player_name);
 		Assert.Equal(1, list.friend_list["1"].favorite_flag);
@@ -235,15 +124,15 @@ public class NetworkTests : IDisposable
 		nm.syvalixURL = "http://127.0.0.1:" + port + "/";
 		CommonData got = null;
 		nm.FriendList(res => got = res);
-		StepUntil(() => cpm.transitMode == TransitMode.Common_NetworkError);
+		RunUntil(() => cpm.transitMode == TransitMode.Common_NetworkError);
 		Assert.Equal(TransitMode.Common_NetworkError, cpm.transitMode);
 		Assert.Null(got);
 		Assert.True(nm.hc.IsFailed);
 
 		StartServer(path => "{\"status_code\":200,\"friend_list\":{}}", port);
 		cpm.OnClickErrorWindow();
-		StepUntil(() => got != null);
-		Assert.Single(server.Paths);
+		RunUntil(() => got != null);
+		Assert.Single(server.paths);
 		Assert.Equal(200, got.status_code);
 		Assert.False(nm.IsFailed);
 	}
@@ -254,7 +143,7 @@ public class NetworkTests : IDisposable
 		StartServer(path => null);
 		CommonData got = null;
 		nm.FriendList(res => got = res);
-		StepUntil(() => server.Paths.Count == 1);
+		RunUntil(() => server.paths.Count == 1);
 		EngineLoop.Run(800);
 		Assert.Equal(TransitMode.Common_Connecting, cpm.transitMode);
 
@@ -276,11 +165,11 @@ public class NetworkTests : IDisposable
 		});
 		CommonData got = null;
 		nm.FriendList(res => got = res);
-		StepUntil(() => got != null);
+		RunUntil(() => got != null);
 
-		Assert.Equal(new[] { "/api/friend/friendlist.json", "/api/base/auth.json", "/api/friend/friendlist.json" }, server.Paths);
-		Assert.Equal("session-1", (string)server.Bodies[0]["ssid"]);
-		Assert.Equal("session-2", (string)server.Bodies[2]["ssid"]);
+		Assert.Equal(new[] { "/api/friend/friendlist.json", "/api/base/auth.json", "/api/friend/friendlist.json" }, server.paths);
+		Assert.Equal("session-1", (string)Body(0)["ssid"]);
+		Assert.Equal("session-2", (string)Body(2)["ssid"]);
 		Assert.Equal("session-2", SingleObject<ExternalData>.instance.getSSId);
 		Assert.Equal(200, got.status_code);
 	}
@@ -296,9 +185,9 @@ public class NetworkTests : IDisposable
 		StartServer(path => "{\"status_code\":" + status + ",\"player_name\":\"Naruto\"}");
 
 		dapm.OnClickAddCharaStart();
-		StepUntil(() => cpm.transitMode == TransitMode.Common_ConfirmFrameWindow);
-		Assert.Equal("/apidebug/addchara.json", server.Paths[0]);
-		JObject chara = (JObject)server.Bodies[0]["add_chara_list"]["1"];
+		RunUntil(() => cpm.transitMode == TransitMode.Common_ConfirmFrameWindow);
+		Assert.Equal("/apidebug/addchara.json", server.paths[0]);
+		JObject chara = (JObject)Body(0)["add_chara_list"]["1"];
 		Assert.Equal(12, (int)chara["chara_id"]);
 		Assert.Equal(30, (int)chara["chara_level"]);
 		Assert.Equal(0, (int)chara["ability_count"]);
@@ -313,7 +202,7 @@ public class NetworkTests : IDisposable
 
 		status = (int)StatusCode.FullMyFriendList;
 		dapm.OnClickAddCharaStart();
-		StepUntil(() => cpm.transitMode == TransitMode.Common_ConfirmFrameWindow);
+		RunUntil(() => cpm.transitMode == TransitMode.Common_ConfirmFrameWindow);
 		Assert.Equal("キャラクター追加に失敗しました", frameDialog.Body);
 	}
 
@@ -328,12 +217,12 @@ public class NetworkTests : IDisposable
 		dapm.OnClickModItemSelectMax();
 		Assert.Equal(TransitMode.Common_FrameWindow, cpm.transitMode);
 		EngineLoop.Run(5);
-		Assert.Empty(server.Paths);
+		Assert.Empty(server.paths);
 
 		cpm.dataPageFrameWindow.yesCallback(() => { });
-		StepUntil(() => frameDialog.Body == "アイテム数を更新しました");
-		Assert.Equal(new[] { "/apidebug/moditem.json", "/apidebug/moditem.json", "/apidebug/moditem.json" }, server.Paths);
-		uint[][] sent = server.Bodies.ConvertAll(b => new[] { (uint)b["type"], (uint)b["num"] }).ToArray();
+		RunUntil(() => frameDialog.Body == "アイテム数を更新しました");
+		Assert.Equal(new[] { "/apidebug/moditem.json", "/apidebug/moditem.json", "/apidebug/moditem.json" }, server.paths);
+		uint[][] sent = server.bodies.ConvertAll(JObject.Parse).ConvertAll(b => new[] { (uint)b["type"], (uint)b["num"] }).ToArray();
 		Assert.Equal(new[] { new uint[] { 2, 9999 }, new uint[] { 6, 99999999 }, new uint[] { 7, 999 } }, sent);
 		Assert.Equal("アイテム数を更新しました", frameDialog.Body);
 	}
@@ -404,7 +293,7 @@ public class NetworkTests : IDisposable
 		ompm.OnClickRenameConfirmButton();
 		EngineLoop.Run(5);
 		Assert.StartsWith("[a00000ff]", frameDialog.Body);
-		Assert.Empty(server.Paths);
+		Assert.Empty(server.paths);
 	}
 
 	[Fact]
@@ -418,9 +307,9 @@ public class NetworkTests : IDisposable
 		StartServer(path => "{\"status_code\":" + status + "}");
 
 		ompm.OnClickRenameConfirmButton();
-		StepUntil(() => cpm.transitMode == TransitMode.Common_ConfirmFrameWindow);
-		Assert.Equal("/api/player/name.json", server.Paths[0]);
-		Assert.Equal("Sasuke", (string)server.Bodies[0]["player_name"]);
+		RunUntil(() => cpm.transitMode == TransitMode.Common_ConfirmFrameWindow);
+		Assert.Equal("/api/player/name.json", server.paths[0]);
+		Assert.Equal("Sasuke", (string)Body(0)["player_name"]);
 		Assert.Equal("Sasuke", ed.getPlayerName);
 		Assert.Equal("Sasuke", SingleObject<MultiplayManager>.instance.LocalPlayer.Name);
 		Assert.Equal(ed.GetLanguageData("ui_other_0054"), frameDialog.Body);
@@ -429,7 +318,7 @@ public class NetworkTests : IDisposable
 		status = (int)StatusCode.ContainedNgwordPlayerName;
 		ompm.dataPageOtherMenuRename.InputName.value = "Orochimaru";
 		ompm.OnClickRenameConfirmButton();
-		StepUntil(() => server.Paths.Count == 2 && cpm.transitMode == TransitMode.Common_ConfirmFrameWindow);
+		RunUntil(() => server.paths.Count == 2 && cpm.transitMode == TransitMode.Common_ConfirmFrameWindow);
 		Assert.StartsWith("[a00000ff]", frameDialog.Body);
 		Assert.Equal("Sasuke", ed.getPlayerName);
 	}
@@ -446,8 +335,8 @@ public class NetworkTests : IDisposable
 		StartServer(path => "{\"status_code\":200,\"transfer_code\":\"AB12CD34\"}");
 
 		ompm.OnClickInheritConfirmOK();
-		StepUntil(() => ed.getSecretCode != string.Empty);
-		Assert.Equal("/api/transfer/publish.json", server.Paths[0]);
+		RunUntil(() => ed.getSecretCode != string.Empty);
+		Assert.Equal("/api/transfer/publish.json", server.paths[0]);
 		Assert.Equal("AB12CD34", new UserInfo().Load(0).publishData.transfer_code);
 
 		ompm.transitMode = TransitMode.OtherMenu_InheritData;   // the page the game goes to
@@ -468,19 +357,19 @@ public class NetworkTests : IDisposable
 		});
 		CommonData got = null;
 		nm.MailList(res => got = res);
-		StepUntil(() => got != null && got.status_code == 200);
+		RunUntil(() => got != null && got.status_code == 200);
 
 		SingleObject<ExternalData>.instance.userInfo.playerData = new NetworkManager.ResPlayer { public_id = 987 };
 		FriendPageManager friend = new GameObject("SceneFriend").AddComponent<FriendPageManager>();
 		friend.dataSearchFriend.uiInputFriendId = new GameObject("id").AddComponent<UIInput>();
 		friend.dataSearchFriend.uiInputFriendId.value = "123,456";
 		friend.OnClickSerchStartButton();
-		StepUntil(() => cpm.transitMode == TransitMode.Common_ConfirmDialogWindow);
+		RunUntil(() => cpm.transitMode == TransitMode.Common_ConfirmDialogWindow);
 
-		Assert.Equal(new[] { "/api/mail/list.json", "/api/base/auth.json", "/api/mail/list.json", "/api/friend/search.json" }, server.Paths);
-		Assert.Equal("session-1", (string)server.Bodies[0]["ssid"]);
-		Assert.Equal("session-2", (string)server.Bodies[2]["ssid"]);
-		Assert.Equal("session-2", (string)server.Bodies[3]["ssid"]);
-		Assert.Equal(123456, (int)server.Bodies[3]["public_id"]);
+		Assert.Equal(new[] { "/api/mail/list.json", "/api/base/auth.json", "/api/mail/list.json", "/api/friend/search.json" }, server.paths);
+		Assert.Equal("session-1", (string)Body(0)["ssid"]);
+		Assert.Equal("session-2", (string)Body(2)["ssid"]);
+		Assert.Equal("session-2", (string)Body(3)["ssid"]);
+		Assert.Equal(123456, (int)Body(3)["public_id"]);
 	}
 }

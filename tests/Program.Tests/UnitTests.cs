@@ -4,6 +4,7 @@ using Net;
 using Prime31;
 using UnityEngine;
 using Xunit;
+using static LocalServer;
 using UnitListData = InfiniteScrollItemUnitList.UnitListData;
 
 public class UnitTests : IDisposable
@@ -386,13 +387,13 @@ public class UnitTests : IDisposable
 	{
 		ExternalData ed = Box(new[] { MakeUnit(1, 1, 5) });
 		MissionTests.CommonPages();
-		using (MissionTests.LocalServer server = new MissionTests.LocalServer(path =>
+		using (LocalServer server = new LocalServer(path =>
 			"{\"status_code\":200,\"u_gasha_rare_counter_each\":{},\"item_save_info\":{\"u_chara\":{\"20\":{\"chara_no\":20,\"chara_id\":1,\"chara_level\":1}}}}"))
 		{
 			ed.nm.syvalixURL = server.url;
 			CommonData res = null;
 			ed.nm.TutorialGasha(1, 1, 0, r => res = r);
-			MissionTests.RunUntil(() => res != null);
+			RunUntil(() => res != null);
 			Assert.Equal(new[] { "/api/gasha/tutorial.json" }, server.paths);
 		}
 		Assert.True(ed.IsExsistCharaData(20));
@@ -428,19 +429,19 @@ public class UnitTests : IDisposable
 		UnitIconBase icon = Widget<UnitIconBase>();
 		icon.charaData = ed.GetPlayerCharaData(11);
 		SingleObject<UIManager>.instance.OnClickSelectChara(icon, 0);
-		MissionTests.RunUntil(() => UnityEngine.Object.FindObjectOfType<UnitDetailPageManager>() != null);
+		RunUntil(() => UnityEngine.Object.FindObjectOfType<UnitDetailPageManager>() != null);
 		UnitDetailPageManager detail = UnityEngine.Object.FindObjectOfType<UnitDetailPageManager>();
 		UnitDetail unit = detail.dataPageUnitDetail.unitDetail = Widget<UnitDetail>();
 		unit.favorite = Widget<UISprite>();
 		detail.dataPageUnitDetail.tabs = new GameObject("tabs");
 		detail.dataPageUnitDetailOptionPanel.changeViewButton = new GameObject("changeView");
-		MissionTests.RunUntil(() => detail.isReady);
+		RunUntil(() => detail.isReady);
 
-		using (MissionTests.LocalServer server = new MissionTests.LocalServer(path => "{\"status_code\":200}"))
+		using (LocalServer server = new LocalServer(path => "{\"status_code\":200}"))
 		{
 			ed.nm.syvalixURL = server.url;
 			detail.OnClickFavorite();
-			MissionTests.RunUntil(() => unit.favorite.spriteName == GameConfig.favoriteIconName[1]);
+			RunUntil(() => unit.favorite.spriteName == GameConfig.favoriteIconName[1]);
 			Assert.Equal(new[] { "/api/chara/favorite.json" }, server.paths);
 			Assert.Contains("\"on_chara_no_list\":[11]", server.bodies[0]);
 		}
