@@ -27,6 +27,8 @@ public class BootTests : IDisposable
 	public void Dispose()
 	{
 		EngineLoop.Reset();
+		// SceneManager keeps "every manager is made" in a static once true: the next tests start without the managers
+		typeof(SceneManager).GetField("_isInitialize", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
 		Environment.CurrentDirectory = oldDirectory;
 		Application.targetFrameRate = oldFrameRate;
 		EngineLoop.FrameStep = oldFrameStep;
@@ -37,12 +39,12 @@ public class BootTests : IDisposable
 	readonly List<AssetBundleCache> bundles = new List<AssetBundleCache>();
 
 	/// <summary>The game server and the asset bundle server on 127.0.0.1: startup.json, the bundle parameters and the bundles.</summary>
-	LocalServer Server()
+	LocalServer Server(string startUp = "")
 	{
 		LocalServer server = null;
 		return server = new LocalServer(path =>
 		{
-			if (path == "/api/base/startup.json") return "{\"status_code\":200,\"base_url_assetbundle\":\"" + server.url + "ab/\"}";
+			if (path == "/api/base/startup.json") return "{\"status_code\":200," + startUp + "\"base_url_assetbundle\":\"" + server.url + "ab/\"}";
 			if (path == "/ab/Android/assetbundlelist_param.json")
 				return Encoding.UTF8.GetBytes(StringUtil.Serialize(new AssetBundleCaches { bundleVersion = 1, assetBundleCache = bundles }, false));
 			lock (files) return files.TryGetValue(path, out byte[] body) ? body : 404;
@@ -185,33 +187,6 @@ public class BootTests : IDisposable
 		Assert.True(new UserInfo().Load(0).IsAgreementConfirm);
 	}
 
-	[Fact]
-	public void TheDataLoadReadsTheLanguageStringsAndTheUnitListFromPrefabsInBundles()
-	{
-		using (LocalServer server = Server())
-		{
-			AddBundle("language/ja/string/languagestring.prefab", "languagestring.prefab", Encoding.UTF8.GetBytes(
-				"LanguageStringAsset {\"lsd\":{\"dataLsd\":{\"lss\":[{\"id\":\"ticker_12\",\"languageString\":\"Welcome\"}]}}}"), Hash());
-			AddBundle("unitdata/unitlist.prefab", "unitlist.prefab", Encoding.UTF8.GetBytes(
-				"UnitList {\"units\":[{\"id\":7,\"nameJP\":\"Hero\",\"hp\":{\"s\":100}}]}"), Hash());
-			StartUpAndLoadManifest(server);
-
-			// The data load, as the boot's and the downloader's pages run it: each bundle's asset to its ExternalData setter
-			ExternalData ed = SingleObject<ExternalData>.instance;
-			ABRLoad load = new ABRLoad();
-			load.Load(new List<LoadParam>
-			{
-				new LoadParam(new AssetBundleAssetData { asset_path = "language/ja/string/languagestring.prefab", asset_name = "languagestring.prefab" }, (e, asset, d) => e.SetLanguageString(asset)),
-				new LoadParam(new AssetBundleAssetData { asset_path = "unitdata/unitlist.prefab", asset_name = "unitlist.prefab" }, (e, asset, d) => e.SetUnitList(asset)),
-			});
-			RunUntil(() => load.Update());
-
-			Assert.Equal("Welcome", ed.GetLanguageData("ticker_12"));
-			Assert.Equal("Hero", ed.units[7].nameJP);
-			Assert.Equal(100, ed.units[7].hp.s);
-		}
-	}
-
 	/// <summary>A new child of the parent (a scene or prefab object).</summary>
 	static GameObject Child(GameObject parent, string name)
 	{
@@ -222,92 +197,133 @@ public class BootTests : IDisposable
 
 	static T Child<T>(GameObject parent) where T : Component { return Child(parent, typeof(T).Name).AddComponent<T>(); }
 
+	// A new player's start: the scenes loaded, and the server page's region name
+	readonly List<string> loaded = new List<string>();
+	UILabel serverName;
+	static readonly string Language = ((LanguageStringParams.LANGUAGE)new UserInfo().language).ToString();
+
+	/// <summary>A first start on a fresh install, through the start's own sequence (launcher, boot, notes) up to the title, with the
+	/// managers' prefabs and the boot and title scenes' objects (the Unity project's part) and the boot's and the game's bundle lists given.</summary>
+	TitleManager StartToTitle(LocalServer server, string bootList, string gameList)
+	{
+		// The managers' prefabs; the project manager's holds the resource manager with the one region, served here
+		Resources.RegisterPrefab("Prefabs/Manager/PreCommonManager", go =>
+		{
+			PreCommonManager pcm = go.AddComponent<PreCommonManager>();
+			pcm.pageManager = Child<PreCommonPageManager>(go);
+			pcm.pageManager.dataPageCommon.systemMask = Child<BoxCollider>(go);
+		});
+		Resources.RegisterPrefab("Prefabs/Manager/CommonManager", go =>
+		{
+			CommonManager cm = go.AddComponent<CommonManager>();
+			cm.pageManager = Child<CommonPageManager>(go);
+			cm.systemFade = Child<SystemFade>(go);
+			cm.systemFade.gameObject.AddComponent<UIOperator>();
+			cm.LastLayer = Child(go, "LastLayer");
+			cm.CommonLayer = Child(go, "CommonLayer");
+			cm.StoryLayer = Child(go, "StoryLayer");
+			cm.SystemLayer = Child(go, "SystemLayer");
+		});
+		Resources.RegisterPrefab("Prefabs/Manager/SystemTextManager", go => go.AddComponent<SystemTextManager>().stpm = Child<SystemTextPageManager>(go));
+		Resources.RegisterPrefab("Prefabs/Manager/PurchaseManager", typeof(PurchaseManager));
+		Resources.RegisterPrefab("Prefabs/Manager/TutorialManager", typeof(TutorialManager));
+		Resources.RegisterPrefab("Prefabs/Manager/ProjectManager", go =>
+		{
+			ProjectManager pm = go.AddComponent<ProjectManager>();
+			pm.preCommonManagerPrefab = Resources.Load<GameObject>("Prefabs/Manager/PreCommonManager");
+			pm.commonManagerPrefab = Resources.Load<GameObject>("Prefabs/Manager/CommonManager");
+			pm.systemTextManagerPrefab = Resources.Load<GameObject>("Prefabs/Manager/SystemTextManager");
+			pm.purchaseManagerPrefab = Resources.Load<GameObject>("Prefabs/Manager/PurchaseManager");
+			pm.tutorialManagerPrefab = Resources.Load<GameObject>("Prefabs/Manager/TutorialManager");
+			RegionAsset regions = go.AddComponent<RegionAsset>();
+			regions.regionList.Add(new RegionAssetData((int)GameConfig.RegionList.Tokyo, "Tokyo", "ja", server.url, ""));
+			go.AddComponent<ResourceManager>().regionAssetBNE = regions;
+		});
+
+		// The start's scene table, and the boot scene's objects: the camera, the language, country and server pages and the download page's progress
+		Program.RegisterScenes();
+		EngineLoop.RegisterScene("SceneBoot", typeof(BootManager), go =>
+		{
+			BootManager boot = go.GetComponent<BootManager>();
+			boot.mainCamera = Child<UICamera>(go);
+			boot.dataPageSelectServer.AppropriateServerNameValue = serverName = Child<UILabel>(go);
+			boot.dataPageSelectServer.AppropriateServerFrameValue = Child<UISprite>(go);
+			boot.dataPageSelectServer.list = Child<InfiniteScrollSelectServerList>(go);
+			boot.dataPageSelectServer.okButtonSetting = Child<CommonButtonSetting>(go);
+			boot.dataPageSelectCountry.list = Child<InfiniteScrollSelectCountryList>(go);
+			boot.dataPageSelectLanguage.list = Child<InfiniteScrollSelectLanguageList>(go);
+			boot.dataPageBootDownload.progress = Child<UILabel>(go);
+			boot.dataPageBootDownload.slider = Child<UISlider>(go);
+		});
+
+		// The title scene's objects: the input mask and the banner list
+		EngineLoop.RegisterScene("SceneTitle", typeof(TitleManager), go =>
+		{
+			TitleManager title = go.GetComponent<TitleManager>();
+			title.titleMask = Child(go, "titleMask");
+			title.dataPageTitleBanner.bannerRollListAdviser = Child<TitleBannerRollListAdviser>(go);
+		});
+
+		// The bundle lists, the boot's and the game's
+		AddBundle(string.Format(GameConfig.ASSET_BUNDLE_FIRST_DATA_PATH, Language), string.Format(GameConfig.ASSET_BUNDLE_FIRST_DATA_NAME, Language), ObfuscatedText.DecodeToBin(Encoding.UTF8.GetBytes(bootList)), Hash());
+		AddBundle(string.Format(GameConfig.ASSET_BUNDLE_DATA_PATH, Language), string.Format(GameConfig.ASSET_BUNDLE_DATA_NAME, Language), ObfuscatedText.DecodeToBin(Encoding.UTF8.GetBytes(gameList)), Hash());
+
+		// A fresh install: no saved player
+		File.Delete(Path.Combine(Application.persistentDataPath, "userinfo0.json"));
+		Action<string> onLoaded = loaded.Add;
+		EngineLoop.SceneLoaded += onLoaded;
+		TitleManager title = null;
+		try
+		{
+			Program.Start();
+			RunUntil(() => (title = UnityEngine.Object.FindObjectOfType<TitleManager>()) != null && title.isReady);
+		}
+		finally
+		{
+			EngineLoop.SceneLoaded -= onLoaded;
+		}
+		return title;
+	}
+
+	[Fact]
+	public void TheBootAndDownloaderDataLoadsReadTheLanguageStringsAndTheUnitListFromPrefabsInBundles()
+	{
+		using (LocalServer server = Server("\"m_loginbonus_continuity\":{\"1\":{\"login_count\":1}},\"m_loginbonus_total\":{\"1\":{\"login_count\":1}},"))
+		{
+			string language = "language/" + Language + "/string/languagestring.prefab";
+			AddBundle(language, "languagestring.prefab", Encoding.UTF8.GetBytes(
+				"LanguageStringAsset {\"lsd\":{\"dataLsd\":{\"lss\":[{\"id\":\"ticker_12\",\"languageString\":\"Welcome\"}]}}}"), Hash());
+			AddBundle("unitdata/unitlist.prefab", "unitlist.prefab", Encoding.UTF8.GetBytes(
+				"UnitList {\"units\":[{\"id\":7,\"nameJP\":\"Hero\",\"hp\":{\"s\":100}}]}"), Hash());
+
+			// The boot's data load: the language strings
+			StartToTitle(server, "[{\"asset_path\":\"" + language + "\",\"asset_name\":\"languagestring.prefab\"}]",
+				"[{\"asset_path\":\"unitdata/unitlist.prefab\",\"asset_name\":\"unitlist.prefab\"}]");
+			ExternalData ed = SingleObject<ExternalData>.instance;
+			Assert.Equal("Welcome", ed.GetLanguageData("ticker_12"));
+
+			// The downloader's data load: the unit list
+			EngineLoop.RegisterScene("SceneDownLoader", typeof(DownLoaderPageManager), go =>
+			{
+				DownLoaderPageManager.DataPageDownLoaderLoginBonus bonus = MissionTests.WithParts(go.GetComponent<DownLoaderPageManager>()).dataPageDownLoaderLoginBonus;
+				LoginBonusListItem bonusList = Child<LoginBonusListItem>(go);
+				bonusList.loginBonusAnchors.Add(Child(bonusList.gameObject, "anchor").transform);
+				bonus.loginBonusListItemPrefab = bonusList.gameObject;
+				bonus.loginBonusItemPrefab = MissionTests.WithParts(Child<LoginBonusItem>(go)).gameObject;
+			});
+			SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneDownLoader, TransitMode.DownLoader_DataLoader);
+			RunUntil(() => ed.units.ContainsKey(7));
+			Assert.Equal("Hero", ed.units[7].nameJP);
+			Assert.Equal(100, ed.units[7].hp.s);
+		}
+	}
+
 	[Fact]
 	public void ANewPlayerGoesFromTheLauncherThroughTheBootToTheTermsOnTheTitle()
 	{
 		using (LocalServer server = Server())
 		{
-			// The managers' prefabs; the project manager's holds the resource manager with the one region, served here
-			Resources.RegisterPrefab("Prefabs/Manager/PreCommonManager", go =>
-			{
-				PreCommonManager pcm = go.AddComponent<PreCommonManager>();
-				pcm.pageManager = Child<PreCommonPageManager>(go);
-				pcm.pageManager.dataPageCommon.systemMask = Child<BoxCollider>(go);
-			});
-			Resources.RegisterPrefab("Prefabs/Manager/CommonManager", go =>
-			{
-				CommonManager cm = go.AddComponent<CommonManager>();
-				cm.pageManager = Child<CommonPageManager>(go);
-				cm.systemFade = Child<SystemFade>(go);
-				cm.systemFade.gameObject.AddComponent<UIOperator>();
-				cm.LastLayer = Child(go, "LastLayer");
-				cm.CommonLayer = Child(go, "CommonLayer");
-				cm.StoryLayer = Child(go, "StoryLayer");
-				cm.SystemLayer = Child(go, "SystemLayer");
-			});
-			Resources.RegisterPrefab("Prefabs/Manager/SystemTextManager", go => go.AddComponent<SystemTextManager>().stpm = Child<SystemTextPageManager>(go));
-			Resources.RegisterPrefab("Prefabs/Manager/PurchaseManager", typeof(PurchaseManager));
-			Resources.RegisterPrefab("Prefabs/Manager/TutorialManager", typeof(TutorialManager));
-			Resources.RegisterPrefab("Prefabs/Manager/ProjectManager", go =>
-			{
-				ProjectManager pm = go.AddComponent<ProjectManager>();
-				pm.preCommonManagerPrefab = Resources.Load<GameObject>("Prefabs/Manager/PreCommonManager");
-				pm.commonManagerPrefab = Resources.Load<GameObject>("Prefabs/Manager/CommonManager");
-				pm.systemTextManagerPrefab = Resources.Load<GameObject>("Prefabs/Manager/SystemTextManager");
-				pm.purchaseManagerPrefab = Resources.Load<GameObject>("Prefabs/Manager/PurchaseManager");
-				pm.tutorialManagerPrefab = Resources.Load<GameObject>("Prefabs/Manager/TutorialManager");
-				RegionAsset regions = go.AddComponent<RegionAsset>();
-				regions.regionList.Add(new RegionAssetData((int)GameConfig.RegionList.Tokyo, "Tokyo", "ja", server.url, ""));
-				go.AddComponent<ResourceManager>().regionAssetBNE = regions;
-			});
-
-			// The start's scene table, and the boot scene's objects: the camera, the language, country and server pages and the download page's progress
-			Program.RegisterScenes();
-			UILabel serverName = null;
-			EngineLoop.RegisterScene("SceneBoot", typeof(BootManager), go =>
-			{
-				BootManager boot = go.GetComponent<BootManager>();
-				boot.mainCamera = Child<UICamera>(go);
-				boot.dataPageSelectServer.AppropriateServerNameValue = serverName = Child<UILabel>(go);
-				boot.dataPageSelectServer.AppropriateServerFrameValue = Child<UISprite>(go);
-				boot.dataPageSelectServer.list = Child<InfiniteScrollSelectServerList>(go);
-				boot.dataPageSelectServer.okButtonSetting = Child<CommonButtonSetting>(go);
-				boot.dataPageSelectCountry.list = Child<InfiniteScrollSelectCountryList>(go);
-				boot.dataPageSelectLanguage.list = Child<InfiniteScrollSelectLanguageList>(go);
-				boot.dataPageBootDownload.progress = Child<UILabel>(go);
-				boot.dataPageBootDownload.slider = Child<UISlider>(go);
-			});
-
-			// The title scene's objects: the input mask and the banner list
-			EngineLoop.RegisterScene("SceneTitle", typeof(TitleManager), go =>
-			{
-				TitleManager title = go.GetComponent<TitleManager>();
-				title.titleMask = Child(go, "titleMask");
-				title.dataPageTitleBanner.bannerRollListAdviser = Child<TitleBannerRollListAdviser>(go);
-			});
-
-			// The bundle lists, the boot's and the game's: nothing to download
-			string language = ((LanguageStringParams.LANGUAGE)new UserInfo().language).ToString();
-			AddBundle(string.Format(GameConfig.ASSET_BUNDLE_FIRST_DATA_PATH, language), string.Format(GameConfig.ASSET_BUNDLE_FIRST_DATA_NAME, language), ObfuscatedText.DecodeToBin(Encoding.UTF8.GetBytes("[]")), Hash());
-			AddBundle(string.Format(GameConfig.ASSET_BUNDLE_DATA_PATH, language), string.Format(GameConfig.ASSET_BUNDLE_DATA_NAME, language), ObfuscatedText.DecodeToBin(Encoding.UTF8.GetBytes("[]")), Hash());
-
-			// A fresh install: no saved player
-			File.Delete(Path.Combine(Application.persistentDataPath, "userinfo0.json"));
-			List<string> loaded = new List<string>();
-			Action<string> onLoaded = loaded.Add;
-			EngineLoop.SceneLoaded += onLoaded;
-			TitleManager title = null;
-			try
-			{
-				Program.Start();
-				RunUntil(() => (title = UnityEngine.Object.FindObjectOfType<TitleManager>()) != null && title.isReady);
-			}
-			finally
-			{
-				EngineLoop.SceneLoaded -= onLoaded;
-				// SceneManager keeps "every manager is made" in a static once true: the next tests start without the managers
-				typeof(SceneManager).GetField("_isInitialize", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
-			}
+			TitleManager title = StartToTitle(server, "[]", "[]");
 
 			// The managers made on the way live on in the launcher; the server page was built for the default region; the terms come first
 			Assert.Equal(new[] { "SceneLauncher", "SceneBoot", "SceneNotes", "SceneTitle" }, loaded);
