@@ -651,6 +651,65 @@ public class BattleTests
 		Assert.Equal(new List<int> { 2 }, combos);
 	}
 
+	/// <summary>A buddy skill (a passive as the buddy's partner brings it) on a unit, counted in its passive status.</summary>
+	static void GiveBuddySkill(CharacterUnit unit, Unit data, uint skillId, string script)
+	{
+		Ed.buddySkills[skillId] = new PassiveSkill { id = skillId, script = script };
+		data.buddySkillId = skillId;
+		unit.SetBuddyBuff(unit);
+		unit.UpdatePassiveStatus();
+	}
+
+	static AttackInfo Attack(CharacterUnit unit, float x, params CharacterUnit[] targets)
+	{
+		AttackInfo info = unit.GetAttackInfo();
+		info.selectPos = info.searchPos = new Vector2(x, 0);
+		info.targetDeck = new List<CharacterUnit>(targets);
+		info.paramInfo = unit.paramInfo;
+		return info;
+	}
+
+	[Fact]
+	public void AttackFromInsideACounterFieldOnItsOwnerTakesTheCounterDamageOnce()
+	{
+		StartBattle(5489);
+		Unit attackerData = AddUnit(101, 1, 1000, 50, 5000);
+		AddUnit(103, 1, 800, 200, 5000).fieldSkillId = 9;
+		Ed.fieldSkills[9] = new PassiveSkill { id = 9, circleId = 7, script = "attackcounter:100%:50%" };
+		CharacterUnit attacker = Spawn(101, 0), owner = Spawn(103, 100);
+		attacker.SetFieldBuffEnemy((u, mine) => new List<FieldBuff> { owner.fieldBuff });
+		// the attacker's own absorption heals it in its own commit, not again with the counter
+		GiveBuddySkill(attacker, attackerData, 21, "absorption:50%");
+		ActionManager am = Actions();
+		am.SetInfo(attacker, Attack(attacker, 50, owner));
+
+		Assert.True(RunActions(am) < 300);
+		Assert.Equal(5000 - 800, owner.hp);
+		// the owner hits back at its counter rate: 800 x 0.5 - 50 defence
+		Assert.Equal(5000 - 350, attacker.hp);
+	}
+
+	[Fact]
+	public void ChainAllysChainHealRaisesItsLifeWithTheAttacksCommit()
+	{
+		StartBattle(5489);
+		Unit allyData = AddUnit(101, 1, 1000, 50, 5000);
+		AddUnit(102, 2, 1000, 200, 5000);
+		CharacterUnit attacker = Spawn(101, 0), ally = Spawn(101, -100), enemy = Spawn(102, 100);
+		attacker.SetCurrentDeck(new List<CharacterUnit> { attacker, ally });
+		GiveBuddySkill(ally, allyData, 22, "chainheal:300");
+		ActionManager am = Actions();
+		am.SetChainEffectCreate(Effect);
+		am.SetChainCutInEffectCreate(countFirst => Effect());
+		// the enemy's attack on the ally earlier in the turn, then the attack that the ally joins
+		am.SetInfo(enemy, Attack(enemy, -50, ally));
+		am.SetInfo(attacker, Attack(attacker, 50, enemy));
+
+		Assert.True(RunActions(am) < 300);
+		// 1000 x 0.5 (attribute 2 on 1) - 50 defence, then the chain heal once
+		Assert.Equal(5000 - 450 + 300, ally.hp);
+	}
+
 	[Fact]
 	public void ArenaDeckIconsShowWhatTheirNamedOptionsAsk()
 	{

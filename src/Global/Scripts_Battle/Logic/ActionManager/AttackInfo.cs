@@ -6,6 +6,7 @@ namespace GameBattle
     /// <summary>
     /// 攻撃の行動
     /// 選んだ位置へ移動し、探索範囲の相手にダメージを計算してから攻撃モーションを出し、終わったら結果を反映する
+    /// 反撃を受けたら反撃の行動を差し込む
     /// </summary>
     public class AttackInfo : ActionManager.ActionInfo
     {
@@ -83,7 +84,11 @@ namespace GameBattle
                     EndBlindScreen();
                     foreach (CharacterUnit counter in this.paramInfo.compute.ComputeCommit())
                     {
-                        counter.attackInfo.compute.CounterCompute(counter.computeResult.counterList);
+                        InsertInfo(counter, new CounterInfo(counter.computeResult.counterList));
+                    }
+                    foreach (CharacterUnit chain in this.chains)
+                    {
+                        chain.ComputeCommit();
                     }
                     this.resultUpdater = new ResultUpdate(this.targets);
                     this.phase = AttackPhase.Result;
@@ -137,6 +142,8 @@ namespace GameBattle
             this.chains.Remove(this.unit);
             foreach (CharacterUnit chain in this.chains)
             {
+                // 連鎖したユニットの結果は攻撃と一緒に反映する: 前の行動で反映済みの分は載せない
+                chain.computeResult.Reset();
                 List<CharacterUnit> chainTargets = GameUtility.SearchUnit_Simple(chain.attackInfo.circle, chain.mapPosition, this.targets);
                 foreach (CharacterUnit target in chainTargets)
                 {
