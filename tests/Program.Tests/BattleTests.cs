@@ -90,6 +90,16 @@ public class BattleTests
 		return am;
 	}
 
+	/// <summary>The unit's attack (its normal attack, or the skill it has chosen) moving to x and searching around it.</summary>
+	static AttackInfo Attack(CharacterUnit unit, float x, params CharacterUnit[] targets)
+	{
+		AttackInfo info = unit.GetAttackInfo();
+		info.selectPos = info.searchPos = new Vector2(x, 0);
+		info.targetDeck = new List<CharacterUnit>(targets);
+		info.paramInfo = unit.paramInfo;
+		return info;
+	}
+
 	static int RunActions(ActionManager am)
 	{
 		int frames = 0;
@@ -112,10 +122,7 @@ public class BattleTests
 		CharacterUnit near = Spawn(102, 100);
 		CharacterUnit far = Spawn(102, 900);
 		ActionManager am = Actions();
-		AttackInfo info = attacker.GetAttackInfo();
-		info.selectPos = info.searchPos = new Vector2(50, 0);
-		info.targetDeck = new List<CharacterUnit> { near, far };
-		info.paramInfo = attacker.paramInfo;
+		AttackInfo info = Attack(attacker, 50, near, far);
 		Assert.True(am.SetInfo(attacker, info));
 
 		Assert.True(RunActions(am) < 300);
@@ -138,10 +145,7 @@ public class BattleTests
 		List<CharacterUnit> escaped = new List<CharacterUnit>();
 		runner.SetEscapeReceiveCall(escaped.Add);
 		ActionManager am = Actions();
-		AttackInfo attack = attacker.GetAttackInfo();
-		attack.selectPos = attack.searchPos = new Vector2(50, 0);
-		attack.targetDeck = new List<CharacterUnit> { runner };
-		attack.paramInfo = attacker.paramInfo;
+		AttackInfo attack = Attack(attacker, 50, runner);
 		am.SetInfo(attacker, attack);
 		am.InsertInfo(runner, new EscapeInfo());
 
@@ -168,11 +172,8 @@ public class BattleTests
 		attacker.attackType = CharacterBase.UseAttackType.Skill;
 		Assert.Equal(CharacterBase.UseAttackType.Skill, attacker.attackType);
 		ActionManager am = Actions();
-		AttackInfo info = attacker.GetAttackInfo();
+		AttackInfo info = Attack(attacker, 50, target);
 		Assert.IsType<SkillInfo>(info);
-		info.selectPos = info.searchPos = new Vector2(50, 0);
-		info.targetDeck = new List<CharacterUnit> { target };
-		info.paramInfo = attacker.paramInfo;
 		am.SetInfo(attacker, info);
 		RunActions(am);
 
@@ -637,11 +638,7 @@ public class BattleTests
 		am.SetChainCutInEffectCreate(countFirst => Effect());
 		List<int> combos = new List<int>();
 		am.SetComboCallback(combos.Add);
-		AttackInfo info = attacker.GetAttackInfo();
-		info.selectPos = info.searchPos = new Vector2(50, 0);
-		info.targetDeck = new List<CharacterUnit> { target };
-		info.paramInfo = attacker.paramInfo;
-		am.SetInfo(attacker, info);
+		am.SetInfo(attacker, Attack(attacker, 50, target));
 
 		Assert.True(RunActions(am) < 300);
 		// the ally's chain at its chain rate (50%): 1000 x 0.5 x 1.5 - 200
@@ -658,15 +655,6 @@ public class BattleTests
 		data.buddySkillId = skillId;
 		unit.SetBuddyBuff(unit);
 		unit.UpdatePassiveStatus();
-	}
-
-	static AttackInfo Attack(CharacterUnit unit, float x, params CharacterUnit[] targets)
-	{
-		AttackInfo info = unit.GetAttackInfo();
-		info.selectPos = info.searchPos = new Vector2(x, 0);
-		info.targetDeck = new List<CharacterUnit>(targets);
-		info.paramInfo = unit.paramInfo;
-		return info;
 	}
 
 	[Fact]
