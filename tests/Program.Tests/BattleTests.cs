@@ -699,6 +699,33 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void UnitHitEarlierTakesOnlyItsNewAttacksResultsWhenItAttacks()
+	{
+		StartBattle(5489);
+		AddUnit(101, 1, 1000, 50, 5000);
+		AddUnit(102, 2, 1000, 200, 5000);
+		CharacterUnit party = Spawn(101, 0), ally = Spawn(101, -100), enemy = Spawn(102, 100), other = Spawn(102, -50);
+		party.SetCurrentDeck(new List<CharacterUnit> { party, ally });
+		ActionManager am = Actions();
+		am.SetChainEffectCreate(Effect);
+		am.SetChainCutInEffectCreate(countFirst => Effect());
+		// the party's attack that the ally joins, then the other enemy's attack on the party unit
+		am.SetInfo(party, Attack(party, 50, enemy));
+		am.SetInfo(other, Attack(other, -50, party));
+		RunActions(am);
+		int enemyHp = enemy.hp;
+		Assert.True(enemyHp < 5000 - 1300);
+		Assert.Equal(5000 - 450, party.hp);
+
+		// the party unit attacks again, the ally now out of its reach: the other's hit and the ally's chain are not taken again
+		ally.mapPosition = new Vector2(-2000, 0);
+		am.SetInfo(party, Attack(party, 50, enemy));
+		Assert.True(RunActions(am) < 300);
+		Assert.Equal(5000 - 450, party.hp);
+		Assert.Equal(enemyHp - 1300, enemy.hp);
+	}
+
+	[Fact]
 	public void ArenaDeckIconsShowWhatTheirNamedOptionsAsk()
 	{
 		AddUnit(7, 1, 80, 50, 300).cost = 12;

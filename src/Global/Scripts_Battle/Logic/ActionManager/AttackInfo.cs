@@ -119,6 +119,9 @@ namespace GameBattle
             this.targets = GameUtility.SearchUnit_Custom(this.paramInfo.circle, this.searchPos, this.searchRot, deck);
             this.targets.RemoveAll(target => !target || !target.isAlive);
 
+            // 自分と相手の結果は空から計算する: 前の行動で反映済みの分は載せない
+            this.unit.computeResult.Reset();
+            this.targets.ForEach(target => target.computeResult.Reset());
             this.paramInfo.compute.DamageComputes(this.targets);
             this.unit.SetUserSetting_Targets(this.targets.ToArray());
             if (this.paramInfo.compute.isChainBase())
