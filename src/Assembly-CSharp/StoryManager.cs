@@ -173,8 +173,10 @@ public class StoryManager : SingleObject<StoryManager>
 	public void StoryEnd()
 	{
 		DestroyStory();
-		if (finishCallBack != null) {
-			finishCallBack();
+		FinishCallBack callBack = finishCallBack;
+		finishCallBack = null;
+		if (callBack != null) {
+			callBack();
 		}
 	}
 }
