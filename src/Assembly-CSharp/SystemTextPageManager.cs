@@ -115,7 +115,7 @@ public class SystemTextPageManager : ManagerPageBase {
 		case TransitMode.SystemText_Top:TransitPage(TransitMode.SystemText_Top);break;
 		case TransitMode.SystemText_None:TransitPage(TransitMode.SystemText_Footer);break;
 		case TransitMode.SystemText_Footer:TransitPage(TransitMode.SystemText_Footer);break;
-		case TransitMode.SystemText_Header:TransitPage(TransitMode.SystemText_Header);break;
+		case TransitMode.SystemText_Header:TransitPage(TransitMode.SystemText_Top);break;
 		}
 	}
 
