@@ -159,8 +159,8 @@ public class BattleChangeManager : RoutineManagerBase
 		buddy.front.mapPosition = (2000*Vector3.right);
 		buddy.back.dir = buddy.front.dir;
 
-		frontUnit.line_marker.enable = true;
-		backUnit.line_marker.enable = false;
+		frontUnit.line_marker.enable = false;
+		backUnit.line_marker.enable = true;
 		buddy.change ^= dataChange; //tumカウントなのでflagと逆です。
 
 		Vector3 preFrontPos = frontUnit.cacheTrans.localPosition;
