@@ -49,9 +49,10 @@ public partial class CommonPageManager : ManagerPageBase {
             
             BoxCollider labelCollider = pageAgreement.AgreementLabel.GetComponent<BoxCollider>();
             if(pageAgreement.AgreementLabel.height < pageAgreement.rootParent.GetComponent<UIPanel>().baseClipRegion.w){
-                // ウィンドウよりも小さい場合は、ドラッグしない方が良いので削除
-                UnityEngine.Object.Destroy(labelCollider);
+                // ウィンドウよりも小さい場合は、ドラッグしない方が良いので無効化
+                labelCollider.enabled = false;
             }else{
+                labelCollider.enabled = true;
                 labelCollider.center = new Vector3(0,-pageAgreement.AgreementLabel.height/2,0);
                 labelCollider.size = new Vector3(labelCollider.size.x,pageAgreement.AgreementLabel.height);
             }
