@@ -184,7 +184,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 			int missionCount = stage.missionList.Count;
 			int lastIndex = missionCount - 1;
 			
-			if (missionCount < 0)
+			if (missionCount < 1)
 				continue;
 			
 			if (IsClearMission(playerMissions, stage.missionList[lastIndex]) == false)
@@ -202,7 +202,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 				int hardMissionCount = hardStage.missionList.Count;
 				int hardMissionLastIndex = hardMissionCount - 1;
 				
-				if (hardMissionCount < 0)
+				if (hardMissionCount < 1)
 					continue;
 				
 				uint hardMissionId = hardStage.missionList[hardMissionLastIndex];
