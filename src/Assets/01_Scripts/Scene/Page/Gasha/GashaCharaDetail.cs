@@ -84,7 +84,7 @@ using System.Collections.Generic;
             if (unit.attr2 > 0)
             {
                 attribute2.enabled = true;
-                attribute2.spriteName = GameConfig.mainAttrIconLargeNameList[unit.attr];
+                attribute2.spriteName = GameConfig.mainAttrIconLargeNameList[unit.attr2];
             }
             else
             {
