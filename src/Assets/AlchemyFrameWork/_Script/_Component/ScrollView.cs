@@ -131,7 +131,8 @@ public class ScrollView {
 			if( waitFrame <= 0 ) {
 				isBarDelay = false;
 				BarActive = true;
-				BarMove( cacheStartMousePos, 0f );
+				if( isEnable )
+					BarMove( cacheStartMousePos, 0f );
 			}
 		}
 	}
