@@ -416,10 +416,10 @@ public class TestPhotonUI : SingleObject<TestPhotonUI>
 			if (ClientInstance.TurnCount > 0)
 			{
 				// 初期化
-				if (PlayerWinRect.Count == 0)
+				if (PlayerWinRect.Count < ClientInstance.CurrentRoom.Players.Count)
 				{
 					int playerCnt = ClientInstance.CurrentRoom.Players.Count;
-					count = 0;
+					count = PlayerWinRect.Count;
 					for (; count < playerCnt; count++)
 					{
 						PlayerWinRect.Add(new Rect(DEFAULT_PX, DEFAULT_PY, PLAYER_WIN_SIZE, PLAYER_WIN_SIZE));
