@@ -810,7 +810,7 @@ public partial class ArenaPageManager : ManagerPageBase
                 // フロア変動処理
                 if (skip)
                 {
-                    _lastExp = _addPt - (_totalPt - _currentFloorMaxPt); // スキップ時は計算結果使用
+                    _lastExp = _addPt - (_totalPt - _currentFloorMinPt); // スキップ時は計算結果使用
                 }
                 else _lastExp += _spanPt;
 
