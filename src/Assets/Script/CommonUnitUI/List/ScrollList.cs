@@ -33,7 +33,7 @@ public class ScrollList : MonoBehaviour
 			panel.clipOffset = Vector2.zero;
 		}
 
-		float cY = Mathf.Clamp((count - max), 0, max) * size - 60;
+		float cY = Mathf.Max((count - max), 0) * size - 60;
 		if(m_transform.localPosition.y > cY)
 		{
 			m_transform.localPosition = new Vector3(0f, cY, 0f);
