@@ -78,7 +78,7 @@ public class BSpline {
 		// 進行度を算出
 		float t = (float)now / max;
 		
-		return start + (1f - t) + end * t;
+		return start * (1f - t) + end * t;
 	}
 
 }
