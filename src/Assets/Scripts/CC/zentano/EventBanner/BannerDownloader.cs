@@ -134,7 +134,7 @@ public class BannerDownloader : SingleObject<BannerDownloader>
 		foreach (Net.GashaFriendData data in nm.startUpData.m_gasha_friend.Values)
 		{
 			BannerData bannerData = new BannerData(data);
-			downloadBanners.Add(data.banner_img_url, bannerData);
+			downloadBanners[data.banner_img_url] = bannerData;
 			downloads.Enqueue(bannerData);
 		}
 	}
@@ -148,7 +148,7 @@ public class BannerDownloader : SingleObject<BannerDownloader>
 		foreach (Net.GashaRareData data in nm.startUpData.m_gasha_rare.Values)
 		{
 			BannerData bannerData = new BannerData(data);
-			downloadBanners.Add(data.banner_img_url, bannerData);
+			downloadBanners[data.banner_img_url] = bannerData;
 			downloads.Enqueue(bannerData);
 		}
 	}
@@ -168,7 +168,7 @@ public class BannerDownloader : SingleObject<BannerDownloader>
 			if (data.banner_division == 1)
 			{
 				BannerData bannerData = new BannerData(GameConfig.BannerType.Title, data);
-				downloadBanners.Add(data.banner_img_url, bannerData);
+				downloadBanners[data.banner_img_url] = bannerData;
 				downloads.Enqueue(bannerData);
 			}
 		}
@@ -189,7 +189,7 @@ public class BannerDownloader : SingleObject<BannerDownloader>
 			if (data.banner_division == 2)
 			{
 				BannerData bannerData = new BannerData(GameConfig.BannerType.Home, data);
-				downloadBanners.Add(data.banner_img_url, bannerData);
+				downloadBanners[data.banner_img_url] = bannerData;
 				downloads.Enqueue(bannerData);
 			}
 		}
@@ -204,7 +204,7 @@ public class BannerDownloader : SingleObject<BannerDownloader>
 		foreach (Net.BackgroundData data in nm.startUpData.m_background.Values)
 		{
 			BannerData bannerData = new BannerData(data);
-			downloadBanners.Add(data.background_img_url, bannerData);
+			downloadBanners[data.background_img_url] = bannerData;
 			downloads.Enqueue(bannerData);
 		}
 	}
