@@ -197,6 +197,10 @@ public class ResourceManager : SingleObject<ResourceManager>
         foreach (int id in _ids)
         {
             Dictionary<string, string> textrues = this.GetStoryTextrueList(id);
+            if (textrues == null)
+            {
+                continue;
+            }
             foreach (KeyValuePair<string, string> kv in textrues)
             {
                 if (!convertTextrues.ContainsKey(kv.Key))
@@ -1784,7 +1788,7 @@ public class ResourceManager : SingleObject<ResourceManager>
 
     public void UnloadAllUxTextures()
     {
-        foreach (string key in this.uxTextureList.Keys)
+        foreach (string key in this.uxTextureList.Keys.ToList())
         {
             if (this.uxTextureList[key] != null)
             {
@@ -1797,7 +1801,7 @@ public class ResourceManager : SingleObject<ResourceManager>
 
     public void UnloadAllUxSprites()
     {
-        foreach (string key in this.uxSpriteList.Keys)
+        foreach (string key in this.uxSpriteList.Keys.ToList())
         {
             if (this.uxSpriteList[key] != null)
             {
