@@ -64,6 +64,7 @@ public partial class MapLoader
 		List<WaveInfo> oldAttackerSet = new List<WaveInfo>(adaptor.map.attackerSet);
 
 		bool wait = true;
+		Exception initError = null;
 
 		yield return coroutineRunner.StartCoroutine(adaptor.abrm.LoadMapBgInfo(mapInfo.mapBgId,
 		delegate(MapBgInfo mapBgInfo)
@@ -79,6 +80,8 @@ public partial class MapLoader
 			catch (Exception e)
 			{
 				Debug.LogException(e);
+				initError = e;
+				wait = false;
 				return;
 			}
 
@@ -228,6 +231,10 @@ public partial class MapLoader
 		while (wait)
 		{
 			yield return null;
+		}
+		if (initError != null)
+		{
+			throw initError;
 		}
 		yield return coroutineRunner.StartCoroutine(CreateMapObjBacks(coroutineRunner));
 		yield return coroutineRunner.StartCoroutine(CreateMapObjSorts(coroutineRunner));
