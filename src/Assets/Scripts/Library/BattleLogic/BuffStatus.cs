@@ -179,7 +179,7 @@ namespace BattleCompute
 				
 				for( ; 0 < index; --index ) {
 
-					if( gBarrierRanks[index] < barrier.value )
+					if( gBarrierRanks[index] <= barrier.value )
 						break;
 				}
 
