@@ -29,7 +29,7 @@ public class VirtualResolution : MonoBehaviour, IVirtualResolution
 	{
 		float screenWidth = Mathf.Max(1, Screen.width);
 		float screenHeight = Mathf.Max(1, Screen.height);
-		return new Vector2(_screenPosition.x * virtualWidth / screenWidth, _screenPosition.y * virtualHeight / screenHeight - virtualHeight);
+		return new Vector2((_screenPosition.x - screenWidth * 0.5f) * virtualHeight / screenHeight + virtualWidth * 0.5f, _screenPosition.y * virtualHeight / screenHeight - virtualHeight);
 	}
 
 	/// <summary>ワールド座標を仮想解像度の座標にします.</summary>
