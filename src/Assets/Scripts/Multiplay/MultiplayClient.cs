@@ -191,6 +191,7 @@ namespace ExitGames.Client.MultiplayCode
             else
             {
                 if (UpdateThread.IsAlive) { return false; }     // 動作中なら開始しない
+                UpdateThread = new Thread(new ThreadStart(UpdateLoop));
             }
 
             RetryCount = 0;                                     // 接続試行カウント
@@ -807,7 +808,7 @@ namespace ExitGames.Client.MultiplayCode
                         break;
                     }
                 }
-                if(!found && OrderedIds[i] != LocalMultiPlayer.UserId)
+                if(!found && OrderedIds[i] != LocalMultiPlayer.UserId && OrderedIds[i] == OrderedPlayers[i].UserId)
                 {
                     for(int j = 0; j < length; j++)
                     {
