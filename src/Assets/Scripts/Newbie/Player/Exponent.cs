@@ -39,6 +39,10 @@ public class ExponentParam
 
 	public static bool operator ==(ExponentParam l, ExponentParam r)
 	{
+		if (object.ReferenceEquals(l, r))
+			return true;
+		if (object.ReferenceEquals(l, null) || object.ReferenceEquals(r, null))
+			return false;
 		return l.s == r.s && l.e == r.e && l.p == r.p;
 	}
 }
