@@ -62,7 +62,7 @@ public class MultiFloorRange
 //=================================================================
 // GashaSpec
 //=================================================================
-[SerializeField]
+[Serializable]
 public class GashaSpec
 {
 	public float[] value = new float[8];
