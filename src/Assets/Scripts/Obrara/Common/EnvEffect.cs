@@ -47,7 +47,7 @@ public class EnvEffect : MonoBehaviour {
 		mf.mesh = mesh;
 		//-----
 		Material material = new Material(Shader.Find(EnvEff.GetBlendShaderNames()[envEff.blend]));
-		gameObject.AddComponent<MeshRenderer>();
+		renderer = gameObject.AddComponent<MeshRenderer>();
 		renderer.material = material;
 		//-----
 		Texture2D tex = resourceManager.LoadMapObjTexture( envEff.mapObjId );
