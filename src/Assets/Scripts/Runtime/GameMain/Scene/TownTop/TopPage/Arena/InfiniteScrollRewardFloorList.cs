@@ -63,6 +63,8 @@ public class InfiniteScrollRewardFloorList : InfiniteScrollBase
             idx++;
         }
 
+        max = floorRewards.Count;
+
         items = new List<InfiniteScrollRewardFloorListItem>();
         for (var i = 0; i < max; i++)
         {
