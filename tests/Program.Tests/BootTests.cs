@@ -27,8 +27,9 @@ public class BootTests : IDisposable
 	public void Dispose()
 	{
 		EngineLoop.Reset();
-		// SceneManager keeps "every manager is made" in a static once true: the next tests start without the managers
-		typeof(SceneManager).GetField("_isInitialize", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+		// SceneManager keeps "the managers are made" in statics once true: the next tests start without the managers
+		foreach (string flag in new[] { "_isInitialize", "_isInitializePreCommon", "_isInitializeCommon" })
+			typeof(SceneManager).GetField(flag, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
 		Environment.CurrentDirectory = oldDirectory;
 		Application.targetFrameRate = oldFrameRate;
 		EngineLoop.FrameStep = oldFrameStep;
@@ -223,6 +224,8 @@ public class BootTests : IDisposable
 			cm.CommonLayer = Child(go, "CommonLayer");
 			cm.StoryLayer = Child(go, "StoryLayer");
 			cm.SystemLayer = Child(go, "SystemLayer");
+			CommonPageManager.DataPageOtherMenuSetting setting = cm.pageManager.dataPageOtherMenuSetting;
+			setting.BgmSlider = setting.SeSlider = setting.VoiceSlider = Child<UISlider>(go);
 		});
 		Resources.RegisterPrefab("Prefabs/Manager/SystemTextManager", go => go.AddComponent<SystemTextManager>().stpm = Child<SystemTextPageManager>(go));
 		Resources.RegisterPrefab("Prefabs/Manager/PurchaseManager", typeof(PurchaseManager));

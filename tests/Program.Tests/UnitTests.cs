@@ -15,10 +15,11 @@ public class UnitTests : IDisposable
 		GoogleIAB.TestReset();
 	}
 
-	/// <summary>SceneManager keeps in a static that the managers are up; the next test starts without them.</summary>
+	/// <summary>SceneManager keeps in statics that the managers are up; the next test starts without them.</summary>
 	public void Dispose()
 	{
-		typeof(SceneManager).GetField("_isInitialize", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+		foreach (string flag in new[] { "_isInitialize", "_isInitializePreCommon", "_isInitializeCommon" })
+			typeof(SceneManager).GetField(flag, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
 	}
 
 	// ---- the player's box as ExternalData holds it (master units, owned charas, selected materials)
@@ -409,6 +410,10 @@ public class UnitTests : IDisposable
 		ExternalData ed = Box(new[] { MakeUnit(1, 1, 3) }, Chara(10, 1, 5), Chara(11, 1, 7));
 		ed.userInfo.playerData.u_status = new PlayerStatusData();
 		MissionTests.CommonPages();
+		SystemTextPageManager stpm = SingleObject<SystemTextManager>.instance.stpm = Widget<SystemTextPageManager>();
+		stpm.labelContents = Widget<SceneLabelContents>();
+		stpm.labelContents.label = Widget<UILabel>();
+		SingleObject<PurchaseManager>.SetInstance();
 		CommonManager cm = SingleObject<CommonManager>.instance;
 		cm.systemFade = new GameObject("SystemFade", typeof(UIOperator)).AddComponent<SystemFade>();
 		cm.LastLayer = cm.CommonLayer = cm.StoryLayer = cm.SystemLayer = new GameObject("layer");

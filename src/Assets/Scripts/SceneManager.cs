@@ -115,6 +115,8 @@ public partial class SceneManager : SingleObject<SceneManager> {
 	// ====================================================================================================
 
 	private static bool _isInitialize = false;
+	private static bool _isInitializePreCommon = false;
+	private static bool _isInitializeCommon = false;
 
 	/// <summary>全部のマネージャーがインスタンス化されてるかどうかを返します.</summary>
 	public static bool isInitialize {
@@ -131,8 +133,8 @@ public partial class SceneManager : SingleObject<SceneManager> {
 	}
 	public static bool isInitializePreCommon {
 		get {
-			if (_isInitialize == false) {
-				_isInitialize = SingleObject<SceneManager>.isInstance
+			if (_isInitializePreCommon == false) {
+				_isInitializePreCommon = SingleObject<SceneManager>.isInstance
 					&& SingleObject<ProjectManager>.isInstance
 					&& SingleObject<AudioManager>.isInstance
 					&& SingleObject<ExternalData>.isInstance
@@ -141,13 +143,13 @@ public partial class SceneManager : SingleObject<SceneManager> {
 					&& SingleObject<SceneManager>.instance.isPreCommonPage;
 
 			}
-			return _isInitialize;
+			return _isInitializePreCommon;
 		}
 	}
 	public static bool isInitializeCommon {
 		get {
-			if (_isInitialize == false) {
-				_isInitialize = SingleObject<SceneManager>.isInstance
+			if (_isInitializeCommon == false) {
+				_isInitializeCommon = SingleObject<SceneManager>.isInstance
 								&& SingleObject<ProjectManager>.isInstance
 								&& SingleObject<CommonManager>.isInstance
 								&& SingleObject<SystemTextManager>.isInstance
@@ -159,7 +161,7 @@ public partial class SceneManager : SingleObject<SceneManager> {
 								&& SingleObject<SceneManager>.instance.isCommonPage;
 			}
 
-			return _isInitialize;
+			return _isInitializeCommon;
 		}
 	}
 
