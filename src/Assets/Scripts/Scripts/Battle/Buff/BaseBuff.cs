@@ -16,7 +16,7 @@ namespace BattleScript
 				case ScriptType.ResSlip: result.resSlip += ds.Rate(0); break;
 				case ScriptType.ResHealBind: result.resHealBind += ds.Rate(0); break;
 				case ScriptType.ResBind: result.resBind += ds.Rate(0); break;
-				case ScriptType.ResSkillBind: result.resBind += ds.Rate(0); break;
+				case ScriptType.ResSkillBind: result.resSkillBind += ds.Rate(0); break;
 				case ScriptType.ResChangeBind: result.resChangeBind += ds.Rate(0); break;
 				case ScriptType.ResChakraBind: result.resChakraBind += ds.Rate(0); break;
                 case ScriptType.AttackCounterSensor: result.attackCounterSensor += ds.Rate(0); break;
