@@ -51,7 +51,7 @@ public class ManagerPageBase : ManagerCameraSetting
 		PlayerInfo		= (1 << 2),
 		Tutorial		= (1 << 3),
 		Maintenance		= (1 << 4),
-		SaveAuraBook	= (1 << 2),
+		SaveAuraBook	= (1 << 5),
 	}
 
 	private const int maxTransitFrame = 20;
@@ -156,6 +156,7 @@ public class ManagerPageBase : ManagerCameraSetting
 				return;
 			}
 		}
+		transitStacks.Push(_previousTransitMode);
 	}
 	
 	public virtual bool IsOverlapMode()
