@@ -57,7 +57,7 @@ public class UnitThumbnailBase : MonoBehaviour
 		if (!texture)
 			return;
 		// 0番はEmpty対応
-		texture.enabled = _imageId >= 0;
+		texture.enabled = _imageId > 0;
 
 		if (1 > _imageId)
 			return;
