@@ -87,7 +87,7 @@ public class HelpMainDirectory : HelpDirectoryBase
 
 	public void MoveDirectory(int insertIndex,int moveTargetIndex)
 	{
-		insertIndex = Mathf.Clamp(insertIndex,0,m_subDirectory.Count);
+		insertIndex = Mathf.Clamp(insertIndex,0,m_subDirectory.Count - 1);
 	
 		HelpSubDirectory moveTarget = m_subDirectory[moveTargetIndex];
 		m_subDirectory.RemoveAt(moveTargetIndex);
