@@ -102,7 +102,7 @@ public class PageViewTestPageManager : ManagerPageBase
 		
 		public override void Start()
 		{
-			base.Update();
+			base.Start();
 		}
 
 		public override void Update()
