@@ -48,8 +48,8 @@ public class PreCommonPageManager : ManagerPageBase
 						header = "バージョンアップ";
 						body = "新しいバージョンの\nアプリに更新して下さい。";
 					}else{
-						header = "Failed to Connect";
-						body = "Cannot connect to server.\nPlease check your network.";
+						header = "Update Required";
+						body = "A new version of the app is available.\nPlease update the app.";
 					}
 					break;
 				case StatusCode.ChangeAppleJudgeEnv:
