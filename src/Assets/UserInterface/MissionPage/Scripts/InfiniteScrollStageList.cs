@@ -19,6 +19,8 @@ public class InfiniteScrollStageList : InfiniteScrollBase
 
         ResetListItems(true);
 
+        if ( stageList == null ) { stageList = new Dictionary<int, bool>(); }
+
         max = stageList.Count;
 
         stages = new List<InfiniteScrollStageListItem.Stage>();
