@@ -49,9 +49,10 @@ public class InfiniteScrollEventMissionList : InfiniteScrollBase
                     InfiniteScrollEventMissionListItem.Mission mission = new InfiniteScrollEventMissionListItem.Mission(count, (uint)iter.Key, ed.GetMissionInfo((uint)iter.Key), iter.Value);
                     SetItem(mission, count);
                     missions.Add(mission);
+                    ++count;
                 }
-                ++count;
             }
+            max = missions.Count;
             SetItemSizeParameter(max);
         }
         catch (UnityException) { }
