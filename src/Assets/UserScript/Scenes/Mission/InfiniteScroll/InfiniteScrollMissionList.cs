@@ -37,6 +37,7 @@ public class InfiniteScrollMissionList : InfiniteScrollBase
                     ++count;
                 }
             }
+            max = missions.Count;
             SetItemSizeParameter(max);
         }
         catch (UnityException) { }
