@@ -308,8 +308,8 @@ public class CommonManager : SingleObject<CommonManager>
                 }
                 else
                 {
-                    background.mainTexture = backgroundTextures.backgroundArena;
-                    background.material = ResourceManager.CreateMaterial(backgroundTextures.backgroundArena);
+                    background.mainTexture = backgroundTextures.backgroundBattleResult;
+                    background.material = ResourceManager.CreateMaterial(backgroundTextures.backgroundBattleResult);
                     background.width = baseScreenWidth;
                     background.height = baseScreenHeight;
                     background.color = Color.white;
