@@ -373,7 +373,7 @@ public class SubMissionReward
 		var list = new List<ArenaRewardUnit>();
 		foreach( var unit in units ) 
 		{
-			if ( unit.unitId >= 0 )
+			if ( (int)unit.unitId > 0 )
 			{
 				list.Add( new ArenaRewardUnit(unit.unitId, unit.unitLv ) );
 			}

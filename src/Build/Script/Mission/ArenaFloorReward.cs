@@ -62,7 +62,7 @@ public class ArenaFloorReward
 		List<ArenaRewardUnit> list = new List<ArenaRewardUnit>();
 		foreach (Unit unit in this.units)
 		{
-			if (unit.unitId >= 0)
+			if ((int)unit.unitId > 0)
 			{
 				list.Add(new ArenaRewardUnit(unit.unitId, unit.unitLv));
 			}
