@@ -76,6 +76,7 @@ public class EvolveUXManager : MonoBehaviour
 	{
 		if (controller == null)
 		{
+			phase = Phase.Exit;
 			return;
 		}
 		evolvePrefab = controller;

@@ -92,6 +92,7 @@ public class MixSuccessUXManager : MonoBehaviour {
     {
         if(controller == null)
         {
+            this.phase = Phase.Exit;
             return;
         }
 

@@ -464,6 +464,7 @@ public class MixUXcontroller : MonoBehaviour {
         {
             if (controller == null)
             {
+                load = false;
                 return;
             }
 
