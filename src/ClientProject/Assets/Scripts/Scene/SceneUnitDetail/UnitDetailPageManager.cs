@@ -513,7 +513,7 @@ public class UnitDetailPageManager : ManagerPageBase
                     case SelectGashaData.GashaType.Event:
                         Net.GashaRareData eventData = mpb.ed.GetRareGashaData(mpb.ed.selectGashaData.gasha_id);
                         mpb.ed.selectGashaData = new SelectGashaData(
-                                                        SelectGashaData.GashaType.Rare,
+                                                        SelectGashaData.GashaType.Event,
                                                         (uint)eventData.gasha_rare_id,
                                                         mpb.ed.selectGashaData.play_count,
                                                         eventData.confirm_message,

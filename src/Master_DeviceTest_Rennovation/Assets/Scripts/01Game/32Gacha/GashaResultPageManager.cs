@@ -122,7 +122,7 @@ public class GashaResultPageManager : ManagerPageBase
 					Net.GashaRareData data = mpb.ed.GetRareGashaData(mpb.ed.selectGashaData.gasha_id);
 
 					mpb.ed.selectGashaData = new SelectGashaData(
-						SelectGashaData.GashaType.Rare,
+						SelectGashaData.GashaType.Event,
 						(uint)data.gasha_rare_id,
 						mpb.ed.selectGashaData.play_count,
 						data.confirm_message,
