@@ -78,7 +78,7 @@ public class CriAudioManager : SingleObject< CriAudioManager > {
 	protected void Update()
 	{
 		if( audioCallback != null ){
-			if( GetAtomSource(audioCategory).status == CriAtomSource.Status.PlayEnd ) {
+			if( GetAtomSource(AudioCategory.VOICE).status == CriAtomSource.Status.PlayEnd ) {
 				audioCallback();
 				audioCallback = null;
 			}
@@ -242,6 +242,7 @@ public class CriAudioManager : SingleObject< CriAudioManager > {
 	{
 		CriAtomSource atomSource = GetAtomSource(AudioCategory.BGM);
 		atomSource.Stop();
+		atomSource.cueName = string.Empty;
 	}
 	
 	public void StopSE()
