@@ -167,7 +167,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 	{
 		get
 		{
-			if (userInfo != null && userInfo.authData != null)
+			if (userInfo != null && userInfo.playerData != null)
 				return userInfo.playerData.public_id;
 			else
 				return 0;
@@ -1368,7 +1368,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 		{
 			try
 			{
-				List<Net.CharaData> charaDatas = new List<Net.CharaData>(getCurrentTeamCharaDatas);
+				List<Net.CharaData> charaDatas = new List<Net.CharaData>(getCurrentPvPTeamCharaDatas);
 
 				if (charaDatas.Count < 1)
 				{
