@@ -146,7 +146,8 @@ public void PageEnd()
 		for(int i = 0; i < subMissionLen; i++)
 		{
 			var sprite = missionSpacialRewardItems.GetSubMissionSprite(i);
-			var effect = (subUX[i] = sprite.GetComponent<MixUXcontroller>() ?? sprite.cachedGameObject.AddComponent<MixUXcontroller>());
+			var effect = subUX[i] = sprite.GetComponent<MixUXcontroller>();
+			if (effect == null) effect = subUX[i] = sprite.cachedGameObject.AddComponent<MixUXcontroller>();
 			effect.StartUp();
 
 			if(oldSub[i])

@@ -60,7 +60,8 @@ public class DamageCountLabel : MonoBehaviour {
 	
 	void Awake ()
 	{
-		label = (GetComponent<UILabel>() ?? cachedGameObject.AddComponent<UILabel>());
+		label = GetComponent<UILabel>();
+		if (label == null) label = cachedGameObject.AddComponent<UILabel>();
 		label.pivot = UIWidget.Pivot.Bottom;
 	}
 	

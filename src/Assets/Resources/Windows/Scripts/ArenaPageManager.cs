@@ -695,8 +695,8 @@ public partial class ArenaPageManager : ManagerPageBase
             var floorEventDatas = result.pvp_floor_event_dict;
             var userPvp = result.u_pvp;
 
-			var fupControl = dataPageArenaResult.FloorUpObject.GetComponent<MixUXcontroller>() ??
-				dataPageArenaResult.FloorUpObject.AddComponent<MixUXcontroller>();
+			var fupControl = dataPageArenaResult.FloorUpObject.GetComponent<MixUXcontroller>();
+			if (fupControl == null) fupControl = dataPageArenaResult.FloorUpObject.AddComponent<MixUXcontroller>();
 
 			int _addPt = (int)result.get_point;
             int _totalPt = (int)userPvp.pvp_point;
