@@ -324,10 +324,10 @@ public class GashaUXManager : MonoBehaviour
 
 	void LoadBranch()
 	{
-		if (branchPrefab == null)
+		if (branchPrefab == null || HasMissing(branchPrefab, branchLoad))
 		{
 			int length = cUXBranchNames.Length;
-			branchPrefab = new SSController[length];
+			branchPrefab = branchPrefab ?? new SSController[length];
 			RepeatLoadController(cUXBranchNames, branchPrefab, branchLoad, -1, length, true, null, ()=>
 				{
 					LoadDrop();
@@ -341,10 +341,10 @@ public class GashaUXManager : MonoBehaviour
 	
 	void LoadDrop()
 	{
-		if (dropPrefab == null)
+		if (dropPrefab == null || HasMissing(dropPrefab, dropLoad))
 		{
 			int length = cUXDropNames.Length;
-			dropPrefab = new SSController[length];
+			dropPrefab = dropPrefab ?? new SSController[length];
 			RepeatLoadController(cUXDropNames, dropPrefab, dropLoad, -1, length, false, null, ()=>
 				{
 					LoadRareTexture();
@@ -358,10 +358,10 @@ public class GashaUXManager : MonoBehaviour
 
 	void LoadRareTexture()
 	{
-		if (rareTextures == null)
+		if (rareTextures == null || HasMissing(rareTextures, rareLoad))
 		{
 			int length = cUXRareNames.Length;
-			rareTextures = new Texture2D[length];
+			rareTextures = rareTextures ?? new Texture2D[length];
 			RepeatLoadTexture(cUXRareNames, rareTextures, rareLoad, -1, length, null, ()=>
 				{
 					syncExit = true;
@@ -375,13 +375,13 @@ public class GashaUXManager : MonoBehaviour
 
 	void RepeatLoadController(string[] name, SSController[] result, bool[] checker, int idx, int length, bool language, SSController ctrl, Action end)
 	{
-		if (0 <= idx)
+		if (0 <= idx && ctrl)
 		{
 			result[idx] = ctrl;
 		}
 		if (++idx < length)
 		{
-			if (checker[idx])
+			if (checker[idx] && !result[idx])
 			{
 				if (language)
 				{
@@ -411,13 +411,13 @@ public class GashaUXManager : MonoBehaviour
 
 	void RepeatLoadTexture(string[] name, Texture2D[] result, bool[] checker, int idx, int length, Texture2D tex, Action end)
 	{
-		if (0 <= idx)
+		if (0 <= idx && tex)
 		{
 			result[idx] = tex;
 		}
 		if (++idx < length)
 		{
-			if (checker[idx])
+			if (checker[idx] && !result[idx])
 			{
 				StartCoroutine(SingleObject<ABRManager>.instance.LoadCommonUXTextureCoroutine(name[idx], (t)=>
 					{
@@ -433,6 +433,18 @@ public class GashaUXManager : MonoBehaviour
 		{
 			end();
 		}
+	}
+
+	bool HasMissing(UnityEngine.Object[] loaded, bool[] checker)
+	{
+		for (int i = checker.Length - 1; 0 <= i; i--)
+		{
+			if (checker[i] && !loaded[i])
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 
 	void SyncExit()
