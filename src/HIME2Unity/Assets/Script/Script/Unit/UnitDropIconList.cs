@@ -27,6 +27,7 @@ public class UnitDropIconList : MonoBehaviour {
 		Transform headTransform = null;
 
 		int unitParentNum  = 0;			//追加した親の数
+		int addedIconNum = 0;
 
 		UIGrid tmpUIGrid = null;
 
@@ -34,7 +35,7 @@ public class UnitDropIconList : MonoBehaviour {
 
 			if (_count[i] < 1) { continue; }
 
-			int mod = i % 5;
+			int mod = addedIconNum++ % 5;
 			if (mod == 0) {
 
 				if (tmpUIGrid) {
