@@ -205,6 +205,8 @@ public class MarkerManager : RoutineManagerBase
 					Vector2 vector = lineDetail.nextP - point;
 					lineDetail.len = vector.magnitude;
 					lineDetail.rot = Quaternion.AngleAxis(Mathf.Atan2(vector.y, vector.x) * 57.29578f, Vector3.forward);
+					lineDetail.point = point;
+					startP = point;
 					return;
 				}
 				num++;
@@ -289,13 +291,14 @@ public class MarkerManager : RoutineManagerBase
 
 		public void RemoveLastPoint()
 		{
-			int num = details.Count - 1;
+			int num = pMax - 1;
 			if (0 <= num)
 			{
 				details.RemoveAt(num);
+				pMax = num;
 				if (0 <= --num)
 				{
-					lastP = details[num].point;
+					lastP = details[num].nextP;
 				}
 				else
 				{
