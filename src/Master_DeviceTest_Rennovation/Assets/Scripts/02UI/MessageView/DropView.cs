@@ -193,7 +193,15 @@ public class DropViewController : MonoBehaviour
 		case DropPhase.Init:
 			if (this.dropUXs != null)
 			{
-				SetUp();
+				this.phase = DropPhase.Sync;
+				for (int i = checkLoadList.Length - 1; 0 <= i; --i) checkLoadList[i] = false;
+				foreach (var data in this.ed.dropResultDataList)
+				{
+					if(!data.isFirst) continue;
+					int rareIndex = this.GetRareDropIndex(data.unit.rare);
+					this.checkLoadList[rareIndex] = !this.dropUXs[rareIndex];
+				}
+				ReceiveController(-1, this.dropUXs.Length, null);
 			}
 			else
 			{
@@ -262,7 +270,7 @@ public class DropViewController : MonoBehaviour
 			dataUnit = cDropUxDatas[idx];
 			if (!this.checkLoadList[idx])
 			{
-				ReceiveController(idx, length, null);
+				ReceiveController(idx, length, this.dropUXs[idx]);
 			}
 			else if(dataUnit.Value)
 			{
