@@ -190,7 +190,7 @@ public class Unit
 	/// </summary>
 	public bool IsEvoMixEnabled {
 		get {
-			return ( this.evoId >= 0 && this.sozaiId0 >= 0 );
+			return ( this.evoId > 0 && this.sozaiId0 > 0 );
 		}
 	}
 
@@ -199,7 +199,7 @@ public class Unit
 	/// </summary>
 	public bool IsEvo2MixEnabled {
 		get {
-			return ( this.evo2Id >= 0 && this.sozai2Id0 >= 0 );
+			return ( this.evo2Id > 0 && this.sozai2Id0 > 0 );
 		}
 	}
 
