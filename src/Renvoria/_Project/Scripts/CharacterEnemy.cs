@@ -737,6 +737,6 @@ public class CharacterEnemy : CharacterUnit
         float posX = Mathf.Cos(rad) * dist;
         float posY = -Mathf.Sin(rad) * dist;
 
-        return mapPosition + new Vector2(posX, posY);
+        return mapPosition - gm.halfScreen + new Vector2(posX, posY);
     }
 }
