@@ -115,8 +115,10 @@ public class BattleWipe : MonoBehaviour
 		if (type == WipeType.OutEnd) {
 			this.cacheObject.SetActive (false);
 		} else if (type == WipeType.In) {
+			this.type = WipeType.OutEnd;
 			this.WipeIn (wipeTime);
 		} else {
+			this.type = WipeType.InEnd;
 			this.WipeOut (wipeTime);
 		}
 	}
