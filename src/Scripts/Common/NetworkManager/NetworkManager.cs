@@ -118,11 +118,14 @@ public partial class NetworkManager : SingleObject<NetworkManager>	// 継承す�
 				case ResponseType.Success:
 					shopFriendListData = (ResShopFriendList)resData;
 					ed.userInfo.playerData.u_status = shopFriendListData.u_status;
+					_success(resData);
+					break;
+				case ResponseType.ResourceError:
+					_success(resData);
 					break;
 				default:
 					break;
 				}
-				_success(resData);
 			}, delegate(string failedText) {
 				cm.OpenNetwokError(delegate() { ShopFriendList(_success); });
 			});
