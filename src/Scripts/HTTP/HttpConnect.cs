@@ -83,6 +83,14 @@ public class HttpConnect : SingleObject<HttpConnect> {
 		}
 		yield return StartCoroutine(CheckTimeOut(_www, _failed));
 
+		if (!_www.isDone) {
+			IsFailed = true;
+			if (_failed != null)
+				_failed(_www.error);
+			_www.Dispose();
+			yield break;
+		}
+
 		if (string.IsNullOrEmpty(_www.error)) {
 			if (_succeed != null && _www.GetTextUTF8() != null) {
 				IsFailed = false;
@@ -111,6 +119,14 @@ public class HttpConnect : SingleObject<HttpConnect> {
 		}
 		yield return StartCoroutine(CheckTimeOut(_www, _failed));
 
+		if (!_www.isDone) {
+			IsFailed = true;
+			if (_failed != null)
+				_failed(_www.error);
+			_www.Dispose();
+			yield break;
+		}
+
 		if (string.IsNullOrEmpty(_www.error)) {
 			if (_succeed != null && _www.texture) {
 				IsFailed = false;
@@ -135,9 +151,6 @@ public class HttpConnect : SingleObject<HttpConnect> {
 			if (Time.time - requestTime < REQUEST_TIME_OUT) {
 				yield return null;
 			} else {
-				IsFailed = true;
-				if (_failed != null)
-					_failed(_www.error);
 				break;
 			}
 		}
