@@ -84,10 +84,17 @@ public class CommonMissionSpacialRewardItems
 			if ( isSubMissionClear == true )
 			{
 				UISprite		sprite = null;
-				if ( this.stampSprites.Count <= i )
+				if ( this.stampSprites.Count <= i || this.stampSprites[ i ] == null )
 				{
 					sprite = ResourceManager.CreateObject< UISprite >( this.rewardItemStampPrefab, this.rewardIconParent[ i ] );
-					this.stampSprites.Add( sprite );
+					if ( this.stampSprites.Count <= i )
+					{
+						this.stampSprites.Add( sprite );
+					}
+					else
+					{
+						this.stampSprites[ i ] = sprite;
+					}
 				}
 				else
 				{
@@ -95,6 +102,10 @@ public class CommonMissionSpacialRewardItems
 				}
 				sprite.depth = 150;
 				sprite.transform.localPosition = new Vector3( 30f, 30f );
+			}
+			else if ( this.stampSprites.Count <= i )
+			{
+				this.stampSprites.Add( null );
 			}
 			this.rewardItemIcons[ i ].transform.localScale = new Vector3( 0.75f, 0.75f );
 			this.beforeFlags.Add( isSubMissionClear );
