@@ -157,6 +157,7 @@ public class CommonStaminaInfo
 		if(coroutine != null)
         {
 			StopCoroutine( coroutine );
+			animationFlag = false;
         }
 	}
 }
