@@ -56,6 +56,7 @@ public class UIOperator : MonoBehaviour
 	/// <summary>from から to へ動かし始めます.</summary>
 	public void Open()
 	{
+		++closeCount;
 		timer = 0f;
 		operation = eOperation.Enable;
 		Apply(from);
