@@ -454,7 +454,7 @@ public partial class ExternalData : SingleObject <ExternalData>
 			}
 
 			//自分以外のキャラは全部空にする
-			for ( int i = 0; i < team.Count - 3; ++i )
+			for ( int i = 0, count = team.Count - 3; i < count; ++i )
 			{
 				team.Add( new Net.CharaData() );
 			}
