@@ -419,7 +419,7 @@ public class OtherMenuPageManager : ManagerPageBase
 
             string[] process = text.Split(seiketsu, System.StringSplitOptions.RemoveEmptyEntries);
 
-            for (int i = 1; i < process.Length; i++)
+            for (int i = text.StartsWith(seiketsu[0], StringComparison.Ordinal) ? 0 : 1; i < process.Length; i++)
             {
                 string[] result = process[i].Split(seiketsuSakujo, System.StringSplitOptions.RemoveEmptyEntries);
                 ret.Add(result[0]);
