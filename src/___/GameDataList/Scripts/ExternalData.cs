@@ -367,7 +367,7 @@ public partial class ExternalData : SingleObject<ExternalData>
         {
             return this.nm.startUpData.m_gasha_friend[_gasha_id.ToString()];
         }
-        catch(UnityException)
+        catch(Exception)
 		{
 			return new Net.GashaFriendData();
 		}
@@ -390,7 +390,7 @@ public partial class ExternalData : SingleObject<ExternalData>
         {
             return this.nm.startUpData.m_gasha_rare[_gasha_id.ToString()];
         }
-        catch (UnityException)
+        catch (Exception)
         {
             return new Net.GashaRareData();
 		}
@@ -404,7 +404,7 @@ public partial class ExternalData : SingleObject<ExternalData>
                 this.nm.startUpData.m_gasha_rare[_gasha_id.ToString()].first_free_count--;
             }
         }
-        catch (UnityException)
+        catch (Exception)
         {
         }
     }
