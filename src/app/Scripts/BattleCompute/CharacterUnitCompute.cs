@@ -72,6 +72,7 @@ namespace BattleCompute
         {
             chain = false;
             share = false;
+            this.hitType = BattleScript.ComHitType.Normal;
             // 攻撃
             foreach (var script in detail)
             {
