@@ -802,7 +802,9 @@ public class PageBattleResultFriendRequestConfirm : PageBase
                                         {
                                             closeDialog();
                                             mpb.ed.friendListType = ExternalData.FriendListType.Request;
-                                            mpb.sm.GetNowSceneCache().friendPageManager.OpenReloadFriendList(TransitMode.Friend_Top_Request);
+                                            FriendPageManager fpm = mpb.sm.GetNowSceneCache().friendPageManager;
+                                            if (fpm != null) fpm.OpenReloadFriendList(TransitMode.Friend_Top_Request);
+                                            else mpb.sm.TransitTo(TransitMode.BattleResult_FirstMeeting);
                                         });
                                         break;
                                     case StatusCode.AlreadyFriend:
@@ -810,7 +812,9 @@ public class PageBattleResultFriendRequestConfirm : PageBase
                                         {
                                             closeDialog();
                                             mpb.ed.friendListType = ExternalData.FriendListType.Request;
-                                            mpb.sm.GetNowSceneCache().friendPageManager.OpenReloadFriendList(TransitMode.Friend_Top_Request);
+                                            FriendPageManager fpm = mpb.sm.GetNowSceneCache().friendPageManager;
+                                            if (fpm != null) fpm.OpenReloadFriendList(TransitMode.Friend_Top_Request);
+                                            else mpb.sm.TransitTo(TransitMode.BattleResult_FirstMeeting);
                                         });
                                         break;
                                     default:
