@@ -66,18 +66,21 @@ public class RewardFloorItem : LanguageUtil
 			this.presentIconBase.gameObject.SetActive(true);
 			this.presentIconBase.EditItemData(GameConfig.PresentItemType.Gem,0);
 			this.rewardUnitIcon.gameObject.SetActive(false);
+			this.rewardValueLabel.text = string.Format(this.rewardItemText,string.Empty,this.CalcSymbol,floorReward.gemNormal,string.Empty);
 		}
 		else if (floorReward.gemRare > 0)
 		{
 			this.presentIconBase.gameObject.SetActive(true);
 			this.presentIconBase.EditItemData(GameConfig.PresentItemType.Gem_Rare,0);
 			this.rewardUnitIcon.gameObject.SetActive(false);
+			this.rewardValueLabel.text = string.Format(this.rewardItemText,string.Empty,this.CalcSymbol,floorReward.gemRare,string.Empty);
 		}
 		else if (floorReward.gemSpecial > 0)
 		{
 			this.presentIconBase.gameObject.SetActive(true);
 			this.presentIconBase.EditItemData(GameConfig.PresentItemType.Gem_Special,0);
 			this.rewardUnitIcon.gameObject.SetActive(false);
+			this.rewardValueLabel.text = string.Format(this.rewardItemText,string.Empty,this.CalcSymbol,floorReward.gemSpecial,string.Empty);
 		}
 		else if(floorReward.units != null && floorReward.units.Length > 0 && floorReward.units[0].unitId > 0)
 		{
