@@ -969,6 +969,7 @@ public partial class NetworkManager : SingleObject<NetworkManager>
 						//ネットワーク上の問題なので失敗返却
 						ed.userInfo.ResetMissionHash();
 						ed.userInfo.Save();
+						_failed(this.resData);
 						break;
 					case ResponseType.GameDataUpdate:
 						//ゲームデータアップデートなので失敗返却
