@@ -357,6 +357,9 @@ public class BattleTests
 		Assert.Equal(2500, buff.GetBarrier());
 		buff.AddBarrier(1, 0);
 		Assert.Equal(3000, buff.GetBarrier());
+		// a barrier standing on a rank climbs one rank
+		buff.AddBarrier(1, 0);
+		Assert.Equal(4000, buff.GetBarrier());
 
 		buff.AddBind(2);
 		Assert.Equal(3, buff.buffCount);
@@ -655,6 +658,17 @@ public class BattleTests
 		data.buddySkillId = skillId;
 		unit.SetBuddyBuff(unit);
 		unit.UpdatePassiveStatus();
+	}
+
+	[Fact]
+	public void BuddySkillsSkillBindResistanceGoesToSkillBindNotBind()
+	{
+		StartBattle(5489);
+		Unit data = AddUnit(101, 1, 1000, 50, 5000);
+		CharacterUnit unit = Spawn(101, 0);
+		GiveBuddySkill(unit, data, 23, "resskillbind:50%");
+		Assert.Equal(0.5f, unit.passive.resSkillBind, 4);
+		Assert.Equal(0f, unit.passive.resBind);
 	}
 
 	[Fact]
