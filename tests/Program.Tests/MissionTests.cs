@@ -87,6 +87,11 @@ public class MissionTests
 		Assert.Equal(new Dictionary<int, bool> { { 5001, true }, { 5002, false } }, ed.progressEventMissions[50]);
 		Assert.True(ed.IsOpenMission(GameConfig.StageCategory.Story, 2));
 		Assert.False(ed.IsOpenMission(GameConfig.StageCategory.Story, 3));
+		// an enabled story stage without missions is passed over
+		SetStages(ed, 101, 102, 9001);
+		ed.stageInfo.stages[0].stageList.Insert(1, Stage(4));
+		ed.ApplyAllStageData();
+		Assert.Equal(new Dictionary<int, bool> { { 90, true } }, ed.progressHardStages);
 	}
 
 	[Fact]
