@@ -402,13 +402,11 @@ public class UnitTests : IDisposable
 		Assert.True(ed.userInfo.IsPlayAction(TutorialDataAsset.TutorialEndTutorial.Gasha));
 	}
 
-	// ---- the unit detail scene (SceneUnitDetail: the favourite lock of the unit tapped in the list)
+	// ---- the unit detail scene (SceneUnitDetail: the favourite lock of the unit tapped in the list, the way back to a one-time gasha)
 
-	[Fact]
-	public void FavoriteLockOnTheUnitDetailSendsTheTappedUnitAndSetsItsFlag()
+	/// <summary>The common scene's managers and pages as the unit detail uses them, then the detail scene that open loads, ready.</summary>
+	static UnitDetailPageManager OpenUnitDetail(ExternalData ed, Action open)
 	{
-		ExternalData ed = Box(new[] { MakeUnit(1, 1, 3) }, Chara(10, 1, 5), Chara(11, 1, 7));
-		ed.userInfo.playerData.u_status = new PlayerStatusData();
 		MissionTests.CommonPages();
 		SystemTextPageManager stpm = SingleObject<SystemTextManager>.instance.stpm = Widget<SystemTextPageManager>();
 		stpm.labelContents = Widget<SceneLabelContents>();
@@ -431,9 +429,7 @@ public class UnitTests : IDisposable
 		ed.transitParam = sm.nowScene;
 		EngineLoop.RegisterScene("SceneUnitDetail", typeof(UnitDetailPageManager));
 
-		UnitIconBase icon = Widget<UnitIconBase>();
-		icon.charaData = ed.GetPlayerCharaData(11);
-		SingleObject<UIManager>.instance.OnClickSelectChara(icon, 0);
+		open();
 		RunUntil(() => UnityEngine.Object.FindObjectOfType<UnitDetailPageManager>() != null);
 		UnitDetailPageManager detail = UnityEngine.Object.FindObjectOfType<UnitDetailPageManager>();
 		UnitDetail unit = detail.dataPageUnitDetail.unitDetail = Widget<UnitDetail>();
@@ -441,6 +437,18 @@ public class UnitTests : IDisposable
 		detail.dataPageUnitDetail.tabs = new GameObject("tabs");
 		detail.dataPageUnitDetailOptionPanel.changeViewButton = new GameObject("changeView");
 		RunUntil(() => detail.isReady);
+		return detail;
+	}
+
+	[Fact]
+	public void FavoriteLockOnTheUnitDetailSendsTheTappedUnitAndSetsItsFlag()
+	{
+		ExternalData ed = Box(new[] { MakeUnit(1, 1, 3) }, Chara(10, 1, 5), Chara(11, 1, 7));
+		ed.userInfo.playerData.u_status = new PlayerStatusData();
+		UnitIconBase icon = Widget<UnitIconBase>();
+		icon.charaData = ed.GetPlayerCharaData(11);
+		UnitDetailPageManager detail = OpenUnitDetail(ed, () => SingleObject<UIManager>.instance.OnClickSelectChara(icon, 0));
+		UnitDetail unit = detail.dataPageUnitDetail.unitDetail;
 
 		using (LocalServer server = new LocalServer(path => "{\"status_code\":200}"))
 		{
@@ -452,5 +460,21 @@ public class UnitTests : IDisposable
 		}
 		Assert.Equal(1, ed.GetPlayerCharaData(11).favorite_flag);
 		Assert.Equal(0, ed.GetPlayerCharaData(10).favorite_flag);
+	}
+
+	[Fact]
+	public void NextOnTheUnitDetailOfAOneTimeEventGashasPullGoesBackToThatEventGasha()
+	{
+		ExternalData ed = Box(new[] { MakeUnit(1, 1, 3) }, Chara(11, 1, 7));
+		ed.userInfo.playerData.u_status = new PlayerStatusData();
+		StartUp(new GashaRareData { gasha_rare_id = 5 });
+		ed.isOneTimeGasha = true;
+		SelectGashaData pulled = ed.selectGashaData = new SelectGashaData(SelectGashaData.GashaType.Event, 5, 1, "", 50, 50);
+		OpenUnitDetail(ed, () => SingleObject<SceneManager>.instance.LoadScene(SceneList.SceneUnitDetail, TransitMode.UnitDetail_Status_Gasha, false));
+
+		// the next button, once the page has started
+		RunUntil(() => { ed.charaDetailNextCallback(); return ed.selectGashaData != pulled; });
+		Assert.Equal(SelectGashaData.GashaType.Event, ed.selectGashaData.gasha_type);
+		Assert.Equal(5u, ed.selectGashaData.gasha_id);
 	}
 }
