@@ -3,25 +3,28 @@ using UnityEngine;
 
 public partial class CommonPageManager : ManagerPageBase {
 
-    public DataPageConfirmFrameWindow dataPageConfirmFrameWindow;
+    public DataPageFrameWindow dataPageFrameWindow;
 
     /// <summary>
-    /// 確認用ダイアログデータ
+    /// 確認用ダイアログウィンドウ(ボタン横 2つのみ)データ
     /// </summary>
     [Serializable]
-    public class DataPageConfirmFrameWindow : CommonDialogSetting {
+    public class DataPageFrameWindow : CommonDialogSetting {
     }
 
+    /// <summary>
+    /// 確認用ダイアログウィンドウ(ボタン横 2つのみ)ページ
+    /// </summary>
     [Serializable]
-    public class PageConfirmFrameWindow : PageBase {
-        public PageConfirmFrameWindow(ManagerPageBase mpb, Transform root) : base(mpb, root) {
+    public class PageFrameWindow : PageBase {
+        public PageFrameWindow(ManagerPageBase mpb, Transform root) : base(mpb, root) {
         }
-
+        
         /// <summary>
         /// 共通ページダイアログデータ
         /// </summary>
-        private DataPageConfirmFrameWindow pageConfirmFrameWindow {
-            get { return cpm.dataPageConfirmFrameWindow; }
+        private DataPageFrameWindow pageFrameWindow {
+            get { return cpm.dataPageFrameWindow; }
         }
 
         /// <summary>
@@ -30,11 +33,12 @@ public partial class CommonPageManager : ManagerPageBase {
         public override void Start() {
             base.Start();
 
-            if (pageConfirmFrameWindow.window == null) {
-                pageConfirmFrameWindow.CreateWindow( cpm.rootPageConfirmFrameWindow, cpm.OnClickFrameConfirmWindowYes, null);
+
+            if (pageFrameWindow.window == null) {
+                pageFrameWindow.CreateWindow( cpm.rootPageFrameWindow, cpm.OnClickFrameWindowYes, cpm.OnClickFrameWindowNo);
             }
 
-            pageConfirmFrameWindow.UpdateUI();
+            pageFrameWindow.UpdateUI();
 
             cpm.dataPageCommon.SystemColliderEnable(true);
         }
@@ -64,17 +68,17 @@ public partial class CommonPageManager : ManagerPageBase {
         }
 
         public override bool isOnTransitMode(TransitMode transitMode) {
-            return TransitMode.Common_ConfirmFrameWindow == transitMode;
+            return TransitMode.Common_FrameWindow == transitMode;
         }
 
-        public void Open(string _title, string _body, string yesButton, System.Action<System.Action> _yesCallback, bool _isCloseNowPage = false) {
-            pageConfirmFrameWindow.SetState(_title, _body, yesButton, _yesCallback);
+        public void Open(string _title, string _body, string yesButton, string noButton, System.Action<System.Action> _yesCallback, System.Action<System.Action> _noCallback, bool _isCloseNowPage = false) {
+            pageFrameWindow.SetState(_title, _body, yesButton, noButton, _yesCallback, _noCallback);
             
             // フレームレート単位でページ遷移を行う場合、一つ前のページが閉じないままOpenするため、ページが被ってしまう。
             if (_isCloseNowPage) {
                 mpb.sm.GetNowSceneCache().TransitPage(TransitMode.Transit_NONE);
             }
-            mpb.TransitPage(TransitMode.Common_ConfirmFrameWindow);
+            mpb.TransitPage(TransitMode.Common_FrameWindow);
         }
 
         public void Close() {

@@ -3,28 +3,25 @@ using UnityEngine;
 
 public partial class CommonPageManager : ManagerPageBase {
 
-    public DataPageFrameWindow dataPageFrameWindow;
+    public DataPageConfirmFrameWindow dataPageConfirmFrameWindow;
 
     /// <summary>
-    /// 確認用ダイアログウィンドウ(ボタン横 2つのみ)データ
+    /// 確認用ダイアログデータ
     /// </summary>
     [Serializable]
-    public class DataPageFrameWindow : CommonDialogSetting {
+    public class DataPageConfirmFrameWindow : CommonDialogSetting {
     }
 
-    /// <summary>
-    /// 確認用ダイアログウィンドウ(ボタン横 2つのみ)ページ
-    /// </summary>
     [Serializable]
-    public class PageFrameWindow : PageBase {
-        public PageFrameWindow(ManagerPageBase mpb, Transform root) : base(mpb, root) {
+    public class PageConfirmFrameWindow : PageBase {
+        public PageConfirmFrameWindow(ManagerPageBase mpb, Transform root) : base(mpb, root) {
         }
-        
+
         /// <summary>
         /// 共通ページダイアログデータ
         /// </summary>
-        private DataPageFrameWindow pageFrameWindow {
-            get { return cpm.dataPageFrameWindow; }
+        private DataPageConfirmFrameWindow pageConfirmFrameWindow {
+            get { return cpm.dataPageConfirmFrameWindow; }
         }
 
         /// <summary>
@@ -33,12 +30,11 @@ public partial class CommonPageManager : ManagerPageBase {
         public override void Start() {
             base.Start();
 
-
-            if (pageFrameWindow.window == null) {
-                pageFrameWindow.CreateWindow( cpm.rootPageFrameWindow, cpm.OnClickFrameWindowYes, cpm.OnClickFrameWindowNo);
+            if (pageConfirmFrameWindow.window == null) {
+                pageConfirmFrameWindow.CreateWindow( cpm.rootPageConfirmFrameWindow, cpm.OnClickFrameConfirmWindowYes, null);
             }
 
-            pageFrameWindow.UpdateUI();
+            pageConfirmFrameWindow.UpdateUI();
 
             cpm.dataPageCommon.SystemColliderEnable(true);
         }
@@ -68,17 +64,17 @@ public partial class CommonPageManager : ManagerPageBase {
         }
 
         public override bool isOnTransitMode(TransitMode transitMode) {
-            return TransitMode.Common_FrameWindow == transitMode;
+            return TransitMode.Common_ConfirmFrameWindow == transitMode;
         }
 
-        public void Open(string _title, string _body, string yesButton, string noButton, System.Action<System.Action> _yesCallback, System.Action<System.Action> _noCallback, bool _isCloseNowPage = false) {
-            pageFrameWindow.SetState(_title, _body, yesButton, noButton, _yesCallback, _noCallback);
+        public void Open(string _title, string _body, string yesButton, System.Action<System.Action> _yesCallback, bool _isCloseNowPage = false) {
+            pageConfirmFrameWindow.SetState(_title, _body, yesButton, _yesCallback);
             
             // フレームレート単位でページ遷移を行う場合、一つ前のページが閉じないままOpenするため、ページが被ってしまう。
             if (_isCloseNowPage) {
                 mpb.sm.GetNowSceneCache().TransitPage(TransitMode.Transit_NONE);
             }
-            mpb.TransitPage(TransitMode.Common_FrameWindow);
+            mpb.TransitPage(TransitMode.Common_ConfirmFrameWindow);
         }
 
         public void Close() {
