@@ -8,7 +8,7 @@ public static class GameObjectExtension
 	/// <summary>プレハブを _parent の子に作り、ローカルの位置・回転・拡大を初期値にして、T のコンポーネントを返します.</summary>
 	public static T Instantiate<T>(this GameObject _prefab, Transform _parent) where T : Component
 	{
-		GameObject obj = Object.Instantiate(_prefab) as GameObject;
+		GameObject obj = Object.Instantiate(_prefab);
 		if (obj == null) {
 			return null;
 		}

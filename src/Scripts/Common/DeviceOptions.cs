@@ -103,8 +103,7 @@ public static class DeviceOptions
 	{
 		try {
 			string root = Path.GetPathRoot(Path.GetFullPath(Application.dataPath));
-			DriveInfo drive = new DriveInfo(root);
-			return drive.AvailableFreeSpace;
+			return new DriveInfo(root).AvailableFreeSpace;
 		} catch (Exception) {
 			return 0;
 		}

@@ -23,7 +23,7 @@ public static class TimeUtil
 	/// </summary>
 	public static int GetUnixTime(DateTime _dateTime)
 	{
-		return (int)(new DateTime(_dateTime.Ticks) - UnixEpoch).TotalSeconds;
+		return (int)(_dateTime - UnixEpoch).TotalSeconds;
 	}
 
 	/// <summary>

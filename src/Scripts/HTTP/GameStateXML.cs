@@ -12,8 +12,7 @@ public static class GameStateXML
 		using (Aes aes = CreateAes(_key, _iv)) {
 			byte[] plain = Encoding.UTF8.GetBytes(_plainText ?? string.Empty);
 			using (ICryptoTransform encryptor = aes.CreateEncryptor()) {
-				byte[] encrypted = encryptor.TransformFinalBlock(plain, 0, plain.Length);
-				return Convert.ToBase64String(encrypted);
+				return Convert.ToBase64String(encryptor.TransformFinalBlock(plain, 0, plain.Length));
 			}
 		}
 	}

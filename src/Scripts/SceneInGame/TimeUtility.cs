@@ -13,10 +13,10 @@ public static class TimeUtility
 	public static int FriendTimeType(DateTime _hiddenDate)
 	{
 		TimeSpan rest = Rest(_hiddenDate);
-		if (rest.TotalDays >= DaysOfMonth) return 0;
-		if (rest.TotalDays >= 1) return 1;
-		if (rest.TotalHours >= 1) return 2;
-		return 3;
+		if (rest.TotalDays >= DaysOfMonth) return (int)InfiniteScrollItemBase.FriendTimeType.Months;
+		if (rest.TotalDays >= 1) return (int)InfiniteScrollItemBase.FriendTimeType.Days;
+		if (rest.TotalHours >= 1) return (int)InfiniteScrollItemBase.FriendTimeType.Hours;
+		return (int)InfiniteScrollItemBase.FriendTimeType.Minute;
 	}
 
 	/// <summary>
@@ -26,9 +26,9 @@ public static class TimeUtility
 	{
 		TimeSpan rest = Rest(_hiddenDate);
 		switch (FriendTimeType(_hiddenDate)) {
-		case 0:  return (int)rest.TotalDays / DaysOfMonth;
-		case 1:  return (int)rest.TotalDays;
-		case 2:  return (int)rest.TotalHours;
+		case (int)InfiniteScrollItemBase.FriendTimeType.Months: return (int)rest.TotalDays / DaysOfMonth;
+		case (int)InfiniteScrollItemBase.FriendTimeType.Days: return (int)rest.TotalDays;
+		case (int)InfiniteScrollItemBase.FriendTimeType.Hours: return (int)rest.TotalHours;
 		default: return (int)rest.TotalMinutes;
 		}
 	}

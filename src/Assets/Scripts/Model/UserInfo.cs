@@ -116,8 +116,7 @@ public class UserInfo
         }
         try
         {
-            UserInfo loaded = StringUtil.Deserialize<UserInfo>(File.ReadAllText(path), true);
-            return loaded ?? this;
+            return StringUtil.Deserialize<UserInfo>(File.ReadAllText(path), true) ?? this;
         }
         catch (Exception e)
         {

@@ -43,7 +43,6 @@ public class VirtualResolution : MonoBehaviour, IVirtualResolution
 	public float GetUniversalWidthRate()
 	{
 		float screenHeight = Mathf.Max(1, Screen.height);
-		float width = Screen.width * (virtualHeight / screenHeight);
-		return width / virtualWidth;
+		return Screen.width * (virtualHeight / screenHeight) / virtualWidth;
 	}
 }

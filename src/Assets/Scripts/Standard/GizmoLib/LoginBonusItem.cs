@@ -91,7 +91,7 @@ public class LoginBonusItem : MonoBehaviour
 		stamp.alpha = 1f;
 		if (stampEffectPrefab)
 		{
-			GameObject effect = (GameObject)Instantiate(stampEffectPrefab, trans.parent);
+			GameObject effect = Instantiate(stampEffectPrefab, trans.parent);
 			effect.transform.localPosition = trans.localPosition;
 			animationObjects.Add(effect);
 		}
