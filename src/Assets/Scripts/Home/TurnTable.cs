@@ -18,7 +18,7 @@ public class TurnTable : MonoBehaviour
 	public float snapSpeed = 8f;
 	/// <summary>長押しとみなす秒数.</summary>
 	public float longPressTime = 0.5f;
-	/// <summary>一番手前の深度.</summary>
+	/// <summary>一番奥のカードの深度 (手前ほど大きくなる).</summary>
 	public int baseDepth = 10;
 
 	private List<UIWidget[]> items = new List<UIWidget[]>();

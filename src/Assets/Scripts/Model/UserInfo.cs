@@ -131,7 +131,7 @@ public class UserInfo
     }
 
     /// <summary>
-    /// プレイヤーが変わった時に、そのプレイヤーの端末データを消す (端末設定は残す)
+    /// プレイヤーが変わった時に、そのプレイヤーの端末データを消す (並び替え状態 sfStates 以外の端末設定は残す)
     /// </summary>
     public void Reset()
     {

@@ -15,7 +15,7 @@ public class Tween : MonoBehaviour
 	public float delay = 0f;
 	/// <summary>ページの切り替えで自動的に動かすかどうか (PageBase が拾う).</summary>
 	public bool isAutoPanelEnable = true;
-	/// <summary>子のウィジェットのアルファを phase に合わせるかどうか.</summary>
+	/// <summary>AddAlphaList で登録したウィジェットのアルファを phase に合わせるかどうか.</summary>
 	public bool isAutoColors = false;
 
 	/// <summary>インし終わった時に呼ばれる.</summary>

@@ -77,7 +77,7 @@ public class RoomSettingData
     }
 
     /// <summary>
-    /// 自動入力テキストを文章に付け加える (未入力のときに表示する文言をセットし、表示するかを返す)
+    /// 未入力のときに表示する文言をセットし、表示するか (入力が空か) を返す
     /// </summary>
     public static bool SetDisableLabelText(UIInput _input, UILabel _disableLabel, string _text)
     {
