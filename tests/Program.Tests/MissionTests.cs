@@ -507,6 +507,29 @@ public class MissionTests
 		Assert.Same(ed.homeBanners[4], shown[1].uiTexture.mainTexture);
 	}
 
+	[Fact]
+	public void HomeBannersThatShareAnImageAddressAreEachDownloadedBeforeTheDownloaderGoesOn()
+	{
+		ExternalData ed = NewPlayer();
+		byte[] png = new byte[24];
+		new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }.CopyTo(png, 0);
+		png[19] = png[23] = 4;
+		using (LocalServer server = new LocalServer(path => png))
+		{
+			NetworkManager.ResStartUp startUp = new NetworkManager.ResStartUp();
+			startUp.m_banner.Add("1", new Net.BannerData { banner_id = 1, banner_division = 2, banner_img_url = server.url + "event.png" });
+			startUp.m_gasha_friend = new Dictionary<string, Net.GashaFriendData> {
+				{ "2", new Net.GashaFriendData { gasha_friend_id = 2, banner_img_url = server.url + "event.png" } } };
+			SetStartUp(ed, startUp);
+			bool downloaded = false;
+			SingleObject<BannerDownloader>.instance.LoadAllHomeBanners(() => downloaded = true, () => { });
+			RunUntil(() => downloaded);
+			Assert.Equal(new[] { "/event.png", "/event.png" }, server.paths);
+		}
+		Assert.Equal(4, ed.homeBanners[1].width);
+		Assert.Equal(4, ed.friendGashaBanners[2].width);
+	}
+
 	// Present box
 
 	static Net.BoxData Box(ulong no, GameConfig.PresentItemType type, uint num, uint chara = 0, int day = 1)
