@@ -152,6 +152,7 @@ public class NetworkTests : IDisposable
 		Assert.NotNull(cpm.dataPageNetworkError.retryCallback);
 		Assert.Null(got);
 		Assert.True(nm.IsFailed);
+		Assert.True(nm.hc.IsFailed);
 	}
 
 	[Fact]
