@@ -156,6 +156,20 @@ public class NetworkTests : IDisposable
 	}
 
 	[Fact]
+	public void RejoinThatTheServerRefusesAsABadRequestFailsBackWithTheMissionsHashCleared()
+	{
+		StartServer(path => "{\"status_code\":400}");
+		ExternalData ed = SingleObject<ExternalData>.instance;
+		ed.userInfo.hash = "mission-1";
+		CommonData failed = null;
+		nm.Rejoin(ed.userInfo.hash, res => { }, res => failed = res);
+		RunUntil(() => failed != null);
+		Assert.Equal(new[] { "/api/mission/rejoin.json" }, server.paths);
+		Assert.Equal(400, failed.status_code);
+		Assert.Equal(string.Empty, ed.userInfo.hash);
+	}
+
+	[Fact]
 	public void ExpiredSessionReauthenticatesAndSendsTheRequestAgainWithTheNewSession()
 	{
 		int friendListCalls = 0;
