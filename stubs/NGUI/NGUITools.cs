@@ -45,7 +45,7 @@ public static class NGUITools
 		}
 	}
 
-	/// <summary>The nearest T on go or its parents.</summary>
+	/// <summary>The nearest T on t or its parents.</summary>
 	internal static T FindInParents<T>(Transform t) where T : Component
 	{
 		for (; t != null; t = t.parent)

@@ -245,7 +245,7 @@ namespace ExitGames.Client.Photon.LoadBalancing
 			UpdateLobby(room.Lobby);
 		}
 
-		// Takes the player out of its room; the others get a Leave event (with the new master client when it changed). An empty room is closed.
+		// Takes the player out of its room; the others get a Leave event (with the new master client when it changed). An empty room is removed.
 		private void LeaveRoom(Session session)
 		{
 			ServerRoom room = session.Room;

@@ -72,8 +72,8 @@ namespace ExitGames.Client.Photon
 		Udp = 0,
 	}
 
-	// What a peer reports about its connection; the in-process server raises Connect, Disconnect and
-	// EncryptionEstablished.
+	// What a peer reports about its connection; only Connect, Disconnect and EncryptionEstablished are raised
+	// (Connect by LocalPhotonServer, the other two by LoadBalancingPeer itself).
 	public enum StatusCode
 	{
 		Connect,

@@ -21,8 +21,7 @@ namespace UnityEngine
 				AssetBundle bundle = new AssetBundle(Path.GetFileName(path));
 				foreach (string file in Directory.GetFiles(path, "*", SearchOption.AllDirectories))
 				{
-					string f = file;
-					bundle.files[Path.GetRelativePath(path, file).Replace('\\', '/')] = () => File.ReadAllBytes(f);
+					bundle.files[Path.GetRelativePath(path, file).Replace('\\', '/')] = () => File.ReadAllBytes(file);
 				}
 				return bundle;
 			}

@@ -12,7 +12,7 @@ using static LocalServer;
 public class BootTests : IDisposable
 {
 	readonly string oldDirectory = Environment.CurrentDirectory;
-	// ProjectManager's Awake sets the frame rate (and so the engine's time step), which the engine's Reset keeps
+	// ProjectManager's Awake sets the frame rate (and so the engine's time step); the engine's Reset puts the step back but keeps the frame rate
 	readonly int oldFrameRate = Application.targetFrameRate;
 	readonly float oldFrameStep = EngineLoop.FrameStep;
 	// persistentDataPath (the asset bundle cache, PlayerPrefs) in a folder of these tests' own: one for the run, as the cache's state is static

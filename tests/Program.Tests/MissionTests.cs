@@ -562,7 +562,7 @@ public class MissionTests
 		List<Net.BoxData> many = new List<Net.BoxData>();
 		for (ulong i = 1; i <= 85; i++) many.Add(Box(i, GameConfig.PresentItemType.Jewel, 1));
 		ed = PlayerWithPresents(0, many.ToArray());
-		Assert.Equal(80, ed.getAllPresentBoxList.getList.Count);
+		Assert.Equal(GameConfig.PRESENT_GET_MAX_COUNT, ed.getAllPresentBoxList.getList.Count);
 		Assert.Equal(string.Empty, ed.getAllPresentBoxList.error);
 
 		ed = PlayerWithPresents(100, Box(9, GameConfig.PresentItemType.FriendPoint, 1));
@@ -607,7 +607,7 @@ public class MissionTests
 		MailBoxPageManager mailBox = new GameObject("mail").AddComponent<MailBoxPageManager>();
 		StringBuilder mails = new StringBuilder();
 		for (int no = 1; no <= 21; no++)
-			mails.Append((no > 1 ? "," : "") + "\"" + no + "\":{\"mail_no\":" + no + ",\"message\":\"m\",\"protect_flag\":" + (no <= 20 ? 1 : 0) + "}");
+			mails.Append((no > 1 ? "," : "") + "\"" + no + "\":{\"mail_no\":" + no + ",\"message\":\"m\",\"protect_flag\":" + (no <= GameConfig.MAIL_PROTECT_MAX ? 1 : 0) + "}");
 		ed.userInfo.readedMails.AddRange(new ulong[] { 1, 21 });
 		using (LocalServer server = new LocalServer(path => path == "/api/mail/list.json"
 			? "{\"status_code\":200,\"u_mail\":{" + mails + "}}" : "{\"status_code\":200}"))
@@ -616,7 +616,7 @@ public class MissionTests
 			Net.CommonData res = null;
 			ed.nm.MailList(r => res = r);
 			RunUntil(() => res != null);
-			Assert.Equal(20, ed.getProtectMailNum);
+			Assert.Equal(GameConfig.MAIL_PROTECT_MAX, ed.getProtectMailNum);
 			Assert.Equal(new List<ulong> { 21 }, ed.getAllDeleteMailList());
 
 			ed.SetSelectMailData(ed.nm.mailListData.u_mail["21"]);
@@ -721,8 +721,8 @@ public class MissionTests
 		Resources.RegisterPrefab("Tests/LocationListItem", go =>
 		{
 			LocationListItem item = go.AddComponent<LocationListItem>();
-			item.itemUnits = new LocationListItemUnit[6];
-			for (int i = 0; i < 6; i++) item.itemUnits[i] = Slot<LocationListItemUnit>(go, i + 1);
+			item.itemUnits = new LocationListItemUnit[GameConfig.TEAM_MEMBER_MAX];
+			for (int i = 0; i < GameConfig.TEAM_MEMBER_MAX; i++) item.itemUnits[i] = Slot<LocationListItemUnit>(go, i + 1);
 			WithParts(item);
 		});
 

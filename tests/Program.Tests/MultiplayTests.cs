@@ -18,10 +18,10 @@ public class MultiplayTests : IDisposable
 		// The region's Photon app the client connects with (ExcuteConnect reads it through ExternalData).
 		ExternalData ed = SingleObject<ExternalData>.instance;
 		ed.userInfo = new UserInfo();
-		ed.userInfo.region_code = 1;
+		ed.userInfo.region_code = (int)GameConfig.RegionList.Tokyo;
 		ResourceManager rm = SingleObject<ResourceManager>.instance;
 		rm.regionAssetBNE = new GameObject("regions").AddComponent<RegionAsset>();
-		rm.regionAssetBNE.regionList.Add(new RegionAssetData(1, "jp", "ja", string.Empty, "app"));
+		rm.regionAssetBNE.regionList.Add(new RegionAssetData((int)GameConfig.RegionList.Tokyo, "jp", "ja", string.Empty, "app"));
 		// The game's own manager (the singleton) is the host; a guest gets a manager of its own.
 		hostManager = SingleObject<MultiplayManager>.instance;
 	}
@@ -232,7 +232,7 @@ public class MultiplayTests : IDisposable
 			Assert.Equal(expected[i], bad[i].validatePassword);
 		}
 		Assert.Equal(RoomSettingData.ValidateResult.None, bad[0].validateComment);
-		Assert.Equal(RoomSettingData.ValidateResult.longLength, new RoomSettingData(false, null, false, null, new string('x', 21)).validateComment);
+		Assert.Equal(RoomSettingData.ValidateResult.longLength, new RoomSettingData(false, null, false, null, new string('x', RoomSettingData.CommentLengthMax + 1)).validateComment);
 	}
 
 	static Net.FriendData Friend(uint charaId, uint level, byte favorite, int loginDay)
