@@ -146,8 +146,9 @@ public void PageEnd()
 		for(int i = 0; i < subMissionLen; i++)
 		{
 			var sprite = missionSpacialRewardItems.GetSubMissionSprite(i);
-			var effect = subUX[i] = sprite.GetComponent<MixUXcontroller>();
-			if (effect == null) effect = subUX[i] = sprite.cachedGameObject.AddComponent<MixUXcontroller>();
+			var effect = sprite.GetComponent<MixUXcontroller>();
+			if (effect == null) effect = sprite.cachedGameObject.AddComponent<MixUXcontroller>();
+			subUX[i] = effect;
 			effect.StartUp();
 
 			if(oldSub[i])
