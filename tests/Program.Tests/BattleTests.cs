@@ -513,6 +513,20 @@ public class BattleTests
 		Assert.False(time.IsTime_Triple());
 	}
 
+	[Fact]
+	public void BossThatHasDiedIsDestroyedOnTheNextFrameAndTheOtherCampsBossStays()
+	{
+		BossBattleManager bosses = new GameObject("GameManager").AddComponent<BossBattleManager>();
+		BossUnit friend = new BossUnit(BossBase.Camp.Friend, 50, 20), foe = new BossUnit(BossBase.Camp.Foe, 50, 20);
+		bosses.SetBossUnit(BossBase.Camp.Friend, friend);
+		bosses.SetBossUnit(BossBase.Camp.Foe, foe);
+		friend.ChangePhase(BossUnit.Phase.Dead);   // no death animation playing: it goes to its destroy phase
+		EngineLoop.Step();
+		EngineLoop.Step();
+		Assert.Null(bosses.GetBossUnit(BossBase.Camp.Friend));
+		Assert.Same(foe, bosses.GetBossUnit(BossBase.Camp.Foe));
+	}
+
 	/// <summary>A master-data asset as the download hands it over: the object's json, obfuscated, as a TextAsset.</summary>
 	static TextAsset ObfuscatedAsset(string name, object data)
 	{

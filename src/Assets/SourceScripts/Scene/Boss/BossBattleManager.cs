@@ -34,11 +34,11 @@ public class BossBattleManager : SingleObject<BossBattleManager>
 	{
 		if (friendBoss != null && friendBoss.Update())
 		{
-			DestroyBoss(BossBase.Camp.Foe);
+			DestroyBoss(BossBase.Camp.Friend);
 		}
 		if (foeBoss != null && foeBoss.Update())
 		{
-			DestroyBoss(BossBase.Camp.Friend);
+			DestroyBoss(BossBase.Camp.Foe);
 		}
 	}
 
