@@ -187,6 +187,10 @@ public class UnitTests : IDisposable
 		Assert.Equal(new List<ulong> { 11 }, ed.GetSelectFavoriteCharas());
 		Assert.Equal(new List<ulong> { 12, 11 }, ed.GetSelectRareCharas(3));
 		Assert.Equal(new List<ulong> { 12 }, ed.GetSelectRareCharas(4));
+		Assert.False(ed.IsExsistSameNo());                  // the base is not among the materials
+		ed.AddSelectCharaData(10, 3);
+		Assert.True(ed.IsExsistSameNo());
+		ed.RemoveSelectCharaData(10);
 
 		ed.userInfo.playerData.u_chara["10"].luck = 40;
 		Assert.True(ed.IsOverLuck(10));

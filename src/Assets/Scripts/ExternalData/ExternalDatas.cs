@@ -785,7 +785,7 @@ public partial class ExternalData : SingleObject<ExternalData>
 	public bool IsExsistSameNo()
 	{
 		// 素材が選択されていない時は処理しない
-		foreach( var l_row in selectCharaNoList ) { if( IsExistSelectChara( l_row ) ) { return true; } }
+		foreach( var l_row in selectCharaNoList ) { if( l_row == selectCharaData.chara_no ) { return true; } }
 		return false;
 	}
 
