@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -53,5 +54,25 @@ public class FrameLoopTests
 		EngineLoop.Run(10);
 		Assert.Equal(1f, fade.steps[fade.steps.Count - 1]);
 		Assert.True(fade == null);
+	}
+
+	[Fact]
+	public void RollingListsWhoseItemsArePlacedByHandScaleTheItemRolledToTheFront()
+	{
+		foreach (System.Type type in new[] { typeof(RollingItemControllerSimple), typeof(RollingItemControllerTri) })
+		{
+			// set up in the inspector: three items, placed by hand
+			GameObject go = new GameObject("roll");
+			go.SetActive(false);
+			Component roll = go.AddComponent(type);
+			type.GetField("m_IsAutoInitPosition", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(roll, false);
+			List<GameObject> items = (List<GameObject>)type.GetField("m_ItemList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(roll);
+			for (int i = 0; i < 3; i++) items.Add(new GameObject("item" + i));
+			go.SetActive(true);
+
+			type.GetMethod("OnEmulate").Invoke(roll, new object[] { 1, 1f });
+			Assert.Equal(1f, items[1].transform.localScale.x, 3);
+			Assert.True(items[0].transform.localScale.x < 1f && items[2].transform.localScale.x < 1f);
+		}
 	}
 }

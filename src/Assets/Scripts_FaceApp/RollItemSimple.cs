@@ -70,9 +70,9 @@ public class RollingItemControllerSimple : MonoBehaviour
 		m_RotDegree = ( m_ItemList.Count > 0 ) ? 65535 / m_ItemList.Count : 0 ;
 		m_CurrentRot = m_RotDegree * m_DispIndex ;
 		
+		var axis		= GetRotAxisValue() ;
 		if( m_IsAutoInitPosition == true )
 		{
-			var axis		= GetRotAxisValue() ;
 			var offPos		= new Vector3( 0 , 0 , m_RotateDistance ) ;
 			
 			for( int i = 0 ; i < m_ItemList.Count ; i ++ )
