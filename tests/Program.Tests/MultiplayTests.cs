@@ -235,6 +235,33 @@ public class MultiplayTests : IDisposable
 		Assert.Equal(RoomSettingData.ValidateResult.longLength, new RoomSettingData(false, null, false, null, new string('x', RoomSettingData.CommentLengthMax + 1)).validateComment);
 	}
 
+	[Fact]
+	public void RoomIdAndPasswordWindowsOpenedAgainConfirmWithTheLatestCallersCallback()
+	{
+		MissionTests.CommonPages();
+		CommonPageManager cpm = SingleObject<CommonManager>.instance.pageManager;
+		Func<UILabel> label = () => new GameObject("label").AddComponent<UILabel>();
+		cpm.dataPageRoomIDInputWindow = MissionTests.Dialog(new CommonPageManager.DataPageRoomIDInputWindow {
+			messageText = label(), disableLabel = label(), roomIdInput = new GameObject("id").AddComponent<UIInput>() }, out cpm.rootPageRoomIDInputWindow);
+		cpm.pageRoomIDInputWindow = new CommonPageManager.PageRoomIDInputWindow(cpm, cpm.rootPageRoomIDInputWindow);
+		cpm.dataPageRoomPasswordInputWindow = MissionTests.Dialog(new CommonPageManager.DataPageRoomPasswordInputWindow {
+			messageText = label(), disableLabel = label(), roomPassInput = new GameObject("pass").AddComponent<UIInput>() }, out cpm.rootPageRoomPasswordInputWindow);
+		cpm.pageRoomPasswordInputWindow = new CommonPageManager.PageRoomPasswordInputWindow(cpm, cpm.rootPageRoomPasswordInputWindow);
+		List<string> confirmed = new List<string>();
+
+		// the friend scene's room ID search, from one friend scene and then from the next
+		cpm.OpenRoomIDSetting(() => confirmed.Add("first search"));
+		cpm.OpenRoomIDSetting(() => confirmed.Add("second search"));
+		cpm.dataPageRoomIDInputWindow.roomIdInput.value = "a1B2c";
+		cpm.OnClickRoomIDInputOK();
+		// a locked room's password, for one room and then for another
+		cpm.pageRoomPasswordInputWindow.Open(close => confirmed.Add("first room"));
+		cpm.pageRoomPasswordInputWindow.Open(close => confirmed.Add("second room"));
+		cpm.dataPageRoomPasswordInputWindow.roomPassInput.value = "12345";
+		cpm.OnClickRoomPassInputOK();
+		Assert.Equal(new[] { "second search", "second room" }, confirmed);
+	}
+
 	static Net.FriendData Friend(uint charaId, uint level, byte favorite, int loginDay)
 	{
 		return new Net.FriendData { chara_id = charaId, chara_level = level, favorite_flag = favorite, last_login_date = new DateTime(2026, 1, loginDay) };

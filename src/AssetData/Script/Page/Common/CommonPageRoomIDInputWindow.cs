@@ -82,9 +82,9 @@ public partial class CommonPageManager : ManagerPageBase {
             // ダイアログ作成
             if (pageRoomIDInputWindow.window == null) {
                 pageRoomIDInputWindow.CreateWindow(cpm.rootPageRoomIDInputWindow, cpm.OnClickRoomIDInputOK, null, pageRoomIDInputWindow.messageText);
-                pageRoomIDInputWindow.SetState(string.Empty, mpb.ed.GetLanguageData("system_403"), cm.ed.GetLanguageData("common_name_240"), _callback);
-                pageRoomIDInputWindow.UpdateUI();
             }
+            pageRoomIDInputWindow.SetState(string.Empty, mpb.ed.GetLanguageData("system_403"), cm.ed.GetLanguageData("common_name_240"), _callback);
+            pageRoomIDInputWindow.UpdateUI();
 
             pageRoomIDInputWindow.roomIdInput.value = mpb.ed.userInfo.searchRoomId;
             pageRoomIDInputWindow.disableLabel.enabled = pageRoomIDInputWindow.SetIdDisabeleLabel();

@@ -82,9 +82,9 @@ public partial class CommonPageManager : ManagerPageBase {
             // ダイアログ作成
             if (pageRoomPasswordInputWindow.window == null) {
                 pageRoomPasswordInputWindow.CreateWindow( cpm.rootPageRoomPasswordInputWindow, cpm.OnClickRoomPassInputOK, null, pageRoomPasswordInputWindow.messageText );
-                pageRoomPasswordInputWindow.SetState(string.Empty, mpb.ed.GetLanguageData("system_402"), cm.ed.GetLanguageData("common_name_240"), _callback);
-                pageRoomPasswordInputWindow.UpdateUI();
             }
+            pageRoomPasswordInputWindow.SetState(string.Empty, mpb.ed.GetLanguageData("system_402"), cm.ed.GetLanguageData("common_name_240"), _callback);
+            pageRoomPasswordInputWindow.UpdateUI();
 
             pageRoomPasswordInputWindow.roomPassInput.value = mpb.ed.userInfo.inputRoomPassword;
             pageRoomPasswordInputWindow.disableLabel.enabled = pageRoomPasswordInputWindow.SetPasswordDisabeleLabel();
