@@ -106,6 +106,20 @@ public class MissionTests
 	}
 
 	[Fact]
+	public void StoryListCopiesTakeCurvesAndEventsOfTheirOwn()
+	{
+		StoryList list = new GameObject("Storys").AddComponent<StoryList>();
+		StoryDataList story = new GameObject("story").AddComponent<StoryDataList>();
+		list.storyDataList.Add(story);
+		StoryDataList copy = list.Clone()[0];
+		copy.StoryDataCurveAdd("chara", typeof(Transform), "m_LocalPosition.x", new AnimationCurve());
+		copy.AnimationEventAdd("NextPage", 1f);
+		Assert.Single(copy.GetStoryDataCurve());
+		Assert.Empty(story.GetStoryDataCurve());
+		Assert.Empty(story.GetAnimationEvent());
+	}
+
+	[Fact]
 	public void ClearingAMissionKeepsItsSubMissionsAndOpensTheNextStage()
 	{
 		ExternalData ed = NewPlayer();

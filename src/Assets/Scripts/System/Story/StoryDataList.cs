@@ -529,6 +529,8 @@ public class StoryDataList : StoryDataLibrary
 		tmp.name = name;
 		tmp.enabled = enabled;
 		tmp.stopFlag = stopFlag;
+		tmp.m_StoryDataCurve = new List<StoryDataCurve>(m_StoryDataCurve);
+		tmp.m_AnimationEvent = new List<StoryDataEvent>(m_AnimationEvent);
 		
 		return tmp;
 	}
