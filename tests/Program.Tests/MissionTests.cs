@@ -48,17 +48,6 @@ public class MissionTests
 		cm.pageManager.pageConfirmDialogWindow = new CommonPageManager.PageConfirmDialogWindow(cm.pageManager, null);
 	}
 
-	/// <summary>A common page's dialog settings with the window prefab (background, contents, title, body; no buttons) and its page's root.</summary>
-	internal static T Dialog<T>(T dialog, out Transform root) where T : CommonDialogSetting
-	{
-		CommonDialogBase window = WithParts(new GameObject("CommonDialog").AddComponent<CommonDialogBase>());
-		window.buttons = new CommonButton[0];
-		dialog.windowPrefab = window.gameObject;
-		dialog.windowBg = new GameObject("windowBg").AddComponent<UISprite>();
-		root = new GameObject("root").transform;
-		return dialog;
-	}
-
 	// Missions: stage progress, clears, campaigns, stage openings, stamina recovery
 
 	static StageData Stage(int id, params uint[] missions) { return new StageData { id = id, missionList = new List<uint>(missions) }; }

@@ -235,16 +235,27 @@ public class MultiplayTests : IDisposable
 		Assert.Equal(RoomSettingData.ValidateResult.longLength, new RoomSettingData(false, null, false, null, new string('x', RoomSettingData.CommentLengthMax + 1)).validateComment);
 	}
 
+	/// <summary>A common page's dialog settings with the window prefab (background, contents, title, body; no buttons) and its page's root.</summary>
+	static T Dialog<T>(T dialog, out Transform root) where T : CommonDialogSetting
+	{
+		CommonDialogBase window = MissionTests.WithParts(new GameObject("CommonDialog").AddComponent<CommonDialogBase>());
+		window.buttons = new CommonButton[0];
+		dialog.windowPrefab = window.gameObject;
+		dialog.windowBg = new GameObject("windowBg").AddComponent<UISprite>();
+		root = new GameObject("root").transform;
+		return dialog;
+	}
+
 	[Fact]
 	public void RoomIdAndPasswordWindowsOpenedAgainConfirmWithTheLatestCallersCallback()
 	{
 		MissionTests.CommonPages();
 		CommonPageManager cpm = SingleObject<CommonManager>.instance.pageManager;
 		Func<UILabel> label = () => new GameObject("label").AddComponent<UILabel>();
-		cpm.dataPageRoomIDInputWindow = MissionTests.Dialog(new CommonPageManager.DataPageRoomIDInputWindow {
+		cpm.dataPageRoomIDInputWindow = Dialog(new CommonPageManager.DataPageRoomIDInputWindow {
 			messageText = label(), disableLabel = label(), roomIdInput = new GameObject("id").AddComponent<UIInput>() }, out cpm.rootPageRoomIDInputWindow);
 		cpm.pageRoomIDInputWindow = new CommonPageManager.PageRoomIDInputWindow(cpm, cpm.rootPageRoomIDInputWindow);
-		cpm.dataPageRoomPasswordInputWindow = MissionTests.Dialog(new CommonPageManager.DataPageRoomPasswordInputWindow {
+		cpm.dataPageRoomPasswordInputWindow = Dialog(new CommonPageManager.DataPageRoomPasswordInputWindow {
 			messageText = label(), disableLabel = label(), roomPassInput = new GameObject("pass").AddComponent<UIInput>() }, out cpm.rootPageRoomPasswordInputWindow);
 		cpm.pageRoomPasswordInputWindow = new CommonPageManager.PageRoomPasswordInputWindow(cpm, cpm.rootPageRoomPasswordInputWindow);
 		List<string> confirmed = new List<string>();
